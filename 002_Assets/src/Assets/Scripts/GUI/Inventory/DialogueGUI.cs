@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class DialogueGUI : MonoBehaviour {
+
+	public UILabel label;
+	public int normalSize = 31;
+	public int largeSize = 50;
+	public int normalOffset = 100;
+	public int largeOffset = 150;
+
+	// Use this for initialization
+	void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class InventoryButton : MonoBehaviour {
+
+	public InventoryGUI inventoryGUI;
+
+	public void OnDrag(Vector2 delta) {
+		if (inventoryGUI.Opened && delta.x < 0) {
+			inventoryGUI.OnButtonPressed();
+		} else if (!inventoryGUI.Opened && delta.x > 0) {
+			inventoryGUI.OnButtonPressed();
+		}
+	}
+}

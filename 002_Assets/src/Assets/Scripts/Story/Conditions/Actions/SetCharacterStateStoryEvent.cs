@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class SetCharacterStateStoryEvent : StoryEvent {
+
+	public Character character;
+
+	[HideInInspector]
+	public string characterName;
+
+	public bool visible = true;
+
+	public override string description {
+		get {
+			if (character != null){
+				characterName = character.name.ToString();
+			}
+			return characterName + " " + (visible? "show":"hide");
+		}
+	}
+
+	public override void OnEventEnter()
+	{
+		if(character == null){
+			character = CharacterManager.instance.GetCharacter(characterName);
+		}
+		if (character!=null){
+			characterName = character.name.ToString();
+		}
+
+        character.SetActive(visible);
+
+		manager.EndCurrentEvent (this);
+	}
+
+}

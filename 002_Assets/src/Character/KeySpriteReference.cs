@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class KeySpriteReference
+{
+    public string keySprite;
+    public Sprite sprite;
+}

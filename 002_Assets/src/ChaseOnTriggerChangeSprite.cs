@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ChaseOnTriggerChangeSprite : MonoBehaviour {
+
+	public GameObject spriteToEnable;
+	public GameObject spriteToDisable;
+	public string tagToTriggerOn = "Oranges";
+
+
+	void OnTriggerEnter2D(Collider2D other){
+	    if(other.tag == tagToTriggerOn){
+			spriteToDisable.SetActive(false);
+			spriteToEnable.SetActive(true);
+		}
+	}
+}

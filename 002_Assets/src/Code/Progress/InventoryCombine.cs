@@ -1,0 +1,11 @@
+using System;
+using jalmeTo;
+
+[Serializable]
+public class InventoryCombine {
+    public string itemKeyA = string.Empty, itemKeyB = "any", createdItemKey;
+
+    public bool createsNewItem;
+
+    public Conversation onCombineConversation;
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class SetSkyPropertiesStoryEvent : StoryEvent
+{
+	[HideInInspector]
+	public SkySettings SkySettings;
+	[Header("Clouds")]
+	public bool AffectClouds;
+	[Header("Colour")]
+ 	public bool AffectColour = true;
+    public Color newColour = new Color(1f, 1f, 1f, 1f);
+	
+	public override string description
+	{
+        get
+        {
+			var colour = (AffectColour) ? "Colour " : string.Empty;
+			var clouds = (AffectClouds) ? ",Clouds " : string.Empty;
+            return "Change "+colour + clouds;
+        }
+    }
+	
+	public override void OnEventEnter()
+	{
+		this.SkySettings = GameObject.Find("Sky").GetComponent<SkySettings>();
+		
+		if (this.SkySettings != null)
+		{
+			if (AffectColour) this.SkySettings.ChangeSky(this.newColour);
+		}
+		
+		manager.EndCurrentEvent(this);
+	}
+	
+	public override void OnFastForward () {
+		OnEventEnter();
+	}
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class TintAllSpritesStoryEvent : StoryEvent
+{
+    public SpriteRenderer[] spriteRenderers;
+    public Gradient gradient;
+    public float duration;
+    private float progress;
+    public override string description
+    {
+        get
+        {
+            return "duration " + duration.ToString() + " sec";
+        }
+    }
+
+    public override void OnEventEnter()
+    {
+        spriteRenderers = (SpriteRenderer[])GameObject.FindObjectsOfType(typeof(SpriteRenderer));
+        progress = 0;
+        
+    }
+
+    public override void OnEventUpdate()
+    {
+        progress += Time.deltaTime;
+        if (progress > duration)
+        {
+            SetSpritesEndColorAndExit();
+        }
+        Color t = gradient.Evaluate(progress / duration);
+        SetColors(t);
+    }
+    
+    public override void OnFastForward()
+    {
+        SetSpritesEndColorAndExit();
+    }
+
+    private void SetSpritesEndColorAndExit()
+    {
+        Color t = gradient.Evaluate(1);
+        SetColors(t);
+        manager.EndCurrentEvent(this);
+        
+        
+    }
+
+    private void SetColors(Color color) {
+        foreach (SpriteRenderer sprite in spriteRenderers)
+        {
+            Transform root = sprite.transform.root;
+            var layerName = sprite.GetComponent<Renderer>().sortingLayerName;
+            Transform t = sprite.transform;
+            if (root != null && (root.name == "Highlights" || root.name == "UI Root" || layerName == "InspectedObjects" || t.gameObject.layer == LayerMask.NameToLayer("cannotTintAll")))
+            {
+                continue;
+            }
+            sprite.color = color;
+        }
+    }
+}

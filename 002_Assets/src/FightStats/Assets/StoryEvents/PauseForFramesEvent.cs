@@ -1,0 +1,43 @@
+using UnityEngine;
+
+namespace JalviVo
+{
+    [RequireComponent(typeof(StoryEventManager))]
+    public class PauseForFramesEvent : StoryEvent
+    {
+        public int frames;
+
+        public override string description
+        {
+            get
+            {
+                return "pause for " + frames + " frames";
+            }
+        }
+
+        public override void OnEventEnter()
+        {
+            
+        }
+
+        public override void OnEventUpdate()
+        {
+            if (frames == 0)
+            {
+                manager.EndCurrentEvent (this);
+            }
+            
+            manager.ScheduleStop();
+            manager.EndCurrentEvent(this);
+        }
+
+        public override void OnRewind()
+        {
+        }
+
+        public override void OnFastForward()
+        {
+            manager.EndCurrentEvent(this);
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using UnityEngine;
+
+public class SuperItemGateStoryEvent : StoryEvent
+{
+	public CharacterNames.NamedCharacter owningCharacter;
+	public bool ownedByAnyone;
+
+	public string[] haveItems;
+	public string[] notHaveItems;
+	int haveItemAmount = 0;
+	bool allHaveTokens = false;
+	int notHaveItemAmount = 0;
+	bool allHaveNotTokens = false;
+	
+	int tokenAmount = 0;
+
+	public override bool hasExitCondition
+	{
+		get
+		{
+			return true;
+		}
+	}
+
+	public override string description
+	{
+		get
+		{
+			return "Have "+ haveItemAmount +"/"+ haveItems.Length +", NotHave "+ notHaveItemAmount +"/" + notHaveItems.Length;
+		}
+	}
+
+	public override void OnEventEnter ()
+	{
+		checkItems();
+		InventoryManager.instance.checkItemsUpdate -= checkItems; 
+		InventoryManager.instance.checkItemsUpdate += checkItems; 
+	}
+
+	public override void OnRewind ()
+	{
+		haveItemAmount = 0;
+		notHaveItemAmount = 0;
+		allHaveTokens = false;
+		allHaveNotTokens = false;
+	}
+	
+	public override void OnEventUpdate ()
+	{
+	}
+
+	public void checkItems (){
+		haveItemAmount = 0;
+		notHaveItemAmount = 0;
+		allHaveTokens = false;
+		allHaveNotTokens = false;
+		Debug.Log ("checking tokens in "+ this.manager.name);
+		if (haveItems.Length > 0)
+		{
+			foreach (string t in haveItems)
+			{
+				if (InventoryManager.instance.IsItemOwnedByCharacter (t, CharacterNames.GetNameStringForCharacter(owningCharacter)))
+				{
+					haveItemAmount += 1;
+					if (haveItemAmount == haveItems.Length)
+					{
+						Debug.Log ("all HAVE items");
+						allHaveTokens = true;
+					}
+				}
+			}
+		} else {
+			allHaveTokens = true;
+		}
+		
+		
+		if (notHaveItems.Length > 0)
+		{
+			foreach (string t in notHaveItems)
+			{
+				if (!InventoryManager.instance.IsItemOwnedByCharacter (t, CharacterNames.GetNameStringForCharacter(owningCharacter)))
+				{
+					notHaveItemAmount += 1;
+					if (notHaveItemAmount > notHaveItems.Length)
+					{
+						notHaveItemAmount = 0;
+					}
+					if (notHaveItemAmount == notHaveItems.Length)
+					{
+						allHaveNotTokens = true;
+						Debug.Log ("all HAVENOT items");
+					}
+				}
+			}
+		} else {
+			allHaveNotTokens = true;
+		}
+		
+		
+		if (allHaveTokens && allHaveNotTokens)
+		{
+			Debug.Log ("Item conditions met in" + this.manager.name + " ("+ this.manager.currentIndex +")");
+			haveItemAmount = 0;
+			notHaveItemAmount = 0;
+			InventoryManager.instance.checkItemsUpdate -= checkItems;
+			manager.EndCurrentEvent(this);
+		}
+	}
+
+    public override void OnFastForward()
+    {
+		InventoryManager.instance.checkItemsUpdate -= checkItems;
+
+		foreach (string t in haveItems)
+		{
+			InventoryManager.instance.AddItemByName(t, true);
+		}
+		foreach (string t in notHaveItems)
+		{
+			InventoryManager.instance.RemoveItemByName(t);
+		}
+		
+		checkItems ();
+		manager.EndCurrentEvent(this);
+     }
+}

@@ -1,0 +1,95 @@
+using UnityEngine;
+
+public class UseMultipleItemStoryEvent : StoryEvent
+{	
+	public Character character;
+	public bool walkBefore;
+	public bool disableWalk;
+	[HideInInspector]
+	public Vector2 walkDestination;
+	public Interaction[] interactions;
+	[HideInInspector]
+	public Interaction currentInteraction;
+	public string[] itemName;
+	MoveToPointCharacterAction walkAction;
+	TokenCounter.Token inputDisableToken;
+	
+	bool doIt;
+
+	public override string description
+	{
+		get
+		{
+			return character.name+" use "+ itemName.Length +" on "+ interactions.Length;
+		}
+	}
+
+	public override bool hasExitCondition
+	{
+		get
+		{
+			return true;
+		}
+	}
+
+	public override void OnEventUpdate ()
+	{
+	}
+	
+	public void doWalk(Vector2 destination){
+		doIt = true;
+		if (disableWalk)
+		TouchManager.instance.inputEnabled = false;
+
+		if (character == CharacterManager.instance.interactiveCharacter)
+		inputDisableToken = TouchManager.instance.disabledTokenCounter.AddToken();
+		
+		MoveToPointCharacterAction action = new MoveToPointCharacterAction(character, walkDestination, true, false);
+		
+		action.onDoneEvent += OnReachedDestination;
+		
+		character.stateMachine.RunAction(action);
+
+	}
+	
+  public override void OnEventEnter ()
+  {
+	  doIt = false;
+  }
+
+    public override void OnFastForward()
+    {
+		manager.EndCurrentEvent(this);
+    }
+	
+	void OnReachedDestination()
+	{
+		if (disableWalk)
+		TouchManager.instance.inputEnabled = true;
+		
+		if (inputDisableToken != null)
+		TouchManager.instance.disabledTokenCounter.RemoveToken(inputDisableToken);
+		
+		doIt = false;
+		walkDestination = new Vector2(0,0);
+		currentInteraction = null;
+		 manager.EndCurrentEvent(this);
+	}
+
+	public override void OnStart (StoryEventManager manager)
+	{
+		base.OnStart (manager);
+	}
+	
+	public override void OnRewind ()
+	{
+		doIt = false;
+		walkDestination = new Vector2(0,0);
+		currentInteraction = null;
+	}
+
+	public void Unlocked(){
+
+		manager.EndCurrentEvent(this);
+	}
+}

@@ -1,0 +1,8 @@
+public class OnClickContinueStoryChain : OnClickEventListener {
+
+    public event System.Action onClick;
+
+    protected override void DoAction() {
+        this.onClick();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using jalmeTo;
+
+public class OnClickRunConversation : OnClickEventListener {
+
+    public Conversation conversation;
+
+    protected override void DoAction() {
+        ConversationTimelineManager.instance.RunConversation(conversation, null);
+    }
+}
