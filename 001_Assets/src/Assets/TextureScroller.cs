@@ -4,6 +4,8 @@ using UnityEngine;
 [Serializable]
 public partial class ScrollTexture : MonoBehaviour
 {
+    public float scrollSpeed;
+
     public ScrollTexture()
     {
         this.scrollSpeed = 0.5f;

@@ -96,6 +96,7 @@ public class CounterManager : SerialisationBehaviour
             sb.Append(k.Key);
             sb.Append(serialisationSeparator);
             k.Value.Serialise(sb);
+            sb.Append(serialisationSeparator);
         }
 
         return sb.ToString();
