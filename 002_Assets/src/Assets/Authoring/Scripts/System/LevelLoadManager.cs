@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -9,13 +8,9 @@ using UnityEngine.SceneManagement;
 public static class LevelLoadManager
 {
 	/// <summary>
-	/// Runs the pending load; alive while one is pending.
+	/// Alive while a load is pending: it belongs to the scene being left and goes with it.
 	/// </summary>
-	class LevelLoader : MonoBehaviour
-	{
-	}
-
-	static LevelLoader loader;
+	static GameObject pendingLoad;
 
 	public static void LoadLevel(string level, bool hideIris = false)
 	{
@@ -27,7 +22,7 @@ public static class LevelLoadManager
 	/// </summary>
 	public static void LoadLevel(string level, Vector2 irisScreenPos, bool hideIris)
 	{
-		if (loader != null)
+		if (pendingLoad != null)
 		{
 			return;
 		}
@@ -42,15 +37,7 @@ public static class LevelLoadManager
 			SaveGameInfoHandler.instance.currentLoadedLevel = level;
 		}
 
-		var go = new GameObject("LevelLoader");
-		Object.DontDestroyOnLoad(go);
-		loader = go.AddComponent<LevelLoader>();
-		loader.StartCoroutine(Load(level));
-	}
-
-	static IEnumerator Load(string level)
-	{
-		yield return SceneManager.LoadSceneAsync(level);
-		Object.Destroy(loader.gameObject);
+		pendingLoad = new GameObject("PendingLevelLoad");
+		SceneManager.LoadScene(level);
 	}
 }

@@ -9,6 +9,8 @@ public class StoryEventManager : SerialisationBehaviour
 {
 	bool reachedEnd;
 	bool hasBeenRewound;
+	bool stopScheduled;
+	bool enterOnUpdate;
 
 	public List<StoryEvent> events = new List<StoryEvent>();
 
@@ -95,8 +97,23 @@ public class StoryEventManager : SerialisationBehaviour
 		EnterNextEvent();
 	}
 
+	/// <summary>
+	/// Holds the chain for the rest of the frame: the event after the current one is entered on the next Update.
+	/// </summary>
+	public void ScheduleStop()
+	{
+		stopScheduled = true;
+	}
+
 	void Update()
 	{
+		if (enterOnUpdate)
+		{
+			enterOnUpdate = false;
+			EnterNextEvent();
+			return;
+		}
+
 		try
 		{
 			if (currentIndex >= 0 && !finished)
@@ -119,6 +136,13 @@ public class StoryEventManager : SerialisationBehaviour
 	{
 		if (reachedEnd)
 		{
+			return;
+		}
+
+		if (stopScheduled)
+		{
+			stopScheduled = false;
+			enterOnUpdate = true;
 			return;
 		}
 
@@ -152,7 +176,7 @@ public class StoryEventManager : SerialisationBehaviour
 			currentIndex++;
 			EnterNextEvent();
 		}
-		else if (currentIndex + 1 > events.Count - 1)
+		else if (currentEvent == storyEvent && currentIndex + 1 > events.Count - 1)
 		{
 			reachedEnd = true;
 		}
@@ -184,9 +208,9 @@ public class StoryEventManager : SerialisationBehaviour
 			{
 				storyEvent.OnRewind();
 				currentIndex--;
-				if (!currentEvent.hasExitCondition)
+				if (!events[currentIndex].hasExitCondition)
 				{
-					currentIndex--;
+					currentEvent = events[currentIndex];
 					RewindToLastCondition(currentEvent);
 				}
 				else

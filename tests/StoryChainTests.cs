@@ -1,0 +1,249 @@
+using System;
+using JalviVo;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Story chains: events are assets (made once, kept across scene loads); each level builds its chain from them.</summary>
+public class StoryChainTests
+{
+    StoryEventManager chain;
+
+    public StoryChainTests()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+    }
+
+    static T Event<T>(Action<T> setup = null) where T : StoryEvent
+    {
+        var storyEvent = ScriptableObject.CreateInstance<T>();
+        if (setup != null) setup(storyEvent);
+        return storyEvent;
+    }
+
+    static StoryEventManager Chain(string guid, params StoryEvent[] events)
+    {
+        var chain = new GameObject(guid).AddComponent<StoryEventManager>();
+        chain.serialisationGuid = guid;
+        chain.events.AddRange(events);
+        return chain;
+    }
+
+    void Level(string scene, params StoryEvent[] events)
+    {
+        SceneManager.AddScene(scene, () =>
+        {
+            Scenes.Level();
+            chain = Chain(scene + "Story", events);
+        });
+    }
+
+    static void Load(string scene)
+    {
+        LevelLoadManager.LoadLevel(scene);
+        Engine.Frames(2);
+    }
+
+    static TokenManager Tokens { get { return TokenManager.instance; } }
+    static CounterManager Counters { get { return CounterManager.instance; } }
+
+    [Fact]
+    public void AChainRunsInOrderHoldsAtGatesAndResumesWhereItWasSaved()
+    {
+        Level("Bedroom",
+            Event<HasTokenConditionStoryEvent>(e => e.token = "Key"),
+            Event<UpdateCounterStoryEvent>(e => e.counterName = "Steps"),
+            Event<HasTokenConditionStoryEvent>(e => e.token = "Lamp"),
+            Event<UpdateCounterStoryEvent>(e => e.counterName = "Steps"));
+        SceneManager.AddScene("Hall", Scenes.Level);
+        Load("Bedroom");
+        Assert.Equal(0, chain.currentIndex);
+
+        Tokens.AddToken("Key");
+        Engine.Frame();
+        Assert.Equal(2, chain.currentIndex);
+        Assert.Equal(1, Counters.GetCounterAmount("Steps"));
+
+        Load("Hall");
+        Load("Bedroom");
+        Assert.Equal(2, chain.currentIndex);
+        Assert.Equal(1, Counters.GetCounterAmount("Steps"));
+        Assert.False(chain.finished);
+
+        Tokens.AddToken("Lamp");
+        Engine.Frame();
+        Assert.True(chain.finished);
+        Assert.Equal(2, Counters.GetCounterAmount("Steps"));
+    }
+
+    [Fact]
+    public void RewindGoToPreviousEventRewindToLastConditionAndFastForward()
+    {
+        var dontAutoStart = Event<DontAutoStartStoryEvent>(e => e.autoStartAfterFirstTime = true);
+        Level("Bedroom",
+            dontAutoStart,
+            Event<HasTokenConditionStoryEvent>(e => e.token = "Key"),
+            Event<UpdateCounterStoryEvent>(e => e.counterName = "Steps"),
+            Event<CounterConditionStoryEvent>(e => { e.counterName = "Steps"; e.condition = CounterConditionStoryEvent.Condition.MoreThanOrEqual; e.amount = 2; }),
+            Event<UpdateCounterStoryEvent>(e => e.counterName = "Done"));
+        Load("Bedroom");
+        Assert.Equal(0, chain.currentIndex);
+
+        chain.FastForward();
+        Assert.Equal(1, chain.currentIndex);
+        Tokens.AddToken("Key");
+        Engine.Frame();
+        Assert.Equal(3, chain.currentIndex);
+
+        // the events are assets: a restart makes them anew, so DontAutoStart's state comes from the save
+        Engine.Quit();
+        Engine.Reset();
+        dontAutoStart = Event<DontAutoStartStoryEvent>(e => e.autoStartAfterFirstTime = true);
+        var keyGate = Event<HasTokenConditionStoryEvent>(e => e.token = "Key");
+        Level("Bedroom", dontAutoStart, keyGate, chain.events[2], chain.events[3], chain.events[4]);
+        Load("Bedroom");
+        Assert.Equal(3, chain.currentIndex);
+
+        Tokens.TakeToken("Key");
+        chain.RewindToLastCondition(chain.currentEvent);
+        Assert.Equal(1, chain.currentIndex);
+
+        chain.GoToPreviousEvent(keyGate);
+        Assert.Equal(1, chain.currentIndex);
+
+        chain.Rewind(chain.currentEvent);
+        Assert.Equal(1, chain.currentIndex);
+        Tokens.AddToken("Key");
+        Engine.Frame();
+        Assert.True(chain.finished);
+        Assert.Equal(1, Counters.GetCounterAmount("Done"));
+    }
+
+    [Fact]
+    public void GatesOpenOnTokensCountersAndOtherChains()
+    {
+        StoryEventManager other = null;
+        var otherGate = Event<HasTokenConditionStoryEvent>(e => e.token = "OtherDone");
+        var chainEnded = Event<StoryChainEndedConditionStoryEvent>();
+        SceneManager.AddScene("Bedroom", () =>
+        {
+            Scenes.Level();
+            other = Chain("Other", otherGate);
+            chainEnded.storyChain = other;
+            chain = Chain("Main",
+                Event<HasTokenConditionStoryEvent>(e => e.token = "A"),
+                Event<DoesNotHaveTokenStoryEvent>(e => e.token = "B"),
+                Event<TokenGateStoryEvent>(e => { e.haveTokens = new[] { "A" }; e.giveTokenOnSuccess = "G"; }),
+                Event<SuperTokenGateStoryEvent>(e => { e.haveTokens = new[] { "G", "E" }; e.notHaveTokens = new[] { "B" }; }),
+                Event<OldTokenGateStoryEvent>(e => { e.HaveTokenContinue = "F"; e.DoNotHaveTokenContinue = "X"; }),
+                Event<UpdateCounterStoryEvent>(e => { e.counterName = "N"; e.updateType = UpdateCounterStoryEvent.UpdateType.Set; e.updateAmount = 2; }),
+                Event<CounterConditionStoryEvent>(e => { e.counterName = "N"; e.condition = CounterConditionStoryEvent.Condition.EqualTo; e.amount = 3; }),
+                chainEnded,
+                Event<PauseEvent>(),
+                Event<PauseForFramesEvent>(e => e.frames = 1),
+                Event<UpdateCounterStoryEvent>(e => e.counterName = "Done"));
+        });
+        SceneManager.LoadScene("Bedroom");
+        Engine.Frame();
+        Tokens.AddToken("B");
+
+        Action<int, Action> step = (index, open) =>
+        {
+            Engine.Frames(2);
+            Assert.Equal(index, chain.currentIndex);
+            open();
+        };
+        step(0, () => Tokens.AddToken("A"));
+        step(1, () => Tokens.TakeToken("B"));
+        step(3, () => Tokens.AddToken("E"));
+        Assert.True(Tokens.HasToken("G"));
+        step(4, () => Tokens.AddToken("F"));
+        step(6, () => Counters.UpdateCounter("N"));
+        step(7, () => Tokens.AddToken("OtherDone"));
+        Engine.Frame();
+        Assert.True(chain.currentIndex >= 8);
+        Assert.False(chain.finished);
+        Engine.Frames(4);
+        Assert.True(chain.finished);
+        Assert.Equal(1, Counters.GetCounterAmount("Done"));
+    }
+
+    [Fact]
+    public void AnEitherTokenGateHoldingBothTokensEndsOnlyItself()
+    {
+        Level("Bedroom",
+            Event<HasEitherTokenConditionStoryEvent>(e => e.tokens = new[] { "C", "D" }),
+            Event<HasTokenConditionStoryEvent>(e => e.token = "Z"));
+        Load("Bedroom");
+        Tokens.AddToken("C");
+        Tokens.AddToken("D");
+        Engine.Frames(2);
+        Assert.Equal(1, chain.currentIndex);
+        Assert.False(chain.finished);
+        Tokens.AddToken("Z");
+        Engine.Frame();
+        Assert.True(chain.finished);
+    }
+
+    [Fact]
+    public void GatesOnTheSceneAndDoorTheStoryCameFromOnItsLoadAndLoadingAScene()
+    {
+        Level("Bedroom",
+            Event<HasTokenConditionStoryEvent>(e => e.token = "Ready"),
+            Event<OnStoryLoadedStoryEvent>(),
+            Event<EnterEitherScenesStoryEvent>(e => { e.sceneName = new[] { "Cellar", "Hall" }; e.LevelToLoad = 1; }));
+        var cameFromBedroom = Event<CameFromSceneConditionStoryEvent>(e => { e.sceneName = "Bedroom"; e.specificDoor = true; e.doorName = "BedroomDoor"; });
+        SceneManager.AddScene("Hall", () => { Scenes.Level(); Chain("HallStory", cameFromBedroom); });
+        SceneManager.AddScene("Cellar", Scenes.Level);
+        Load("Bedroom");
+        Tokens.AddToken("Ready");
+        Engine.Frames(2);
+        Assert.Equal(1, chain.currentIndex);
+
+        CameFromSceneMessage.CreateMessage("Bertram", false, "", "BedroomDoor");
+        Load("Bedroom");
+        Engine.Frames(2);
+
+        Assert.Equal("Hall", Application.loadedLevelName);
+        Assert.True(UnityEngine.Object.FindObjectOfType<StoryEventManager>().finished);
+    }
+
+    [Fact]
+    public void TheStorySwitchesObjectsOnAndOffAndTheAIOff()
+    {
+        GameObject shown = null, hidden = null;
+        UtilityAI ai = null;
+        var forFrames = Event<ChangeActiveItemsForFramesEvent>(e => e.frames = 3);
+        SceneManager.AddScene("Bedroom", () =>
+        {
+            Scenes.Level();
+            shown = new GameObject("Ghost");
+            shown.SetActive(false);
+            hidden = new GameObject("Curtain");
+            var change = new GameObject("Change").AddComponent<ActiveChange>();
+            change.onForFrames = new[] { shown };
+            change.offForFrames = new[] { hidden };
+            forFrames.activeChange = change;
+            ai = new GameObject("Robot").AddComponent<UtilityAI>();
+            chain = Chain("Main",
+                Event<DeactivateAIEvent>(e => e.UtilityAI = ai),
+                forFrames,
+                Event<HasTokenConditionStoryEvent>(e => e.token = "Rewind"),
+                Event<RewindStoryChainStoryEvent>());
+        });
+        SceneManager.LoadScene("Bedroom");
+        Engine.Frames(2);
+        Assert.False(ai.enabled);
+        Assert.Equal(1, chain.currentIndex);
+        Assert.True(shown.activeSelf);
+        Assert.False(hidden.activeSelf);
+        Engine.Frames(4);
+        Assert.Equal(2, chain.currentIndex);
+
+        Tokens.AddToken("Rewind");
+        Engine.Frame();
+        Assert.False(shown.activeSelf);
+        Assert.True(hidden.activeSelf);
+    }
+}
