@@ -1,16 +1,20 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The start: does Unity's part. Loads the main menu, starts a new game in slot 0 (or continues the saved one),
-/// plays a little in the first level, whose story waits on a token and then on a second visit, and quits,
-/// which saves. Run it again to continue where it left off.
+/// and plays in the first level: taps the painting (Bertram walks over and looks at it), the key (he picks it up)
+/// and the floor; gives a story token and counts a visit; then quits, which saves. Run it again to continue.
 /// </summary>
 public static class Program
 {
     static StoryEventManager story;
     static int storyIndex = -2;
+    static Character bertram;
+    static bool walking;
+    static string subtitle = "";
 
     public static void Main()
     {
@@ -34,9 +38,16 @@ public static class Program
 
         var tokens = TokenManager.instance;
         var counters = CounterManager.instance;
-        Console.WriteLine("Restored: token MetWife " + (tokens.HasToken("MetWife") ? "held" : "not held") + ", counter Visits = " + counters.GetCounterAmount("Visits"));
+        bertram = CharacterManager.instance.interactiveCharacter;
+        Console.WriteLine("Restored: token MetWife " + (tokens.HasToken("MetWife") ? "held" : "not held") + ", counter Visits = " + counters.GetCounterAmount("Visits") + ", Bertram carries " + Carried());
         story = UnityEngine.Object.FindObjectOfType<StoryEventManager>();
-        Run(1);
+        Run(60);
+
+        Tap("the painting", GameObject.Find("Painting").transform.position, 8f);
+        if (GameObject.Find("KeyItem").GetComponent<SpriteRenderer>().enabled)
+            Tap("the key", GameObject.Find("KeyItem").transform.position, 8f);
+        Tap("the floor", new Vector2(-4f, 1.5f), 5f);
+        Console.WriteLine("Bertram carries " + Carried());
 
         if (!tokens.HasToken("MetWife"))
         {
@@ -53,12 +64,38 @@ public static class Program
         Console.WriteLine("Quit: game saved in " + PlayerPrefs.GetString(SerialisationManager.lastActiveSaveGameKey) + " (" + Application.persistentDataPath + ")");
     }
 
-    /// <summary>Runs frames, printing the story's progress.</summary>
+    static string Carried()
+    {
+        var items = InventoryManager.instance.currentInventory.items.Select(i => i.nameLocalisationKey).ToArray();
+        return items.Length == 0 ? "nothing" : string.Join(", ", items);
+    }
+
+    /// <summary>A tap as the player makes it: press and release over the point, then time to play it out.</summary>
+    static void Tap(string what, Vector2 world, float seconds)
+    {
+        Console.WriteLine("Tap on " + what + " at " + world);
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Input.SetMouse(screen, true);
+        Run(1);
+        Input.SetMouse(screen, false);
+        Run(Mathf.CeilToInt(seconds / Engine.timeStep));
+    }
+
+    /// <summary>Runs frames, printing what the game does: walks, subtitles, the story's progress.</summary>
     static void Run(int frames)
     {
         for (int i = 0; i < frames; i++)
         {
             Engine.Frame();
+            if (bertram != null && bertram.mover.isMoving != walking)
+            {
+                walking = bertram.mover.isMoving;
+                if (!walking) Console.WriteLine("Bertram walked to " + bertram.transform.GetPosition2D());
+            }
+            var label = GameObject.FindGameObjectWithTag("Dialogue");
+            string text = label != null ? label.GetComponent<UILabel>().text : "";
+            if (text != subtitle && text != "") Console.WriteLine("Bertram says: \"" + text + "\"");
+            subtitle = text;
             if (story == null || story.currentIndex == storyIndex && !story.finished) continue;
             storyIndex = story.currentIndex;
             Console.WriteLine(story.finished

@@ -1,14 +1,47 @@
+using System;
+using System.Collections.Generic;
+using Spine;
+using Spine.Unity;
+using Tortatro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 /// <summary>
 /// What the scene files and assets hold: each scene's objects, built from the game's own classes.
+/// The art is blank placeholders.
 /// </summary>
 public static class Scenes
 {
+    static SkeletonDataAsset bertramSkeleton;
+    static GameObject highlightPrefab, inventoryItemPrefab;
+    static InventoryDatabase items;
+    static TextAsset english;
+
     public static void Register()
     {
-        // story events are assets: made once, shared by every load of their level
+        // assets: made once, shared by every load of a scene
+        bertramSkeleton = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+        bertramSkeleton.skeletonData = new SkeletonData();
+        foreach (var anim in new[] { "Idle_E", "Walk_N", "Walk_NE", "Walk_E", "Walk_S", "Walk_W", "Walk_NW", "Run_E" })
+            bertramSkeleton.skeletonData.animations.Add(new Spine.Animation(anim, 1f));
+
+        highlightPrefab = new GameObject("Highlight", typeof(TouchPromptCircle));
+        new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(highlightPrefab.transform);
+        Resources.Add("Prefabs/Highlight", highlightPrefab);
+        inventoryItemPrefab = new GameObject("InventoryItem", typeof(BoxCollider), typeof(UI2DSprite), typeof(InventoryGUIItem));
+        Resources.Add("Prefabs/InventoryItem", inventoryItemPrefab);
+
+        items = ScriptableObject.CreateInstance<InventoryDatabase>();
+        items.items.Add(new InventoryItem { nameLocalisationKey = "Key", sprite = Art("Key"), inspectLocalisationKey = "KeyInspect" });
+        english = new TextAsset(string.Join("\n",
+            "PaintingLook = A portrait of my wife. She never liked it.",
+            "PaintingLookAgain = Still her.",
+            "KeyPickUp = A key! I'll take that.",
+            "KeyInspect = A small brass key.")) { name = "English" };
+
+        var paintingLines = Lines("PaintingLook");
+        var paintingAgain = Lines("PaintingLookAgain");
+        var keyLines = Lines("KeyPickUp");
         var wifeRoomStory = new StoryEvent[]
         {
             Event<HasTokenConditionStoryEvent>(e => e.token = "MetWife"),
@@ -21,13 +54,30 @@ public static class Scenes
         SceneManager.AddScene("BertramWifeRoom", () =>
         {
             Level();
+            Core();
+            Floor(new Vector2(-6f, -4f), new Vector2(6f, -4f), new Vector2(6f, 0f), new Vector2(0f, 0f), new Vector2(0f, 2f), new Vector2(-6f, 2f));
+            Character("Bertram", new Vector3(-4f, -3f, 0f));
+
+            var painting = Hotspot<UseItemInteraction>("Painting", new Vector3(-3f, 3f, 0f));
+            painting.pointToWalkToOffset = new Vector2(0f, -2f);
+            painting.interactDialogue = paintingLines;
+            painting.furtherInteractDialogue = paintingAgain;
+
+            var key = new GameObject("KeyItem");
+            key.transform.position = new Vector3(4f, -2f, 0f);
+            key.AddComponent<SpriteRenderer>().sprite = Art("Key");
+            key.AddComponent<SpriteStateHandler>().serialisationGuid = "KeyItemSprite";
+            var pickUp = Hotspot<PickUpItemInteraction>(key, "KeyItem");
+            pickUp.itemNameLocalisationKey = "Key";
+            pickUp.dialogue = keyLines;
+
             var story = new GameObject("WifeRoomStory").AddComponent<StoryEventManager>();
             story.serialisationGuid = "WifeRoomStory";
             story.events.AddRange(wifeRoomStory);
         });
     }
 
-    /// <summary>The managers every level holds.</summary>
+    /// <summary>The save managers every level holds.</summary>
     public static void Level()
     {
         new GameObject("SerialisationManager").AddComponent<SerialisationManager>();
@@ -36,7 +86,118 @@ public static class Scenes
         managers.AddComponent<CounterManager>().GenerateSerialisationGuid();
     }
 
-    static T Event<T>(System.Action<T> setup) where T : StoryEvent
+    /// <summary>The camera, the GUI and the managers of characters, taps, dialogue, highlights and the inventory.</summary>
+    public static void Core()
+    {
+        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        camera.AddComponent<Camera>();
+
+        var uiRoot = new GameObject("UI Root");
+        var uiCamera = new GameObject("UICamera", typeof(Camera), typeof(UICamera));
+        uiCamera.transform.SetParent(uiRoot.transform);
+        var subtitle = new GameObject("Subtitle", typeof(UILabel), typeof(UILocalize)) { tag = "Dialogue" };
+        subtitle.transform.SetParent(uiRoot.transform);
+        new GameObject("Localization").AddComponent<Localization>().languages = new[] { english };
+
+        var managers = new GameObject("GameManagers");
+        managers.AddComponent<InventoryManager>().GenerateSerialisationGuid();
+        managers.GetComponent<InventoryManager>().databases.Add(items);
+        managers.AddComponent<TouchManager>();
+        managers.AddComponent<DialogueManager>();
+        managers.AddComponent<ConversationTimelineManager>();
+        managers.AddComponent<NguiInputDisabler>();
+        managers.AddComponent<MusicController>();
+        var highlights = managers.AddComponent<HighlightManager>();
+        highlights.walkHighlightPrefab = highlightPrefab.GetComponent<TouchPromptCircle>();
+        highlights.standardHighlightCategoryName = "Ring";
+        highlights.highlightCategories.Add(new HighlightManager.HighlightCategory { interactionTypeName = "Ring", highlightPrefab = highlights.walkHighlightPrefab });
+        new GameObject("CharacterManager").AddComponent<CharacterManager>();
+
+        var inventory = new GameObject("InventoryGUI", typeof(InventoryGUIPositioner));
+        inventory.transform.SetParent(uiRoot.transform);
+        var slide = new GameObject("InventorySlide");
+        slide.transform.SetParent(inventory.transform);
+        new GameObject("ItemGrid", typeof(UIGrid)).transform.SetParent(slide.transform);
+        var gui = inventory.AddComponent<InventoryGUI>();
+        gui.GenerateSerialisationGuid();
+        gui.guiItemPrefab = inventoryItemPrefab.GetComponent<InventoryGUIItem>();
+        gui.uiCamera = uiCamera.GetComponent<UICamera>();
+        gui.hoverHighlight = new GameObject("HoverHighlight").AddComponent<UI2DSprite>();
+        gui.hoverHighlight.transform.SetParent(inventory.transform);
+    }
+
+    /// <summary>The walkable area: a polygon on the floor.</summary>
+    public static GameObject Floor(params Vector2[] outline)
+    {
+        var floor = new GameObject("Floor");
+        floor.AddComponent<PolygonCollider2D>().points = outline;
+        floor.AddComponent<PolygonGraphContainer>();
+        return floor;
+    }
+
+    /// <summary>A character as its prefab holds it: body (Spine), head with its talking sprite.</summary>
+    public static Character Character(string name, Vector3 position)
+    {
+        var root = new GameObject(name);
+        root.transform.position = position;
+        var character = root.AddComponent<Character>();
+        character.serialisationGuid = name;
+        root.AddComponent<CharacterStateMachine>();
+        root.AddComponent<CharacterMover>();
+        root.AddComponent<CharacterAnimationController>();
+        root.GetComponent<CharacterHeading>().serialisationGuid = name + "Heading";
+        root.AddComponent<IdleStateAnimator>();
+        root.AddComponent<MoveStateAnimator>();
+        root.AddComponent<TalkStateAnimator>();
+
+        var body = new GameObject("Body");
+        body.transform.SetParent(root.transform, false);
+        body.AddComponent<SkeletonAnimation>().skeletonDataAsset = bertramSkeleton;
+        body.AddComponent<SpineBodyAnimator>();
+        body.AddComponent<MeshStateHandler>();
+
+        var head = new GameObject("Head", typeof(FrontBackHead));
+        head.transform.SetParent(root.transform, false);
+        var talkSprite = new GameObject("TalkSprite", typeof(SpriteRenderer), typeof(Animator), typeof(Lipsync2DAnimator));
+        talkSprite.transform.SetParent(head.transform, false);
+        return character;
+    }
+
+    public static T Hotspot<T>(string name, Vector3 position) where T : Interaction
+    {
+        var go = new GameObject(name);
+        go.transform.position = position;
+        return Hotspot<T>(go, name);
+    }
+
+    public static T Hotspot<T>(GameObject go, string guid) where T : Interaction
+    {
+        go.AddComponent<BoxCollider2D>();
+        var interaction = go.AddComponent<T>();
+        interaction.serialisationGuid = guid;
+        interaction.walkToBeforeInteracting = true;
+        return interaction;
+    }
+
+    /// <summary>A dialogue of one sentence per key, two seconds each.</summary>
+    public static Dialogue Lines(params string[] keys)
+    {
+        var dialogue = ScriptableObject.CreateInstance<Dialogue>();
+        foreach (var key in keys)
+            dialogue.sentences.Add(new Dialogue.Sentence { localisationKey = key, duration = 2f });
+        return dialogue;
+    }
+
+    /// <summary>A blank placeholder for missing art.</summary>
+    public static Sprite Art(string name)
+    {
+        var sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
+        sprite.name = name;
+        return sprite;
+    }
+
+    static T Event<T>(Action<T> setup) where T : StoryEvent
     {
         var storyEvent = ScriptableObject.CreateInstance<T>();
         storyEvent.name = typeof(T).Name;

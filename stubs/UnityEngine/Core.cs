@@ -212,6 +212,12 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
+    public class TextAsset : Object
+    {
+        public string text { get; private set; }
+        public TextAsset(string text) { this.text = text; }
+    }
+
     public class Texture : Object
     {
         public int width { get; set; }
@@ -236,6 +242,7 @@ namespace UnityEngine
         public Material material { get { return shared ?? (shared = new Material { name = name }); } set { shared = value; } }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public class MeshRenderer : Renderer { }

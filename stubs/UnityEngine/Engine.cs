@@ -37,7 +37,12 @@ namespace UnityEngine
 
     public static partial class Resources
     {
-        public static void Add(string path, Object asset) { assets[path] = asset; }
+        /// <summary>Registers an asset; a GameObject becomes a prefab: out of the world, ready to Instantiate.</summary>
+        public static void Add(string path, Object asset)
+        {
+            assets[path] = asset;
+            if (asset is GameObject) Runtime.MakeAsset((GameObject)asset);
+        }
         internal static void Clear() { assets.Clear(); }
     }
 

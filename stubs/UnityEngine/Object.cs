@@ -64,7 +64,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool active = true;
+        internal bool active = true, asset;
         internal string scene;
         readonly Transform t;
         string objectTag = "Untagged";

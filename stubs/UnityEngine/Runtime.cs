@@ -87,6 +87,7 @@ namespace UnityEngine
 
         static void Wake(Component c)
         {
+            if (c.owner.asset) return;
             if (loading) { pendingAwake.Add(c); return; }
             if (c.destroyed || c.awoken || !c.owner.activeInHierarchy) return;
             c.awoken = true;
@@ -114,7 +115,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject g, List<GameObject> before)
         {
-            if (loading) return;
+            if (loading || g.asset) return;
             var after = ActiveIn(g);
             foreach (var o in before.Except(after))
                 foreach (var c in o.components.ToArray())
@@ -137,6 +138,17 @@ namespace UnityEngine
             if (!loading && b.awoken && !b.destroyed && b.owner.activeInHierarchy) Send(b, value ? "OnEnable" : "OnDisable");
         }
 
+        /// <summary>A GameObject registered as an asset (a prefab) leaves the world: it never wakes and is never found.</summary>
+        internal static void MakeAsset(GameObject g)
+        {
+            foreach (var o in Subtree(g))
+            {
+                o.asset = true;
+                objects.Remove(o);
+                foreach (var c in o.components) { components.Remove(c); pendingAwake.Remove(c); }
+            }
+        }
+
         internal static void DontDestroyOnLoad(Object target)
         {
             GameObject g = target is Component ? ((Component)target).gameObject : target as GameObject;
@@ -157,9 +169,16 @@ namespace UnityEngine
                 && t.Assembly != typeof(object).Assembly && t.GetConstructor(Fields & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null;
         }
 
+        /// <summary>The engine's own base classes: no messages or serialized fields are looked up on them.</summary>
+        static bool IsEngineBase(Type t)
+        {
+            return t == null || t == typeof(object) || t == typeof(Object) || t == typeof(Component) || t == typeof(Behaviour)
+                || t == typeof(MonoBehaviour) || t == typeof(ScriptableObject);
+        }
+
         static IEnumerable<FieldInfo> GameFields(Type type)
         {
-            for (Type t = type; t != null && t.Assembly != typeof(Runtime).Assembly && t != typeof(object); t = t.BaseType)
+            for (Type t = type; !IsEngineBase(t); t = t.BaseType)
                 foreach (var f in t.GetFields(Fields)) if (IsSerialized(f)) yield return f;
         }
 
@@ -243,7 +262,7 @@ namespace UnityEngine
                 bool engine = t.Assembly == typeof(Runtime).Assembly;
                 foreach (var f in t.GetFields(Fields))
                 {
-                    if (f.IsInitOnly || f.IsLiteral) continue;
+                    if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) continue;
                     if (engine ? t == typeof(Object) || t == typeof(Component) : !IsSerialized(f)) continue;
                     f.SetValue(dst, CloneValue(f.GetValue(src), map, engine));
                 }
@@ -281,7 +300,7 @@ namespace UnityEngine
             string key = type.FullName + ":" + name + ":" + args;
             MethodInfo found;
             if (methods.TryGetValue(key, out found)) return found;
-            for (Type t = type; found == null && t != null && t.Assembly != typeof(Runtime).Assembly; t = t.BaseType)
+            for (Type t = type; found == null && !IsEngineBase(t); t = t.BaseType)
                 found = t.GetMethods(Fields & ~BindingFlags.Static).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args);
             methods[key] = found;
             return found;

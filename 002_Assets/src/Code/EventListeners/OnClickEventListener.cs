@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using jalmeTo;
+using JalviVo;
 
 [RequireComponent(typeof(ModularInteraction))]
 public abstract class OnClickEventListener : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using jalmeTo;
+using JalviVo;
 
 public delegate void OnWrongItemUsed(string itemName, ref bool handled);
 

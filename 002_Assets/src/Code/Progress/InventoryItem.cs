@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using jalmeTo;
+using JalviVo;
 
 [Serializable]
 public class InventoryItem {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using jalmeTo;
+using JalviVo;
 
 public class InventoryManager : SerialisationBehaviour {
 

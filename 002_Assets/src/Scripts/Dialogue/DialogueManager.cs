@@ -33,7 +33,7 @@ public class DialogueManager : MonoBehaviour
     /// A list of mappings for audio according to a sentences key.
     /// </summary>
     public List<DialogueAudioMappingContainer> audioContainers;
-    public List<Unigayo.LipsyncSequenceDatabase> lipsyncDatabases;
+    public List<Tortatro.LipsyncSequenceDatabase> lipsyncDatabases;
     private AudioPlayer audioPlayer;
 
     private List<System.Action> callbackList = new List<System.Action>();
@@ -203,9 +203,9 @@ public class DialogueManager : MonoBehaviour
 
                 if(sentence.mood != DialogueMood.Body)
                 {
-                    foreach(Unigayo.LipsyncSequenceDatabase database in lipsyncDatabases)
+                    foreach(Tortatro.LipsyncSequenceDatabase database in lipsyncDatabases)
                     {
-                        Unigayo.LipsyncSequence sequence = database.GetSequence(sentence.localisationKey);
+                        Tortatro.LipsyncSequence sequence = database.GetSequence(sentence.localisationKey);
                         if(sequence != null)
                         {
                             talkStateAnimator.PlayLipsyncSequence(sequence, duration);

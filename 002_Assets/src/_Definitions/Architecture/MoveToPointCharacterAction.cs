@@ -5,6 +5,7 @@ public class MoveToPointCharacterAction : CharacterAction {
 	Vector2 destination;
 	bool interruptable;
 	bool running;
+	bool silenceAutoWalk;
 
 	public System.Action onInterrupted;
 
@@ -15,6 +16,13 @@ public class MoveToPointCharacterAction : CharacterAction {
 
 		// Register & start the reaching the destination animation
 		onDoneEvent += OnReachedDestination;
+	}
+
+	/// <summary>
+	/// silenceAutoWalk: finish at once, without walking.
+	/// </summary>
+	public MoveToPointCharacterAction (Character character, Vector2 destination, bool activateColliders, bool silenceAutoWalk, bool interruptable = true) : this(character, destination, interruptable) {
+		this.silenceAutoWalk = silenceAutoWalk;
 	}
 
 	public override bool Interuptable {
@@ -28,7 +36,7 @@ public class MoveToPointCharacterAction : CharacterAction {
 		if (!character.visible)
 			return;
 
-		if (character.mover.VarantsMove(destination)) {	
+		if (!silenceAutoWalk && character.mover.VarantsMove(destination)) {	
 			if (running) {			
 				character.animationController.ChangeState(CharacterAnimationState.Running);
 				character.mover.MoveToPoint(destination, OnDone, true);

@@ -6,6 +6,11 @@ public class SpeakCharacterAction : CharacterAction {
 
 	public SpeakCharacterAction(Character character, Dialogue dialogue) : base(character) {
 		this.dialogue = dialogue;
+		onDoneEvent += OnSpoken;
+	}
+
+	void OnSpoken() {
+		character.animationController.ChangeState(CharacterAnimationState.Idle);
 	}
 
 	public override void Execute() {

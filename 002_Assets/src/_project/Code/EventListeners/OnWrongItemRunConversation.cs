@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using jalmeTo;
+using JalviVo;
 using System;
 
 public class OnWrongItemRunConversation : OnWrongItemEventListener {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using jalmeTo;
+using JalviVo;
 
 public class SwapViewInteraction : Interaction {
 

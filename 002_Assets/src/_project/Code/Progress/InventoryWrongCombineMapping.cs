@@ -1,5 +1,5 @@
 using System;
-using jalmeTo;
+using JalviVo;
 
 [Serializable]
 public class InventoryWrongCombineMapping

@@ -422,7 +422,7 @@ public abstract class Interaction : SerialisationBehaviour
     public override bool IsSingleInstance { get { return false; } }
     #region Enums
 
-    public enum Highlight { Default, Ring, ExitUp, ExitDown, ExitLeft, ExitRight, StairsUp, StairsDown, SwapView, Speech, GavinLift, GavinPlace, GavinClick, Hidden, Aim };
+    public enum Highlight { Default, ClickAndHover = Default, Ring, ExitUp, ExitDown, ExitLeft, ExitRight, StairsUp, StairsDown, SwapView, Speech, GavinLift, GavinPlace, GavinClick, Hidden, Aim };
 
     #endregion
 

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the level's music; while any duck token is held (a dialogue runs) it plays at duckVolume.
+/// </summary>
+[RequireComponent(typeof(AudioSource))]
+public class MusicController : MonoBehaviour
+{
+	public float volume = 1f;
+	public float duckVolume = 0.3f;
+
+	TokenCounter duckTokens = new TokenCounter();
+
+	public static MusicController playingInstance { get; private set; }
+
+	void Awake()
+	{
+		playingInstance = this;
+	}
+
+	void Start()
+	{
+		AudioSource source = GetComponent<AudioSource>();
+		source.loop = true;
+		source.Play();
+	}
+
+	void Update()
+	{
+		GetComponent<AudioSource>().volume = duckTokens.Empty ? volume : duckVolume;
+	}
+
+	public TokenCounter.Token AddDuckToken()
+	{
+		return duckTokens.AddToken();
+	}
+
+	public void RemoveDuckToken(TokenCounter.Token token)
+	{
+		duckTokens.RemoveToken(token);
+	}
+}
