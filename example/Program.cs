@@ -6,7 +6,8 @@ using UnityEngine.SceneManagement;
 /// <summary>
 /// The start: does Unity's part. Loads the main menu, starts a new game in slot 0 (or continues the saved one),
 /// and plays in the first level: taps the painting (Bertram walks over and looks at it), the key (he picks it up)
-/// and the floor; gives a story token and counts a visit; then quits, which saves. Run it again to continue.
+/// and the floor; gives a story token and counts a visit; then goes through the door into the hall, where the story
+/// walks him in; then quits, which saves. Run it again to continue (from the hall, back through its door).
 /// </summary>
 public static class Program
 {
@@ -33,14 +34,17 @@ public static class Program
             Console.WriteLine("Main menu: new game in slot 0");
             SaveGameInfoHandler.instance.ResetAndLoadNewGame(0);
         }
-        Run(2);
-        Console.WriteLine("Scene loaded: " + Application.loadedLevelName);
+        Enter();
 
+        if (Application.loadedLevelName == "Hall")
+        {
+            Run(60);
+            Tap("the hall's door", GameObject.Find("HallDoor").transform.position, 0f);
+            Enter();
+        }
         var tokens = TokenManager.instance;
         var counters = CounterManager.instance;
-        bertram = CharacterManager.instance.interactiveCharacter;
         Console.WriteLine("Restored: token MetWife " + (tokens.HasToken("MetWife") ? "held" : "not held") + ", counter Visits = " + counters.GetCounterAmount("Visits") + ", Bertram carries " + Carried());
-        story = UnityEngine.Object.FindObjectOfType<StoryEventManager>();
         Run(60);
 
         Tap("the painting", GameObject.Find("Painting").transform.position, 8f);
@@ -60,8 +64,24 @@ public static class Program
         Run(60);
         Console.WriteLine("Counters: Kisses = " + counters.GetCounterAmount("Kisses") + ", Days = " + counters.GetCounterAmount("Days"));
 
+        Tap("the door", GameObject.Find("RoomDoor").transform.position, 0f);
+        Enter();
+
         Engine.Quit();
         Console.WriteLine("Quit: game saved in " + PlayerPrefs.GetString(SerialisationManager.lastActiveSaveGameKey) + " (" + Application.persistentDataPath + ")");
+    }
+
+    /// <summary>After a door: the new level's character and story, and time to walk in.</summary>
+    static void Enter()
+    {
+        Run(1);
+        Console.WriteLine("Scene loaded: " + Application.loadedLevelName);
+        bertram = CharacterManager.instance.interactiveCharacter;
+        story = UnityEngine.Object.FindObjectOfType<StoryEventManager>();
+        storyIndex = -2;
+        Run(2);
+        Console.WriteLine("Bertram is at " + bertram.transform.GetPosition2D());
+        Run(300);
     }
 
     static string Carried()
@@ -78,7 +98,7 @@ public static class Program
         Input.SetMouse(screen, true);
         Run(1);
         Input.SetMouse(screen, false);
-        Run(Mathf.CeilToInt(seconds / Engine.timeStep));
+        Run(1 + Mathf.CeilToInt(seconds / Engine.timeStep));
     }
 
     /// <summary>Runs frames, printing what the game does: walks, subtitles, the story's progress.</summary>

@@ -22,7 +22,7 @@ public static class Scenes
         // assets: made once, shared by every load of a scene
         bertramSkeleton = ScriptableObject.CreateInstance<SkeletonDataAsset>();
         bertramSkeleton.skeletonData = new SkeletonData();
-        foreach (var anim in new[] { "Idle_E", "Walk_N", "Walk_NE", "Walk_E", "Walk_S", "Walk_W", "Walk_NW", "Run_E" })
+        foreach (var anim in new[] { "Idle_E", "Walk_N", "Walk_NE", "Walk_E", "Walk_S", "Walk_W", "Walk_NW", "Run_E", "Carrying_E" })
             bertramSkeleton.skeletonData.animations.Add(new Spine.Animation(anim, 1f));
 
         highlightPrefab = new GameObject("Highlight", typeof(TouchPromptCircle));
@@ -42,6 +42,12 @@ public static class Scenes
         var paintingLines = Lines("PaintingLook");
         var paintingAgain = Lines("PaintingLookAgain");
         var keyLines = Lines("KeyPickUp");
+        var hallStory = new StoryEvent[]
+        {
+            Event<EnteredFromSceneStoryEvent>(e => e.previousScene = "BertramWifeRoom"),
+            Event<WalkStoryEvent>(e => e.destination = new Vector2(3f, -1f)),
+            Event<RewindStoryChainStoryEvent>(e => { }),
+        };
         var wifeRoomStory = new StoryEvent[]
         {
             Event<HasTokenConditionStoryEvent>(e => e.token = "MetWife"),
@@ -71,9 +77,17 @@ public static class Scenes
             pickUp.itemNameLocalisationKey = "Key";
             pickUp.dialogue = keyLines;
 
-            var story = new GameObject("WifeRoomStory").AddComponent<StoryEventManager>();
-            story.serialisationGuid = "WifeRoomStory";
-            story.events.AddRange(wifeRoomStory);
+            Door("RoomDoor", new Vector3(5.5f, -1f, 0f), "Hall", new Vector2(-0.5f, 0f), new Vector2(-2f, 0f));
+            Story("WifeRoomStory", wifeRoomStory);
+        });
+        SceneManager.AddScene("Hall", () =>
+        {
+            Level();
+            Core();
+            Floor(new Vector2(-6f, -3f), new Vector2(6f, -3f), new Vector2(6f, 1f), new Vector2(-6f, 1f));
+            Character("Bertram", new Vector3(0f, -2f, 0f));
+            Door("HallDoor", new Vector3(-5.5f, 0f, 0f), "BertramWifeRoom", new Vector2(0.5f, -1f), new Vector2(2f, -1f));
+            Story("HallStory", hallStory);
         });
     }
 
@@ -127,6 +141,24 @@ public static class Scenes
         gui.hoverHighlight.transform.SetParent(inventory.transform);
     }
 
+    /// <summary>A door to another level: the character walks to it to leave, and walks in from it on arrival.</summary>
+    public static EnterOtherSceneInteraction Door(string name, Vector3 position, string otherScene, Vector2 entryPoint, Vector2 walkIn)
+    {
+        var door = Hotspot<EnterOtherSceneInteraction>(name, position);
+        door.otherSceneName = otherScene;
+        door.pointToWalkToOffset = entryPoint;
+        door.OnEnterSceneWalkToOffset = walkIn;
+        return door;
+    }
+
+    public static StoryEventManager Story(string guid, params StoryEvent[] events)
+    {
+        var story = new GameObject(guid).AddComponent<StoryEventManager>();
+        story.serialisationGuid = guid;
+        story.events.AddRange(events);
+        return story;
+    }
+
     /// <summary>The walkable area: a polygon on the floor.</summary>
     public static GameObject Floor(params Vector2[] outline)
     {
@@ -154,7 +186,7 @@ public static class Scenes
         var body = new GameObject("Body");
         body.transform.SetParent(root.transform, false);
         body.AddComponent<SkeletonAnimation>().skeletonDataAsset = bertramSkeleton;
-        body.AddComponent<SpineBodyAnimator>();
+        body.AddComponent<SpineBodyAnimator>().serialisationGuid = name + "Body";
         body.AddComponent<MeshStateHandler>();
 
         var head = new GameObject("Head", typeof(FrontBackHead));
@@ -197,7 +229,7 @@ public static class Scenes
         return sprite;
     }
 
-    static T Event<T>(Action<T> setup) where T : StoryEvent
+    public static T Event<T>(Action<T> setup) where T : StoryEvent
     {
         var storyEvent = ScriptableObject.CreateInstance<T>();
         storyEvent.name = typeof(T).Name;

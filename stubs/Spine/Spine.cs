@@ -37,8 +37,23 @@ namespace Spine
         public Skin(string name) { Name = name; }
     }
 
+    public class SlotData
+    {
+        public string name;
+        public SlotData(string name) { this.name = name; }
+    }
+
+    /// <summary>A slot of a skeleton: what a part shows, tinted by its colour.</summary>
+    public class Slot
+    {
+        public SlotData Data { get; private set; }
+        public float r = 1f, g = 1f, b = 1f, a = 1f;
+        public Slot(SlotData data) { Data = data; }
+    }
+
     public class SkeletonData
     {
+        public readonly List<SlotData> slots = new List<SlotData>();
         public readonly List<Animation> animations = new List<Animation>();
         public readonly List<Skin> skins = new List<Skin>();
         public Animation FindAnimation(string animationName) { return animations.Find(a => a.name == animationName); }
@@ -49,7 +64,12 @@ namespace Spine
         public SkeletonData data { get; private set; }
         public Skin skin { get; private set; }
         public bool flipX { get; set; }
-        public Skeleton(SkeletonData data) { this.data = data; }
+        public List<Slot> Slots { get; private set; }
+        public Skeleton(SkeletonData data)
+        {
+            this.data = data;
+            Slots = data.slots.ConvertAll(s => new Slot(s));
+        }
         public void SetSkin(string skinName)
         {
             Skin found = data.skins.Find(s => s.Name == skinName);

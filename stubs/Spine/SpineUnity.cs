@@ -38,6 +38,17 @@ namespace Spine.Unity
         }
     }
 
+    public static class SkeletonExtensions
+    {
+        public static void SetColor(this Slot slot, Color color)
+        {
+            slot.r = color.r;
+            slot.g = color.g;
+            slot.b = color.b;
+            slot.a = color.a;
+        }
+    }
+
     public class SkeletonAnimation : SkeletonRenderer
     {
         [NonSerialized] public Spine.AnimationState state;

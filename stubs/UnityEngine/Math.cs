@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): vectors, rotations, colours, curves and maths helpers.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -308,6 +310,47 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+    }
+
+    public struct GradientColorKey
+    {
+        public Color color;
+        public float time;
+        public GradientColorKey(Color col, float time) { color = col; this.time = time; }
+    }
+
+    public struct GradientAlphaKey
+    {
+        public float alpha, time;
+        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
+    }
+
+    /// <summary>Colours along 0..1, interpolated between keys; times outside (or NaN) are clamped.</summary>
+    [Serializable]
+    public class Gradient
+    {
+        GradientColorKey[] colors = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+        GradientAlphaKey[] alphas = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { colors = colorKeys; alphas = alphaKeys; }
+
+        public Color Evaluate(float time)
+        {
+            time = float.IsNaN(time) ? 0f : Mathf.Clamp01(time);
+            Color c = Sample(colors.Select(k => new KeyValuePair<float, Color>(k.time, k.color)).ToList(), time);
+            c.a = Sample(alphas.Select(k => new KeyValuePair<float, Color>(k.time, new Color(k.alpha, 0f, 0f))).ToList(), time).r;
+            return c;
+        }
+
+        static Color Sample(List<KeyValuePair<float, Color>> keys, float time)
+        {
+            keys.Sort((a, b) => a.Key.CompareTo(b.Key));
+            if (time <= keys[0].Key) return keys[0].Value;
+            for (int i = 1; i < keys.Count; i++)
+                if (time <= keys[i].Key)
+                    return Color.Lerp(keys[i - 1].Value, keys[i].Value, (time - keys[i - 1].Key) / (keys[i].Key - keys[i - 1].Key));
+            return keys[keys.Count - 1].Value;
+        }
     }
 
     [Serializable]

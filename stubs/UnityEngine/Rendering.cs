@@ -68,15 +68,86 @@ namespace UnityEngine
         }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public string stringParameter { get; set; } = "";
+        public int intParameter { get; set; }
+        public float floatParameter { get; set; }
+        public float time { get; set; }
+    }
 
-    /// <summary>Keeps the state it is told to play; states and clips are art and are not run.</summary>
+    public struct AnimatorStateInfo
+    {
+        internal string name;
+        public bool IsName(string name) { return this.name == name; }
+    }
+
+    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+
+    /// <summary>A placeholder clip: a name, a length and the events it calls on the way.</summary>
+    public sealed class AnimationClip : Object
+    {
+        public float length { get; set; }
+        public WrapMode wrapMode { get; set; }
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public RuntimeAnimatorController(params AnimationClip[] clips) { animationClips = clips; }
+        public AnimationClip[] animationClips { get; private set; }
+    }
+
+    /// <summary>Keeps its parameters, plays the state it is told to play (the controller's clip of that name) on
+    /// with time, and calls the clip's events by name on its object. Transitions are art and are not run.</summary>
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        AnimationClip clip;
+        float time;
         internal string stateName = "";
+
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer, float normalizedTime) { this.stateName = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            this.stateName = stateName;
+            clip = runtimeAnimatorController == null ? null : runtimeAnimatorController.animationClips.FirstOrDefault(c => c.name == stateName);
+            time = clip == null ? 0f : normalizedTime * clip.length;
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { name = stateName }; }
+
+        public void SetTrigger(string name) { parameters[name] = true; }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
+        public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
+        public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
+
+        internal void Advance(float delta)
+        {
+            if (clip == null || clip.length <= 0f) return;
+            float from = time, to = time + delta;
+            bool loop = clip.wrapMode == WrapMode.Loop;
+            foreach (var e in clip.events)
+                for (float t = e.time; t < to && (loop || t <= clip.length); t += clip.length)
+                {
+                    if (t >= from) Runtime.SendAnimationEvent(gameObject, e);
+                    if (!loop) break;
+                }
+            time = to;
+        }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
     }
 
     public sealed class AudioClip : Object

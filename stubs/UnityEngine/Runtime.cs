@@ -347,6 +347,20 @@ namespace UnityEngine
                 StartCoroutine((MonoBehaviour)target, (IEnumerator)result, name);
         }
 
+        /// <summary>An animation event calls its function on the object's scripts with the parameter its signature takes.</summary>
+        internal static void SendAnimationEvent(GameObject target, AnimationEvent e)
+        {
+            foreach (var c in target.components.OfType<MonoBehaviour>().ToList())
+            {
+                MethodInfo m = FindMethod(c.GetType(), e.functionName, 1);
+                Type p = m == null ? null : m.GetParameters()[0].ParameterType;
+                object arg = p == typeof(AnimationEvent) ? e : p == typeof(string) ? e.stringParameter : p == typeof(int) ? e.intParameter
+                    : p == typeof(float) ? (object)e.floatParameter : null;
+                object ignored;
+                if (!c.destroyed) TryCall(c, e.functionName, arg, out ignored);
+            }
+        }
+
         internal static void SendMessage(IEnumerable<GameObject> targets, string name, object value, SendMessageOptions options)
         {
             bool received = false;
@@ -533,6 +547,8 @@ namespace UnityEngine
             Phase("Update");
             RunCoroutines(false);
             RunInvocations();
+            foreach (var a in components.OfType<Animator>().ToArray())
+                if (!a.destroyed && a.isActiveAndEnabled) a.Advance(Time.deltaTime);
             Phase("LateUpdate");
             RunCoroutines(true);
             RunDestroys();

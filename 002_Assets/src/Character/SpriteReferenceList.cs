@@ -19,4 +19,16 @@ public class SpriteReferenceList : MonoBehaviour
         KeySpriteReference reference = list.references.Find(r => r.keySprite == key);
         return reference != null ? reference.sprite : null;
     }
+
+    public static string GetKeyFromReferenceList(GameObject go, Sprite sprite)
+    {
+        SpriteReferenceList list = go.GetComponent<SpriteReferenceList>();
+        if (list == null)
+        {
+            return string.Empty;
+        }
+
+        KeySpriteReference reference = list.references.Find(r => r.sprite == sprite);
+        return reference != null ? reference.keySprite : string.Empty;
+    }
 }

@@ -65,7 +65,6 @@ public class Character : SerialisationBehaviour
 		{
 			return;
 		}
-		setMeshState();
 		if(characterSkeleton != null)
 		{
 			characterSkeleton.enabled = state;
@@ -81,6 +80,7 @@ public class Character : SerialisationBehaviour
 		}
 		
 		visible = state;
+		setMeshState();
 	}
 
 	public CharacterStateMachine stateMachine {

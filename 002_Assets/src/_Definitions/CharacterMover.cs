@@ -81,6 +81,32 @@ public class CharacterMover : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Walks the points in turn, off the walkable area's paths.
+	/// </summary>
+	public void FollowHardcodedPath(Vector2[] path, Action onArrived)
+	{
+		route = new List<Vector2>(path);
+		this.onArrived = onArrived;
+		running = false;
+		isMoving = true;
+		FaceTowards(route[0]);
+	}
+
+	/// <summary>
+	/// Puts the character at the point at once (z stays); a hidden character reappears there.
+	/// </summary>
+	public void Teleport(Vector2 destination)
+	{
+		StopMovement();
+		transform.SetPosition2D(destination);
+		Character character = GetComponent<Character>();
+		if (character != null && !character.visible)
+		{
+			character.lastActivePosition = new Vector3(destination.x, destination.y, character.lastActivePosition.z);
+		}
+	}
+
+	/// <summary>
 	/// Stops where the character is; the arrival callback is dropped.
 	/// </summary>
 	public void StopMovement()

@@ -129,7 +129,6 @@ public class TalkStateAnimator : CharacterStateAnimator
 		else
 		{
 			lipsyncAnimator.SetMood(currentMood.ToString());
-			checkMood();
 		}
 	}
 

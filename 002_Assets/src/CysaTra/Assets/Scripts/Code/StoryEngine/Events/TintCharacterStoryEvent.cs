@@ -14,6 +14,7 @@ public class TintCharacterStoryEvent : StoryEvent
     public override void OnEventEnter()
     {
         progress = 0;
+        allSlots = character.GetComponentInChildren<SkeletonAnimation>().skeleton.Slots;
         OnEventUpdate();
     }
 
