@@ -58,7 +58,7 @@ public static class Program
             Console.WriteLine("Giving token MetWife");
             tokens.AddToken("MetWife");
         }
-        Run(1);
+        Run(Mathf.CeilToInt(7f / Engine.timeStep));
         counters.UpdateCounter("Visits");
         Console.WriteLine("Counter Visits updated to " + counters.GetCounterAmount("Visits"));
         Run(60);
@@ -82,6 +82,13 @@ public static class Program
         Run(2);
         Console.WriteLine("Bertram is at " + bertram.transform.GetPosition2D());
         Run(300);
+    }
+
+    /// <summary>Who is speaking: each character's subtitles have their own colour.</summary>
+    static string Speaker(Color subtitleColour)
+    {
+        var speaker = UnityEngine.Object.FindObjectsOfType<Character>().FirstOrDefault(c => c.dialogueColor == subtitleColour);
+        return speaker != null ? speaker.name : "Someone";
     }
 
     static string Carried()
@@ -114,7 +121,7 @@ public static class Program
             }
             var label = GameObject.FindGameObjectWithTag("Dialogue");
             string text = label != null ? label.GetComponent<UILabel>().text : "";
-            if (text != subtitle && text != "") Console.WriteLine("Bertram says: \"" + text + "\"");
+            if (text != subtitle && text != "") Console.WriteLine(Speaker(label.GetComponent<UILabel>().color) + " says: \"" + text + "\"");
             subtitle = text;
             if (story == null || story.currentIndex == storyIndex && !story.finished) continue;
             storyIndex = story.currentIndex;

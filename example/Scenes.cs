@@ -37,7 +37,10 @@ public static class Scenes
             "PaintingLook = A portrait of my wife. She never liked it.",
             "PaintingLookAgain = Still her.",
             "KeyPickUp = A key! I'll take that.",
-            "KeyInspect = A small brass key.")) { name = "English" };
+            "KeyInspect = A small brass key.",
+            "WifeHello = You're home early, Bertram.",
+            "BertramReply = I missed you, dear.",
+            "WifeKiss = Come here, you old fool.")) { name = "English" };
 
         var paintingLines = Lines("PaintingLook");
         var paintingAgain = Lines("PaintingLookAgain");
@@ -48,9 +51,15 @@ public static class Scenes
             Event<WalkStoryEvent>(e => e.destination = new Vector2(3f, -1f)),
             Event<RewindStoryChainStoryEvent>(e => { }),
         };
+        var greeting = Conversation(
+            Line("Wife", 0f, "WifeHello"),
+            Line("Bertram", 2f, "BertramReply"),
+            Line("Wife", 4f, "WifeKiss"));
+        greeting.name = "Greeting";
         var wifeRoomStory = new StoryEvent[]
         {
             Event<HasTokenConditionStoryEvent>(e => e.token = "MetWife"),
+            Event<ConversationStoryEvent>(e => e.conversation = greeting),
             Event<UpdateCounterStoryEvent>(e => e.counterName = "Kisses"),
             Event<CounterConditionStoryEvent>(e => { e.counterName = "Visits"; e.condition = CounterConditionStoryEvent.Condition.MoreThanOrEqual; e.amount = 2; }),
             Event<UpdateCounterStoryEvent>(e => e.counterName = "Days"),
@@ -63,6 +72,7 @@ public static class Scenes
             Core();
             Floor(new Vector2(-6f, -4f), new Vector2(6f, -4f), new Vector2(6f, 0f), new Vector2(0f, 0f), new Vector2(0f, 2f), new Vector2(-6f, 2f));
             Character("Bertram", new Vector3(-4f, -3f, 0f));
+            Character("Wife", new Vector3(-5.5f, -2f, 0f)).dialogueColor = new Color(1f, 0.6f, 0.8f);
 
             var painting = Hotspot<UseItemInteraction>("Painting", new Vector3(-3f, 3f, 0f));
             painting.pointToWalkToOffset = new Vector2(0f, -2f);
@@ -210,6 +220,34 @@ public static class Scenes
         interaction.serialisationGuid = guid;
         interaction.walkToBeforeInteracting = true;
         return interaction;
+    }
+
+    /// <summary>A conversation: its lines on one timeline per character.</summary>
+    public static Conversation Conversation(params KeyValuePair<string, ConversationTimelineEvent>[] lines)
+    {
+        var conversation = ScriptableObject.CreateInstance<Conversation>();
+        foreach (var line in lines)
+        {
+            var timeline = conversation.timelines.Find(t => t.characterName == line.Key);
+            if (timeline == null)
+            {
+                timeline = ScriptableObject.CreateInstance<ConversationTimeline>();
+                timeline.characterName = line.Key;
+                conversation.timelines.Add(timeline);
+            }
+            timeline.events.Add(line.Value);
+        }
+        return conversation;
+    }
+
+    /// <summary>A line of a conversation: the character says the key's sentence at the time, for two seconds.</summary>
+    public static KeyValuePair<string, ConversationTimelineEvent> Line(string character, float time, string key)
+    {
+        var line = ScriptableObject.CreateInstance<ConversationTimelineEvent>();
+        line.startTime = time;
+        line.duration = 2f;
+        line.dialogue = Lines(key);
+        return new KeyValuePair<string, ConversationTimelineEvent>(character, line);
     }
 
     /// <summary>A dialogue of one sentence per key, two seconds each.</summary>

@@ -1,15 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// A stretch of a conversation timeline: it starts at startTime, lasts duration, and is played by the
-/// character of its timeline.
+/// A line of a conversation timeline: at startTime the timeline's character says the dialogue, which takes duration.
+/// A line still being said when the conversation is interrupted stops at once.
 /// </summary>
-public abstract class ConversationTimelineEvent : ScriptableObject
+public class ConversationTimelineEvent : ScriptableObject
 {
 	[SerializeField]
 	float start;
 
 	public float duration;
+
+	public Dialogue dialogue;
+
+	Character speaker;
 
 	public float startTime
 	{
@@ -22,14 +26,20 @@ public abstract class ConversationTimelineEvent : ScriptableObject
 		get { return startTime + duration; }
 	}
 
-	/// <summary>
-	/// Starts the event: the conversation has reached its startTime.
-	/// </summary>
-	public virtual void Play(Character character)
+	public void Play(Character character)
 	{
+		speaker = character;
+		var speak = new SpeakCharacterAction(character, dialogue);
+		speak.onDoneEvent += () => speaker = null;
+		character.stateMachine.RunAction(speak);
 	}
 
-	public virtual void OnConversationInterupted(string characterName)
+	public void OnConversationInterupted(string characterName)
 	{
+		if (speaker != null)
+		{
+			DialogueManager.instance.ShowDialogue(CreateInstance<Dialogue>(), speaker);
+			speaker = null;
+		}
 	}
 }

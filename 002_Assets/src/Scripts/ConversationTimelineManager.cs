@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs conversations: every timeline's events start at their time, played by the timeline's character; when the
-/// last one ends, the conversation ends and the callback runs. A new conversation interrupts the running one.
+/// last one ends, the conversation ends and the callback runs. A new conversation interrupts the running one: its lines
+/// stop and it ends there.
 /// </summary>
 public class ConversationTimelineManager : MonoBehaviour
 {
@@ -15,6 +16,7 @@ public class ConversationTimelineManager : MonoBehaviour
 	public event Action onRunConversationEnded;
 
 	Conversation runningConversation;
+	Action runningCallback;
 
 	void Awake()
 	{
@@ -35,6 +37,7 @@ public class ConversationTimelineManager : MonoBehaviour
 	IEnumerator Run(Conversation conversation, Action onEnded)
 	{
 		runningConversation = conversation;
+		runningCallback = onEnded;
 		if (onRunConversationStarted != null)
 		{
 			onRunConversationStarted();
@@ -68,18 +71,20 @@ public class ConversationTimelineManager : MonoBehaviour
 		}
 
 		Ended();
-		if (onEnded != null)
-		{
-			onEnded();
-		}
 	}
 
 	void Ended()
 	{
+		Action callback = runningCallback;
 		runningConversation = null;
+		runningCallback = null;
 		if (onRunConversationEnded != null)
 		{
 			onRunConversationEnded();
+		}
+		if (callback != null)
+		{
+			callback();
 		}
 	}
 }

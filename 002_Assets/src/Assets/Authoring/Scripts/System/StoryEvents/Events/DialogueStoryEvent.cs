@@ -41,6 +41,9 @@ public class DialogueStoryEvent : StoryEvent
 
 	public override void OnEventEnter()
 	{
+		if (this.character != null) {
+			characterName = this.character.name.ToString();
+		}
 		Character character = CharacterManager.instance.GetCharacter(characterName);
 		SpeakCharacterAction action = new SpeakCharacterAction(character, dialogue);
 		action.onDoneEvent += EndEvent;
