@@ -9,50 +9,14 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Characters moved, animated, dressed and made to carry by the story, on a stage built as a level is.</summary>
-public class CharacterTests
+public class CharacterTests : StageTest
 {
-    Character bertram, gavin;
-    StoryEventManager chain;
-
-    public CharacterTests()
-    {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-        Scenes.Register();
-    }
-
-    static T E<T>(Action<T> setup) where T : StoryEvent { return Scenes.Event(setup); }
-
-    static StoryEvent Hold(string token) { return E<HasTokenConditionStoryEvent>(e => e.token = token); }
-
-    /// <summary>A level with Bertram at (0,0), Gavin at (2,0) on a wide floor; build adds the rest, then it loads.</summary>
-    void Stage(Func<StoryEvent[]> build)
-    {
-        SceneManager.AddScene("Stage", () =>
-        {
-            Scenes.Level();
-            Scenes.Core();
-            Scenes.Floor(new Vector2(-8f, -4f), new Vector2(8f, -4f), new Vector2(8f, 4f), new Vector2(-8f, 4f));
-            bertram = Scenes.Character("Bertram", Vector3.zero);
-            gavin = Scenes.Character("Gavin", new Vector3(2f, 0f, 0f));
-            chain = Scenes.Story("StageStory", build());
-        });
-        SceneManager.LoadScene("Stage");
-        Engine.Frames(2);
-    }
-
     static void Reload()
     {
         LevelLoadManager.LoadLevel("Hall");
         Engine.Frames(2);
         LevelLoadManager.LoadLevel("Stage");
         Engine.Frames(3);
-    }
-
-    static void Until(Func<bool> condition)
-    {
-        for (int i = 0; i < 600 && !condition(); i++) Engine.Frame();
-        Assert.True(condition());
     }
 
     static Spine.Animation Animation(Character c, string name, float duration, params Spine.Event[] events)
@@ -65,13 +29,6 @@ public class CharacterTests
     static Spine.Event SpineEvent(float time, string name) { return new Spine.Event(time, new Spine.EventData(name)); }
 
     static string Body(Character c) { return c.GetComponentInChildren<SkeletonAnimation>().state.GetCurrent(0).Animation.name; }
-
-    static T Add<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
 
     static SoundSource Sound(string name)
     {

@@ -4,37 +4,19 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Dialogues, conversations and the story events that run them, in a level built as the example's are.</summary>
-public class DialogueTests
+public class DialogueTests : StageTest
 {
-    Character bertram, gavin;
-    StoryEventManager chain;
     int started, ended;
 
-    public DialogueTests()
+    new void Stage(System.Func<StoryEvent[]> events = null)
     {
-        Engine.Reset();
-        PlayerPrefs.DeleteAll();
-        Scenes.Register();
-    }
-
-    void Stage(System.Func<StoryEvent[]> events = null)
-    {
-        SceneManager.AddScene("Stage", () =>
+        base.Stage(() =>
         {
-            Scenes.Level();
-            Scenes.Core();
-            Scenes.Floor(new Vector2(-8f, -4f), new Vector2(8f, -4f), new Vector2(8f, 4f), new Vector2(-8f, 4f));
-            bertram = Scenes.Character("Bertram", Vector3.zero);
-            gavin = Scenes.Character("Gavin", new Vector3(2f, 0f, 0f));
             gavin.dialogueColor = Color.green;
-            chain = Scenes.Story("StageStory", events == null ? new StoryEvent[0] : events());
+            return events == null ? new StoryEvent[0] : events();
         });
-        SceneManager.LoadScene("Stage");
-        Engine.Frames(2);
         DialogueManager.instance.onRunDialogueStarted += () => started++;
     }
-
-    static UILabel Subtitle { get { return GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>(); } }
 
     static Dialogue Say(string key, DialogueMood mood, float duration)
     {
