@@ -50,6 +50,7 @@ public static class Program
         Tap("the painting", GameObject.Find("Painting").transform.position, 8f);
         if (GameObject.Find("KeyItem").GetComponent<SpriteRenderer>().enabled)
             Tap("the key", GameObject.Find("KeyItem").transform.position, 8f);
+        Tap("the cupboard", GameObject.Find("Cupboard").transform.position, 3f);
         Tap("the floor", new Vector2(-4f, 1.5f), 5f);
         Console.WriteLine("Bertram carries " + Carried());
 
@@ -59,6 +60,7 @@ public static class Program
             tokens.AddToken("MetWife");
         }
         Run(Mathf.CeilToInt(7f / Engine.timeStep));
+        Tap("the cupboard", GameObject.Find("Cupboard").transform.position, 3f);
         counters.UpdateCounter("Visits");
         Console.WriteLine("Counter Visits updated to " + counters.GetCounterAmount("Visits"));
         Run(60);
@@ -77,7 +79,7 @@ public static class Program
         Run(1);
         Console.WriteLine("Scene loaded: " + Application.loadedLevelName);
         bertram = CharacterManager.instance.interactiveCharacter;
-        story = UnityEngine.Object.FindObjectOfType<StoryEventManager>();
+        story = UnityEngine.Object.FindObjectsOfType<StoryEventManager>().First(s => s.name != "RugStory");
         storyIndex = -2;
         Run(2);
         Console.WriteLine("Bertram is at " + bertram.transform.GetPosition2D());

@@ -40,11 +40,17 @@ public static class Scenes
             "KeyInspect = A small brass key.",
             "WifeHello = You're home early, Bertram.",
             "BertramReply = I missed you, dear.",
-            "WifeKiss = Come here, you old fool.")) { name = "English" };
+            "WifeKiss = Come here, you old fool.",
+            "CupboardLocked = I shouldn't rummage before saying hello.",
+            "CupboardOpen = Just coats in here.",
+            "RugStep = This rug always squeaks.")) { name = "English" };
 
         var paintingLines = Lines("PaintingLook");
         var paintingAgain = Lines("PaintingLookAgain");
         var keyLines = Lines("KeyPickUp");
+        var cupboardLocked = Lines("CupboardLocked");
+        var cupboardOpen = Lines("CupboardOpen");
+        var rugLine = Lines("RugStep");
         var hallStory = new StoryEvent[]
         {
             Event<EnteredFromSceneStoryEvent>(e => e.previousScene = "BertramWifeRoom"),
@@ -89,6 +95,22 @@ public static class Scenes
 
             Door("RoomDoor", new Vector3(5.5f, -1f, 0f), "Hall", new Vector2(-0.5f, 0f), new Vector2(-2f, 0f));
             Story("WifeRoomStory", wifeRoomStory);
+
+            var cupboard = Hotspot<ModularInteraction>("Cupboard", new Vector3(-5f, 1.5f, 0f));
+            var hello = cupboard.gameObject.AddComponent<HasTokenCondition>();
+            hello.token = "MetWife";
+            hello.dialogueOnFailure = cupboardLocked;
+            cupboard.conditions = new InteractionCondition[] { hello };
+            cupboard.gameObject.AddComponent<OnClickRunDialogue>().dialogue = cupboardOpen;
+
+            var rug = new GameObject("Rug", typeof(ProximityTrigger)).GetComponent<ProximityTrigger>();
+            rug.transform.position = new Vector3(-4f, 1.5f, 0f);
+            rug.tagToTriggerOn = new[] { "Bertram" };
+            rug.ActiveState = true;
+            Story("RugStory",
+                Event<ProximityConditionStoryEvent>(e => e.proximityInteraction = rug),
+                Event<DialogueStoryEvent>(e => e.dialogue = rugLine),
+                Event<RewindStoryChainStoryEvent>(e => { }));
         });
         SceneManager.AddScene("Hall", () =>
         {
@@ -117,8 +139,10 @@ public static class Scenes
         camera.transform.position = new Vector3(0f, 0f, -10f);
         camera.AddComponent<Camera>();
 
-        var uiRoot = new GameObject("UI Root");
-        var uiCamera = new GameObject("UICamera", typeof(Camera), typeof(UICamera));
+        var uiRoot = new GameObject("UI Root", typeof(UIRoot)) { tag = "UIRoot" };
+        new GameObject("PauseMenu", typeof(PauseMenuController)).transform.SetParent(uiRoot.transform);
+        new GameObject("Interactions");
+        var uiCamera = new GameObject("UICamera", typeof(Camera), typeof(UICamera)) { tag = "UICamera" };
         uiCamera.transform.SetParent(uiRoot.transform);
         var subtitle = new GameObject("Subtitle", typeof(UILabel), typeof(UILocalize)) { tag = "Dialogue" };
         subtitle.transform.SetParent(uiRoot.transform);
@@ -136,6 +160,16 @@ public static class Scenes
         highlights.walkHighlightPrefab = highlightPrefab.GetComponent<TouchPromptCircle>();
         highlights.standardHighlightCategoryName = "Ring";
         highlights.highlightCategories.Add(new HighlightManager.HighlightCategory { interactionTypeName = "Ring", highlightPrefab = highlights.walkHighlightPrefab });
+        foreach (var fadeIn in new[] { highlights.walkAnimation, highlights.clickAnimation, highlights.hoverAnimation, highlights.showAllAnimation, highlights.hideAllHoverAnimation })
+        {
+            fadeIn.alphaCurve = AnimationCurve.Linear(0f, 0f, 0.3f, 1f);
+            fadeIn.scaleCurve = AnimationCurve.Linear(0f, 1f, 0.3f, 1.5f);
+        }
+        foreach (var fadeOut in new[] { highlights.hideAllAnimation, highlights.hideAllExitHoverAnimation })
+        {
+            fadeOut.alphaCurve = AnimationCurve.Linear(0f, 1f, 0.3f, 0f);
+            fadeOut.scaleCurve = AnimationCurve.Linear(0f, 1.5f, 0.3f, 1f);
+        }
         new GameObject("CharacterManager").AddComponent<CharacterManager>();
 
         var inventory = new GameObject("InventoryGUI", typeof(InventoryGUIPositioner));
@@ -181,7 +215,7 @@ public static class Scenes
     /// <summary>A character as its prefab holds it: body (Spine), head with its talking sprite.</summary>
     public static Character Character(string name, Vector3 position)
     {
-        var root = new GameObject(name);
+        var root = new GameObject(name) { tag = name };
         root.transform.position = position;
         var character = root.AddComponent<Character>();
         character.serialisationGuid = name;
@@ -203,6 +237,10 @@ public static class Scenes
         head.transform.SetParent(root.transform, false);
         var talkSprite = new GameObject("TalkSprite", typeof(SpriteRenderer), typeof(Animator), typeof(Lipsync2DAnimator));
         talkSprite.transform.SetParent(head.transform, false);
+
+        var feet = new GameObject("FootCollider") { tag = "FootCollider" };
+        feet.transform.SetParent(root.transform, false);
+        feet.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.2f, 1f);
         return character;
     }
 
@@ -215,6 +253,7 @@ public static class Scenes
 
     public static T Hotspot<T>(GameObject go, string guid) where T : Interaction
     {
+        go.transform.SetParent(GameObject.Find("Interactions").transform);
         go.AddComponent<BoxCollider2D>();
         var interaction = go.AddComponent<T>();
         interaction.serialisationGuid = guid;

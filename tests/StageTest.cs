@@ -42,6 +42,16 @@ public abstract class StageTest
         Assert.True(condition());
     }
 
+    /// <summary>A tap as the player makes it: press and release over the point.</summary>
+    protected static void Tap(Vector2 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Input.SetMouse(screen, true);
+        Engine.Frame();
+        Input.SetMouse(screen, false);
+        Engine.Frame();
+    }
+
     protected static UILabel Subtitle { get { return GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>(); } }
 
     protected static T Add<T>(string name, Transform parent = null) where T : Component

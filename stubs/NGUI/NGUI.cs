@@ -92,6 +92,11 @@ public class UIGrid : MonoBehaviour
     }
 }
 
+public class UIRoot : MonoBehaviour
+{
+    public int manualHeight = 720;
+}
+
 public class UICamera : MonoBehaviour
 {
     public Camera cachedCamera { get { return GetComponent<Camera>(); } }

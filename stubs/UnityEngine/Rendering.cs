@@ -10,6 +10,13 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; } = true;
         public float aspect { get { return (float)Screen.width / Screen.height; } }
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 s = WorldToScreenPoint(p);
+            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+        }
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
         public static Camera main
@@ -142,6 +149,9 @@ namespace UnityEngine
             time = to;
         }
     }
+
+    /// <summary>The legacy animation component: only held in fields here.</summary>
+    public class Animation : Behaviour { }
 
     public class ParticleSystem : Component
     {

@@ -26,6 +26,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Object>> timedDestroys = new List<KeyValuePair<float, Object>>();
         static readonly HashSet<Object> dying = new HashSet<Object>();
         static readonly List<SceneLoad> sceneLoads = new List<SceneLoad>();
+        static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static readonly List<string> loadedScenes = new List<string> { "" };
@@ -39,7 +40,7 @@ namespace UnityEngine
         {
             foreach (var g in objects) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             objects.Clear(); components.Clear(); pendingAwake.Clear(); coroutines.Clear(); invocations.Clear();
-            destroyQueue.Clear(); timedDestroys.Clear(); dying.Clear(); sceneLoads.Clear(); builders.Clear();
+            destroyQueue.Clear(); timedDestroys.Clear(); dying.Clear(); sceneLoads.Clear(); builders.Clear(); touching.Clear();
             loadedScenes.Clear(); loadedScenes.Add("");
             ActiveScene = "";
             loading = true;
@@ -536,6 +537,26 @@ namespace UnityEngine
                 if (!m.destroyed && m.started && m.isEnabled && m.owner.activeInHierarchy) Send(m, message);
         }
 
+        /// <summary>Overlapping 3-D colliders where one is a trigger: OnTriggerEnter, Stay and Exit to both objects.</summary>
+        static void RunTriggers()
+        {
+            var colliders = components.OfType<Collider>().Where(c => c.enabled && c.owner.activeInHierarchy).ToList();
+            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                    if ((colliders[i].isTrigger || colliders[j].isTrigger) && colliders[i].bounds.Intersects(colliders[j].bounds))
+                        now.Add(new KeyValuePair<Collider, Collider>(colliders[i], colliders[j]));
+            foreach (var pair in now) TriggerMessage(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (var pair in touching.Where(p => !now.Contains(p) && !p.Key.destroyed && !p.Value.destroyed).ToList()) TriggerMessage(pair, "OnTriggerExit");
+            touching = now;
+        }
+
+        static void TriggerMessage(KeyValuePair<Collider, Collider> pair, string message)
+        {
+            SendMessage(new[] { pair.Key.gameObject }, message, pair.Value, SendMessageOptions.DontRequireReceiver);
+            SendMessage(new[] { pair.Value.gameObject }, message, pair.Key, SendMessageOptions.DontRequireReceiver);
+        }
+
         internal static void Frame(float step)
         {
             if (quit) return;
@@ -544,6 +565,7 @@ namespace UnityEngine
             Input.BeginFrame();
             RunSceneLoads();
             StartPhase();
+            RunTriggers();
             Phase("Update");
             RunCoroutines(false);
             RunInvocations();

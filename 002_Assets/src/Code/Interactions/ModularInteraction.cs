@@ -6,7 +6,7 @@ public delegate void OnWrongItemUsed(string itemName, ref bool handled);
 
 public class ModularInteraction : Interaction {
 
-	public bool hideModularInteractionHighlight;
+	public bool hideModularInteractionHighlight { get { return hideModularHighlight; } set { hideModularHighlight = value; } }
 
     public string correctItemName = string.Empty;
 

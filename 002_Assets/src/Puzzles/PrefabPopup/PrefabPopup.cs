@@ -68,7 +68,7 @@ public class PrefabPopup : SerialisationBehaviour
 	}
 	
 	// On start
-	protected override void Start()
+	public override void Start()
 	{
 		base.Start();
 

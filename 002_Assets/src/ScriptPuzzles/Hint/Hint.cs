@@ -42,7 +42,7 @@ public class Hint : SerialisationBehaviour
 	}
 
 	// On start
-	protected override void Start()
+	public override void Start()
 	{
 		base.Start();
 

@@ -69,7 +69,7 @@ public class InspectPopup : SerialisationBehaviour
 	}
 
 	// On start
-	protected override void Start()
+	public override void Start()
 	{
 		base.Start();
 

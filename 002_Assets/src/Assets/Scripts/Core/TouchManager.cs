@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The player's taps. Unless input is disabled (switched off, or a disable token held), a press picks the enabled 2-D
 /// collider under the pointer nearest the camera and sends it OnTouchStart, the release sends OnTouchEnd, each with an
-/// OnTapData. A tap on the walkable floor walks the interactive character there (a double tap runs); a tap while a
-/// dialogue runs moves it on to its next sentence.
+/// OnTapData. A tap on the walkable floor walks the interactive character there (a double tap runs); a tap on nothing
+/// shows where all the hotspots are; a tap while a dialogue runs moves it on to its next sentence.
 /// </summary>
 public class TouchManager : MonoBehaviour
 {
@@ -76,6 +76,10 @@ public class TouchManager : MonoBehaviour
 		Collider2D picked = Pick(data.worldPosition);
 		if (picked == null)
 		{
+			if (HighlightManager.instance != null)
+			{
+				HighlightManager.instance.ShowAllInteractHighlights();
+			}
 			return;
 		}
 

@@ -23,7 +23,7 @@ namespace JalviVo
 			if (trigger != null)
 			trigger.bTriggerOnce = true;
 			if (interaction != null)
-			interaction.interactive = false;
+			{ interaction.SetClickable(false); interaction.CheckClickable(); }
 
           	manager.EndCurrentEvent(this);
 

@@ -55,7 +55,28 @@ public class UseMultipleItemStoryEvent : StoryEvent
   public override void OnEventEnter ()
   {
 	  doIt = false;
+	  foreach (Interaction i in interactions)
+	  {
+		  i.onItemUsed -= OnItemUsed;
+		  i.onItemUsed += OnItemUsed;
+	  }
   }
+
+	bool OnItemUsed(string item)
+	{
+		if (System.Array.IndexOf(itemName, item) < 0)
+			return false;
+
+		foreach (Interaction i in interactions)
+			i.onItemUsed -= OnItemUsed;
+		currentInteraction = TouchManager.instance.lastPickedObject.GetComponent<Interaction>();
+		walkDestination = currentInteraction.transform.GetPosition2D() + currentInteraction.pointToWalkToOffset;
+		if (walkBefore)
+			doWalk(walkDestination);
+		else
+			Unlocked();
+		return true;
+	}
 
     public override void OnFastForward()
     {

@@ -157,7 +157,7 @@ public abstract class Interaction : SerialisationBehaviour
             return;
         }
 
-        if (this.GetType() != typeof(UseItemInteraction) || this.GetType() != typeof(EnterOtherSceneInteraction))
+        if (this.GetType() != typeof(UseItemInteraction) && this.GetType() != typeof(EnterOtherSceneInteraction))
         {
             if (InventoryManager.instance.selectedItem != null && OnUseItem(InventoryManager.instance.selectedItem))
             {
@@ -212,7 +212,7 @@ public abstract class Interaction : SerialisationBehaviour
             itemUsed = false;
         }
 
-        if (this.GetType() != typeof(UseItemInteraction) || this.GetType() != typeof(EnterOtherSceneInteraction))
+        if (this.GetType() != typeof(UseItemInteraction) && this.GetType() != typeof(EnterOtherSceneInteraction))
         {
             if (OnUseItem(InventoryManager.instance.selectedItem))
             {
