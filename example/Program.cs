@@ -51,7 +51,7 @@ public static class Program
         if (GameObject.Find("KeyItem").GetComponent<SpriteRenderer>().enabled)
             Tap("the key", GameObject.Find("KeyItem").transform.position, 8f);
         Tap("the cupboard", GameObject.Find("Cupboard").transform.position, 3f);
-        Tap("the floor", new Vector2(-4f, 1.5f), 5f);
+        Tap("the floor", new Vector2(-2f, -1f), 5f);
         Console.WriteLine("Bertram carries " + Carried());
 
         if (!tokens.HasToken("MetWife"))

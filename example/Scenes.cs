@@ -96,7 +96,7 @@ public static class Scenes
             Door("RoomDoor", new Vector3(5.5f, -1f, 0f), "Hall", new Vector2(-0.5f, 0f), new Vector2(-2f, 0f));
             Story("WifeRoomStory", wifeRoomStory);
 
-            var cupboard = Hotspot<ModularInteraction>("Cupboard", new Vector3(-5f, 1.5f, 0f));
+            var cupboard = Hotspot<ModularInteraction>("Cupboard", new Vector3(-1f, 3f, 0f));
             var hello = cupboard.gameObject.AddComponent<HasTokenCondition>();
             hello.token = "MetWife";
             hello.dialogueOnFailure = cupboardLocked;
@@ -104,7 +104,7 @@ public static class Scenes
             cupboard.gameObject.AddComponent<OnClickRunDialogue>().dialogue = cupboardOpen;
 
             var rug = new GameObject("Rug", typeof(ProximityTrigger)).GetComponent<ProximityTrigger>();
-            rug.transform.position = new Vector3(-4f, 1.5f, 0f);
+            rug.transform.position = new Vector3(-2f, -1f, 0f);
             rug.tagToTriggerOn = new[] { "Bertram" };
             rug.ActiveState = true;
             Story("RugStory",
