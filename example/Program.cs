@@ -53,6 +53,23 @@ public static class Program
         Tap("the cupboard", GameObject.Find("Cupboard").transform.position, 3f);
         Tap("the floor", new Vector2(-2f, -1f), 5f);
         Console.WriteLine("Bertram carries " + Carried());
+        if (InventoryManager.instance.IsItemOwnedByCharacter("Key", "Bertram"))
+        {
+            Console.WriteLine("Swipe the inventory open");
+            Swipe(UI("InventoryButton"), UI("InventoryButton") + new Vector3(60f, 0f, 0f));
+            Run(60);
+            Console.WriteLine("Inventory " + (InventoryGUI.instance.Opened ? "open" : "closed") + ", showing " + string.Join(", ", GameObject.Find("UI Root/InventoryGUI/InventorySlide/ItemGrid").transform.Cast<Transform>().Select(t => t.name)));
+            Swipe(UI("InventoryGUI/InventorySlide/ItemGrid/Key"), UI("InventoryGUI/InventorySlide/ItemGrid/Key"));
+            Console.WriteLine("Selected " + InventoryManager.instance.selectedItem.nameLocalisationKey);
+            Tap("the drawer with the key", GameObject.Find("Drawer").transform.position, 6f);
+            Console.WriteLine("Bertram carries " + Carried());
+            InventoryGUI.instance.OpenInventory();
+            Run(60);
+            Console.WriteLine("Drag the candle onto the matches");
+            Swipe(UI("InventoryGUI/InventorySlide/ItemGrid/Candle"), UI("InventoryGUI/InventorySlide/ItemGrid/Matches"));
+            Run(Mathf.CeilToInt(4f / Engine.timeStep));
+            Console.WriteLine("Bertram carries " + Carried());
+        }
 
         if (!tokens.HasToken("MetWife"))
         {
@@ -108,6 +125,27 @@ public static class Program
         Run(1);
         Input.SetMouse(screen, false);
         Run(1 + Mathf.CeilToInt(seconds / Engine.timeStep));
+    }
+
+    /// <summary>Where a GUI widget under the UI Root is on the screen.</summary>
+    static Vector3 UI(string path)
+    {
+        var uiCamera = GameObject.FindGameObjectWithTag("UICamera").GetComponent<Camera>();
+        return uiCamera.WorldToScreenPoint(GameObject.Find("UI Root/" + path).transform.position);
+    }
+
+    /// <summary>Press, move the pointer over ten frames, release: a tap when the points are the same.</summary>
+    static void Swipe(Vector3 from, Vector3 to)
+    {
+        Input.SetMouse(from, true);
+        Run(1);
+        for (int i = 1; i <= 10; i++)
+        {
+            Input.SetMouse(Vector3.Lerp(from, to, i / 10f), true);
+            Run(1);
+        }
+        Input.SetMouse(to, false);
+        Run(2);
     }
 
     /// <summary>Runs frames, printing what the game does: walks, subtitles, the story's progress.</summary>

@@ -13,7 +13,8 @@ using UnityEngine.SceneManagement;
 public static class Scenes
 {
     static SkeletonDataAsset bertramSkeleton;
-    static GameObject highlightPrefab, inventoryItemPrefab;
+    static GameObject highlightPrefab, inventoryItemPrefab, dummyItemPrefab;
+    const int uiLayer = 5;
     static InventoryDatabase items;
     static TextAsset english;
 
@@ -28,11 +29,17 @@ public static class Scenes
         highlightPrefab = new GameObject("Highlight", typeof(TouchPromptCircle));
         new GameObject("Sprite", typeof(SpriteRenderer)).transform.SetParent(highlightPrefab.transform);
         Resources.Add("Prefabs/Highlight", highlightPrefab);
-        inventoryItemPrefab = new GameObject("InventoryItem", typeof(BoxCollider), typeof(UI2DSprite), typeof(InventoryGUIItem));
+        inventoryItemPrefab = new GameObject("InventoryItem", typeof(BoxCollider), typeof(UI2DSprite), typeof(InventoryGUIItem)) { layer = uiLayer };
+        inventoryItemPrefab.GetComponent<BoxCollider>().size = new Vector3(140f, 140f, 1f);
+        inventoryItemPrefab.GetComponent<InventoryGUIItem>().addToInventoryScaleCurve = AnimationCurve.EaseInOut(0f, 0f, 0.3f, 1f);
         Resources.Add("Prefabs/InventoryItem", inventoryItemPrefab);
+        dummyItemPrefab = new GameObject("DummyItem", typeof(UIWidget));
+        Resources.Add("Prefabs/DummyItem", dummyItemPrefab);
 
         items = ScriptableObject.CreateInstance<InventoryDatabase>();
         items.items.Add(new InventoryItem { nameLocalisationKey = "Key", sprite = Art("Key"), inspectLocalisationKey = "KeyInspect" });
+        foreach (var item in new[] { "Candle", "Matches", "LitCandle" })
+            items.items.Add(new InventoryItem { nameLocalisationKey = item, sprite = Art(item) });
         english = new TextAsset(string.Join("\n",
             "PaintingLook = A portrait of my wife. She never liked it.",
             "PaintingLookAgain = Still her.",
@@ -43,7 +50,12 @@ public static class Scenes
             "WifeKiss = Come here, you old fool.",
             "CupboardLocked = I shouldn't rummage before saying hello.",
             "CupboardOpen = Just coats in here.",
-            "RugStep = This rug always squeaks.")) { name = "English" };
+            "RugStep = This rug always squeaks.",
+            "DrawerOpen = The drawer opens. A candle and some matches!",
+            "DrawerLocked = It's locked.",
+            "CandleLit = There, some light.")) { name = "English" };
+        items.combinations.Add(new InventoryCombine { itemKeyA = "Candle", itemKeyB = "Matches", createdItemKey = "LitCandle",
+            onCombineConversation = Conversation(Line("Bertram", 0f, "CandleLit")) });
 
         var paintingLines = Lines("PaintingLook");
         var paintingAgain = Lines("PaintingLookAgain");
@@ -51,6 +63,8 @@ public static class Scenes
         var cupboardLocked = Lines("CupboardLocked");
         var cupboardOpen = Lines("CupboardOpen");
         var rugLine = Lines("RugStep");
+        var drawerLocked = Lines("DrawerLocked");
+        var drawerOpen = Lines("DrawerOpen");
         var hallStory = new StoryEvent[]
         {
             Event<EnteredFromSceneStoryEvent>(e => e.previousScene = "BertramWifeRoom"),
@@ -72,6 +86,11 @@ public static class Scenes
         };
 
         SceneManager.AddScene("MainMenu", () => new GameObject("SaveGameInfoHandler").AddComponent<SaveGameInfoHandler>());
+        SceneManager.AddScene("CreditsMenu", () =>
+        {
+            new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+            new GameObject("Credits").AddComponent<CreditsGUI>().creditsRoll = new GameObject("CreditsRoll").transform;
+        });
         SceneManager.AddScene("BertramWifeRoom", () =>
         {
             Level();
@@ -102,6 +121,13 @@ public static class Scenes
             hello.dialogueOnFailure = cupboardLocked;
             cupboard.conditions = new InteractionCondition[] { hello };
             cupboard.gameObject.AddComponent<OnClickRunDialogue>().dialogue = cupboardOpen;
+
+            var drawer = Hotspot<UseItemInteraction>("Drawer", new Vector3(2f, -3.5f, 0f));
+            drawer.correctItemKey = "Key";
+            drawer.interactDialogue = drawer.furtherInteractDialogue = drawerLocked;
+            drawer.correctItemDialogue = drawerOpen;
+            drawer.gameObject.AddComponent<GiveItemInteractionresult>().itemKey = "Candle";
+            drawer.gameObject.AddComponent<GiveItemInteractionresult>().itemKey = "Matches";
 
             var rug = new GameObject("Rug", typeof(ProximityTrigger)).GetComponent<ProximityTrigger>();
             rug.transform.position = new Vector3(-2f, -1f, 0f);
@@ -139,13 +165,33 @@ public static class Scenes
         camera.transform.position = new Vector3(0f, 0f, -10f);
         camera.AddComponent<Camera>();
 
-        var uiRoot = new GameObject("UI Root", typeof(UIRoot)) { tag = "UIRoot" };
-        new GameObject("PauseMenu", typeof(PauseMenuController)).transform.SetParent(uiRoot.transform);
+        // the GUI: one pixel a unit under the UI Root, seen by its own camera away from the level
+        var uiRoot = new GameObject("UI Root", typeof(UIRoot)) { tag = "UIRoot", layer = uiLayer };
+        uiRoot.transform.position = new Vector3(0f, 100f, 0f);
+        uiRoot.transform.localScale = Vector3.one / 360f;
+        var uiCamera = new GameObject("UICamera", typeof(UICamera)) { tag = "UICamera" };
+        uiCamera.transform.position = new Vector3(0f, 100f, -10f);
+        uiCamera.AddComponent<Camera>().orthographicSize = 1f;
+        uiCamera.GetComponent<UICamera>().eventReceiverMask = 1 << uiLayer;
+        var subtitle = UI<UILabel>("Subtitle", uiRoot, 0f, -250f);
+        subtitle.gameObject.tag = "Dialogue";
+        subtitle.gameObject.AddComponent<UILocalize>();
         new GameObject("Interactions");
-        var uiCamera = new GameObject("UICamera", typeof(Camera), typeof(UICamera)) { tag = "UICamera" };
-        uiCamera.transform.SetParent(uiRoot.transform);
-        var subtitle = new GameObject("Subtitle", typeof(UILabel), typeof(UILocalize)) { tag = "Dialogue" };
-        subtitle.transform.SetParent(uiRoot.transform);
+        new GameObject("CursorManager").AddComponent<CursorManager>();
+        var cursor = UI<GUICursor>("Cursor", uiRoot, 0f, 0f);
+        cursor.standardCursor = UI<UI2DSprite>("Standard", cursor.gameObject, 0f, 0f);
+        cursor.itemCursorPointer = UI<UI2DSprite>("ItemPointer", cursor.gameObject, 0f, 0f);
+        cursor.itemCursor = UI<UI2DSprite>("Item", cursor.gameObject, 30f, -30f);
+
+        var pause = UI<PauseMenuController>("PauseMenu", uiRoot, 0f, 0f);
+        pause.pausePanel = UI<UIWidget>("PausePanel", pause.gameObject, 0f, 0f).gameObject;
+        pause.pausePanel.SetActive(false);
+        UI<UIWidget>("PuzzleExitButton", pause.gameObject, 600f, 320f);
+        pause.settings = UI<SettingsMenuController>("Settings", pause.gameObject, 0f, 0f);
+        pause.settings.soundEffectsCheckbox = UI<UI2DSprite>("Sound", pause.settings.gameObject, 0f, 100f);
+        pause.settings.musicCheckbox = UI<UI2DSprite>("Music", pause.settings.gameObject, 0f, 0f);
+        pause.settings.subtitlesCheckbox = UI<UI2DSprite>("Subtitles", pause.settings.gameObject, 0f, -100f);
+        pause.settings.gameObject.SetActive(false);
         new GameObject("Localization").AddComponent<Localization>().languages = new[] { english };
 
         var managers = new GameObject("GameManagers");
@@ -172,17 +218,35 @@ public static class Scenes
         }
         new GameObject("CharacterManager").AddComponent<CharacterManager>();
 
-        var inventory = new GameObject("InventoryGUI", typeof(InventoryGUIPositioner));
-        inventory.transform.SetParent(uiRoot.transform);
-        var slide = new GameObject("InventorySlide");
-        slide.transform.SetParent(inventory.transform);
-        new GameObject("ItemGrid", typeof(UIGrid)).transform.SetParent(slide.transform);
+        // the inventory slides in from the right edge, one 150-pixel slot an item
+        var inventory = UI<InventoryGUIPositioner>("InventoryGUI", uiRoot, 640f, -300f).gameObject;
+        var slide = UI<Transform>("InventorySlide", inventory, 0f, 0f).gameObject;
+        var grid = UI<UIGrid>("ItemGrid", slide, 75f, 0f);
+        grid.cellWidth = 150f;
         var gui = inventory.AddComponent<InventoryGUI>();
         gui.GenerateSerialisationGuid();
         gui.guiItemPrefab = inventoryItemPrefab.GetComponent<InventoryGUIItem>();
+        gui.dummyItemPrefab = dummyItemPrefab;
         gui.uiCamera = uiCamera.GetComponent<UICamera>();
-        gui.hoverHighlight = new GameObject("HoverHighlight").AddComponent<UI2DSprite>();
-        gui.hoverHighlight.transform.SetParent(inventory.transform);
+        gui.guiMask = gui.combineMask = 1 << uiLayer;
+        gui.tweenCurveIn = gui.tweenCurveInNewItem = AnimationCurve.EaseInOut(0f, 0f, 0.4f, 1f);
+        gui.tweenCurveOut = gui.tweenCurveOutNewItem = AnimationCurve.EaseInOut(0f, 0f, 0.4f, 1f);
+        gui.hoverHighlight = UI<UI2DSprite>("HoverHighlight", inventory, 0f, 0f);
+        gui.inspectGUI = UI<InventoryInspectGUI>("Inspect", uiRoot, 0f, 100f);
+        gui.inspectGUI.itemSprite = gui.inspectGUI.gameObject.AddComponent<UI2DSprite>();
+        gui.inspectGUI.description = UI<UILabel>("Description", gui.inspectGUI.gameObject, 0f, -100f).gameObject.AddComponent<UILocalize>();
+        var button = UI<InventoryButton>("InventoryButton", uiRoot, 580f, -180f);
+        button.inventoryGUI = gui;
+        button.gameObject.AddComponent<BoxCollider>().size = new Vector3(100f, 100f, 1f);
+    }
+
+    /// <summary>A GUI widget at a pixel position under its parent.</summary>
+    public static T UI<T>(string name, GameObject parent, float x, float y) where T : Component
+    {
+        var go = new GameObject(name) { layer = uiLayer };
+        go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        return go.AddComponent<T>();
     }
 
     /// <summary>A door to another level: the character walks to it to leave, and walks in from it on arrival.</summary>

@@ -58,7 +58,7 @@ namespace UnityEngine
     public static partial class Input
     {
         static Vector3 mouse, nextMouse;
-        static bool held, wasHeld, nextHeld;
+        static bool held, wasHeld, nextHeld, rightHeld, wasRightHeld, nextRightHeld;
         static HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> nextKeys = new HashSet<KeyCode>();
         static Touch[] current = new Touch[0], next = new Touch[0];
@@ -67,6 +67,8 @@ namespace UnityEngine
         {
             wasHeld = held;
             held = nextHeld;
+            wasRightHeld = rightHeld;
+            rightHeld = nextRightHeld;
             mouse = nextMouse;
             lastKeys = keys;
             keys = new HashSet<KeyCode>(nextKeys);
@@ -77,15 +79,15 @@ namespace UnityEngine
         internal static void Reset()
         {
             mouse = nextMouse = Vector3.zero;
-            held = wasHeld = nextHeld = false;
+            held = wasHeld = nextHeld = rightHeld = wasRightHeld = nextRightHeld = false;
             keys.Clear(); lastKeys.Clear(); nextKeys.Clear();
             current = next = new Touch[0];
         }
 
         public static Vector3 mousePosition { get { return mouse; } }
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && held && !wasHeld; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && !held && wasHeld; }
+        public static bool GetMouseButton(int button) { return button == 0 ? held : button == 1 && rightHeld; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 ? held && !wasHeld : button == 1 && rightHeld && !wasRightHeld; }
+        public static bool GetMouseButtonUp(int button) { return button == 0 ? !held && wasHeld : button == 1 && !rightHeld && wasRightHeld; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
@@ -133,6 +135,8 @@ namespace UnityEngine
         }
 
         public static bool isPlaying { get { return true; } }
+        /// <summary>There is no browser here: the address is logged.</summary>
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
         public static string persistentDataPath { get { return Path.Combine(AppContext.BaseDirectory, "persistentData"); } }
         public static string loadedLevelName { get { return Runtime.ActiveScene; } }
         public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
@@ -210,6 +214,15 @@ namespace UnityEngine
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+    }
+
+    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+
+    /// <summary>The system pointer: its visibility and image (nothing is drawn).</summary>
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
     }
 
     public class TextAsset : Object

@@ -48,10 +48,12 @@ namespace UnityEngine
 
     public static partial class Input
     {
-        public static void SetMouse(Vector2 screenPosition, bool held)
+        /// <summary>The pointer's position and whether a button (0 left, 1 right) is held from the next frame on.</summary>
+        public static void SetMouse(Vector2 screenPosition, bool held, int button = 0)
         {
             nextMouse = screenPosition;
-            nextHeld = held;
+            if (button == 0) nextHeld = held;
+            else nextRightHeld = held;
         }
 
         public static void SetKey(KeyCode key, bool held)

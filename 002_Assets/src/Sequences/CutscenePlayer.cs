@@ -24,7 +24,7 @@ public class CutscenePlayer : MonoBehaviour
 		source.volume = NGUITools.soundVolume;
 		source.Play ();
 
-		MusicPlayer player = GameObject.FindObjectOfType<MusicPlayer> ();
+		MusicController player = GameObject.FindObjectOfType<MusicController> ();
 		if (player != null)
 			player.TurnOffFast ();
 

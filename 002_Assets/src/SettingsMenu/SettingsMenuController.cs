@@ -78,20 +78,20 @@ public class SettingsMenuController : MonoBehaviour
 		{
 			PlayerPrefs.SetInt(musicEnabledKey, 0);
 			musicCheckbox.enabled = false;
-			MusicPlayer.musicEnabled = false;
+			MusicController.musicEnabled = false;
 		}
 		else
 		{
 			PlayerPrefs.SetInt (musicEnabledKey, 1);
 			musicCheckbox.enabled = true;
-			MusicPlayer.musicEnabled = true;
+			MusicController.musicEnabled = true;
 		}
 	}
 
 	// Fired when the 'Subtitles' is pressed
 	public void SubtitlesButtonPressed()
 	{
-		if (PlayerPrefs.GetInt(subtitlesEnabledKey, 0)==1) 
+		if (PlayerPrefs.GetInt(subtitlesEnabledKey, 1)==1) 
 		{
 			// No longer activate subtitles
 			if (DialogueManager.instance)

@@ -140,6 +140,10 @@ public class InventoryManager : SerialisationBehaviour {
 				inventoryToAddTo.AddItem(item);
 				if (OnItemAdded != null) OnItemAdded(item, firstTimeAdded, inventoryToAddTo);
                 TokenManager.instance.AddToken("Item" + itemNameLocalisationKey + "Added");
+                if (checkItemsUpdate != null)
+                {
+                    checkItemsUpdate();
+                }
 			}
 		}
 	}

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the level's music; while any duck token is held (a dialogue runs) it plays at duckVolume.
+/// Plays the level's music; while any duck token is held (a dialogue runs) it plays at duckVolume. Music switched off
+/// in the settings (PlayerPrefs "MusicEnabled") is silent.
 /// </summary>
 [RequireComponent(typeof(AudioSource))]
 public class MusicController : MonoBehaviour
@@ -13,9 +14,12 @@ public class MusicController : MonoBehaviour
 
 	public static MusicController playingInstance { get; private set; }
 
+	public static bool musicEnabled { get; set; }
+
 	void Awake()
 	{
 		playingInstance = this;
+		musicEnabled = PlayerPrefs.GetInt(SettingsMenuController.musicEnabledKey, 1) == 1;
 	}
 
 	void Start()
@@ -27,7 +31,7 @@ public class MusicController : MonoBehaviour
 
 	void Update()
 	{
-		GetComponent<AudioSource>().volume = duckTokens.Empty ? volume : duckVolume;
+		GetComponent<AudioSource>().volume = !musicEnabled ? 0f : duckTokens.Empty ? volume : duckVolume;
 	}
 
 	public TokenCounter.Token AddDuckToken()

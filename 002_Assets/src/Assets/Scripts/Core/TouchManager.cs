@@ -4,7 +4,8 @@ using UnityEngine;
 /// The player's taps. Unless input is disabled (switched off, or a disable token held), a press picks the enabled 2-D
 /// collider under the pointer nearest the camera and sends it OnTouchStart, the release sends OnTouchEnd, each with an
 /// OnTapData. A tap on the walkable floor walks the interactive character there (a double tap runs); a tap on nothing
-/// shows where all the hotspots are; a tap while a dialogue runs moves it on to its next sentence.
+/// shows where all the hotspots are; a tap while a dialogue runs moves it on to its next sentence. Taps on the GUI
+/// are the GUI's.
 /// </summary>
 public class TouchManager : MonoBehaviour
 {
@@ -27,6 +28,7 @@ public class TouchManager : MonoBehaviour
 	public Transform lastPickedObject { get; private set; }
 
 	float lastFloorTapTime = float.NegativeInfinity;
+	bool pressOnGUI;
 
 	void Awake()
 	{
@@ -43,6 +45,11 @@ public class TouchManager : MonoBehaviour
 
 		if (Input.GetMouseButtonDown(0))
 		{
+			pressOnGUI = UICamera.hoveredObject != null;
+		}
+
+		if (Input.GetMouseButtonDown(0) && !pressOnGUI)
+		{
 			OnTapData data = TapData();
 			Collider2D picked = Pick(data.worldPosition);
 			if (picked != null)
@@ -51,7 +58,7 @@ public class TouchManager : MonoBehaviour
 			}
 		}
 
-		if (Input.GetMouseButtonUp(0))
+		if (Input.GetMouseButtonUp(0) && !pressOnGUI)
 		{
 			OnTouchEnd(TapData());
 		}

@@ -356,7 +356,7 @@ public class InventoryGUI : SerialisationBehaviour {
 	}
 
 	public void OpenInventory() {
-		if(!visible && !hideTokenCounter.Empty) {
+		if(!visible || !hideTokenCounter.Empty) {
 			return;
 		}
 
