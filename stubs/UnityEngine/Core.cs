@@ -233,6 +233,7 @@ namespace UnityEngine
 
     public class Texture : Object
     {
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public int width { get; set; }
         public int height { get; set; }
     }

@@ -9,13 +9,20 @@ namespace UnityEngine
     {
         public float orthographicSize { get; set; } = 5f;
         public bool orthographic { get; set; } = true;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
+        /// <summary>The part of the screen the camera draws on, 0..1 each way.</summary>
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+        public float aspect { get { return rect.width * Screen.width / (rect.height * Screen.height); } }
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
-            Vector3 s = WorldToScreenPoint(p);
-            return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f, (p.y - c.y) / (2f * orthographicSize) + 0.5f, p.z - c.z);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (v.x - 0.5f) * 2f * orthographicSize * aspect, c.y + (v.y - 0.5f) * 2f * orthographicSize, c.z + v.z);
         }
 
         /// <summary>The first enabled camera tagged "MainCamera".</summary>
@@ -26,20 +33,36 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
-            Vector3 c = transform.position;
-            return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2f * orthographicSize * aspect,
-                c.y + (p.y / Screen.height - 0.5f) * 2f * orthographicSize, c.z + p.z);
+            return ViewportToWorldPoint(new Vector3((p.x / Screen.width - rect.x) / rect.width, (p.y / Screen.height - rect.y) / rect.height, p.z));
         }
 
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
-            Vector3 c = transform.position;
-            return new Vector3(((p.x - c.x) / (2f * orthographicSize * aspect) + 0.5f) * Screen.width,
-                ((p.y - c.y) / (2f * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
+            Vector3 v = WorldToViewportPoint(p);
+            return new Vector3((rect.x + v.x * rect.width) * Screen.width, (rect.y + v.y * rect.height) * Screen.height, v.z);
         }
 
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0f)), Vector3.forward); }
     }
+
+    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+
+    public class Font : Object
+    {
+        public Material material { get; set; }
+    }
+
+    /// <summary>A film: it plays for its duration with its sound (no pictures here).</summary>
+    public class MovieTexture : Texture
+    {
+        public MovieTexture(float duration, AudioClip audioClip) { this.duration = duration; this.audioClip = audioClip; }
+        public float duration { get; private set; }
+        public AudioClip audioClip { get; private set; }
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+    }
+
+    public class LineRenderer : Renderer { }
 
     public class Texture2D : Texture
     {

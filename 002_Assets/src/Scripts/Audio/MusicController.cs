@@ -34,6 +34,14 @@ public class MusicController : MonoBehaviour
 		GetComponent<AudioSource>().volume = !musicEnabled ? 0f : duckTokens.Empty ? volume : duckVolume;
 	}
 
+	/// <summary>
+	/// Stops the music at once (a cutscene brings its own sound).
+	/// </summary>
+	public void TurnOffFast()
+	{
+		GetComponent<AudioSource>().Stop();
+	}
+
 	public TokenCounter.Token AddDuckToken()
 	{
 		return duckTokens.AddToken();
