@@ -14,6 +14,8 @@ public static class Scenes
 {
     static SkeletonDataAsset bertramSkeleton;
     static GameObject highlightPrefab, inventoryItemPrefab, dummyItemPrefab;
+    static ChaseTile cratePrefab, orangePrefab;
+    static AudioClip crashClip;
     const int uiLayer = 5;
     static InventoryDatabase items;
     static TextAsset english;
@@ -85,6 +87,10 @@ public static class Scenes
             Event<UpdateCounterStoryEvent>(e => e.counterName = "Days"),
         };
 
+        crashClip = AudioClip.Create("Crash", 22050, 1, 44100, false);
+        cratePrefab = ChaseTilePrefab("Crate", ChaseCollider.CollisionType.Bad);
+        orangePrefab = ChaseTilePrefab("Orange", ChaseCollider.CollisionType.Good);
+        SceneManager.AddScene("Chase", Chase);
         SceneManager.AddScene("MainMenu", () => new GameObject("SaveGameInfoHandler").AddComponent<SaveGameInfoHandler>());
         SceneManager.AddScene("CreditsMenu", () =>
         {
@@ -247,6 +253,101 @@ public static class Scenes
         go.transform.SetParent(parent.transform, false);
         go.transform.localPosition = new Vector3(x, y, 0f);
         return go.AddComponent<T>();
+    }
+
+    /// <summary>The chase: Bertram runs in the middle of three lanes while waves of crates and oranges scroll in.</summary>
+    public static void Chase()
+    {
+        Level();
+        Core();
+        new GameObject("ChaseSpeed").AddComponent<ChaseSpeedController>();
+        var sounds = new GameObject("ChaseAudio").AddComponent<ChaseAudioContainer>();
+        sounds.categories.Add(new ChaseAudioContainer.Category { name = "Crash", clips = { crashClip } });
+
+        var bertram = Character("Bertram", new Vector3(-5f, 0f, 0f));
+        var gavin = Character("Gavin", new Vector3(-6f, 1.5f, 0f));
+        bertram.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        var mover = bertram.gameObject.AddComponent<ChaseCharacterMover>();
+        var hits = bertram.gameObject.AddComponent<ChaseObstacleCollision>();
+        bertram.gameObject.AddComponent<ChasePickup>();
+        var flash = bertram.gameObject.AddComponent<ChaseSwitchSpritesOnCollision>();
+        flash.runRenderer = new GameObject("Run", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        flash.hitRenderer = new GameObject("Hit", typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        flash.hitRenderer.enabled = false;
+        var whoosh = new GameObject("Whoosh").AddComponent<SoundSource>();
+        whoosh.clip = AudioClip.Create("Whoosh", 88200, 1, 44100, false);
+        bertram.gameObject.AddComponent<ChaseSequence.ChaseOnLaneSwitchPlaySound>().soundToTrigger = whoosh;
+        new GameObject("Keys").AddComponent<ChaseSequence.ChaseKeyboardInput>().mover = mover;
+        bertram.gameObject.AddComponent<ChaseRunDialogueOnStart>().categoryName = "Start";
+        var hints = new GameObject("ChaseHint").AddComponent<ChaseHint>();
+        hints.mouseHint = new GameObject("MouseHint");
+        hints.touchHint = new GameObject("TouchHint");
+
+        var spawner = new GameObject("Waves").AddComponent<ChaseSequence.ChaseWaveSpawner>();
+        spawner.spawnPoint = new Vector3(9f, 0f, 0f);
+        spawner.waveSpeed = 4f;
+        spawner.tilesets.Add(new ChaseSequence.ChaseWaveSpawner.Tileset { tiles = { cratePrefab } });
+        spawner.tilesets.Add(new ChaseSequence.ChaseWaveSpawner.Tileset { tiles = { orangePrefab } });
+        spawner.difficulties.Add(new ChaseSequence.ChaseWaveSpawner.Dificulty { waveDefinitionsParent = Waves("EasyWaves",
+            new[] { new Vector3(0, 2f, 1.5f), new Vector3(1, 6f, -1.5f) }, new[] { new Vector3(0, 3f, -1.5f), new Vector3(1, 7f, 1.5f) }) });
+        spawner.difficulties.Add(new ChaseSequence.ChaseWaveSpawner.Dificulty { waveDefinitionsParent = Waves("HardWaves",
+            new[] { new Vector3(0, 2f, 0f) }, new[] { new Vector3(0, 4f, 0f), new Vector3(0, 4f, 1.5f) }) });
+
+        var progress = new GameObject("ChaseProgress").AddComponent<ChaseProgressManager>();
+        progress.dodgeDurationThreshold = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+        progress.speedVersusDodgeCount = AnimationCurve.Linear(0f, 1f, 20f, 3f);
+        progress.failedAttemptsCorelation = AnimationCurve.Linear(0f, 1f, 5f, 0.5f);
+        progress.waveDifficultyDodgeChanges.AddRange(new[] { 0, 14 });
+        progress.bertramObstacleCollision = hits;
+        progress.bertramDialogueContainer = Lines(bertram, "DodgeSuccess", "PaintingLookAgain");
+        progress.gavinDialogueContainer = Lines(gavin, "DodgeSuccess", "WifeKiss");
+        Lines(bertram, "Start", "KeyPickUp");
+        progress.gameObject.AddComponent<ChaseGotoNextSceneOnSuccess>().levelToLoad = "Hall";
+        progress.gameObject.AddComponent<ChaseGhostSceneFailure>().speedDecrease = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+    }
+
+    static CharacterDialogueContainer Lines(Character character, string category, string key)
+    {
+        var container = character.GetComponent<CharacterDialogueContainer>() ?? character.gameObject.AddComponent<CharacterDialogueContainer>();
+        container.categories.Add(new CharacterDialogueContainer.DialogueCategory { name = category, dialogues = { Lines(key) } });
+        return container;
+    }
+
+    /// <summary>Wave definitions under one parent: each a list of (tile kind, x, lane y) markers.</summary>
+    static Transform Waves(string name, params Vector3[][] waves)
+    {
+        var parent = new GameObject(name).transform;
+        for (int w = 0; w < waves.Length; w++)
+        {
+            var wave = new GameObject(name + w).AddComponent<ChaseWave>();
+            wave.transform.SetParent(parent);
+            foreach (var marker in waves[w])
+            {
+                var spot = new GameObject("Marker").AddComponent<ChaseObject>();
+                spot.kind = (int)marker.x;
+                spot.transform.SetParent(wave.transform);
+                spot.transform.localPosition = new Vector3(marker.y, marker.z, 0f);
+            }
+        }
+        return parent;
+    }
+
+    static ChaseTile ChaseTilePrefab(string name, ChaseCollider.CollisionType type)
+    {
+        var tile = new GameObject(name, typeof(ChaseTile)).GetComponent<ChaseTile>();
+        tile.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        tile.gameObject.AddComponent<ChaseCollider>().collisionType = type;
+        if (type == ChaseCollider.CollisionType.Bad)
+        {
+            tile.gameObject.AddComponent<ChaseMovingObstacle>().speed = 0.5f;
+            var sprite = new GameObject("Sprite").AddComponent<Animator>();
+            sprite.runtimeAnimatorController = new RuntimeAnimatorController(new AnimationClip { name = "Default", length = 1f }, new AnimationClip { name = "Collided", length = 0.5f });
+            sprite.transform.SetParent(tile.transform);
+            tile.gameObject.AddComponent<ChasePlayAnimationOnCollision>();
+            tile.gameObject.AddComponent<ChasePlayAudioOnCollision>().categoryName = "Crash";
+        }
+        Resources.Add("Chase/" + name, tile.gameObject);
+        return tile;
     }
 
     /// <summary>A door to another level: the character walks to it to leave, and walks in from it on arrival.</summary>

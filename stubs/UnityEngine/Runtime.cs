@@ -26,7 +26,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Object>> timedDestroys = new List<KeyValuePair<float, Object>>();
         static readonly HashSet<Object> dying = new HashSet<Object>();
         static readonly List<SceneLoad> sceneLoads = new List<SceneLoad>();
-        static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+        static HashSet<KeyValuePair<Component, Component>> touching = new HashSet<KeyValuePair<Component, Component>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static readonly List<string> loadedScenes = new List<string> { "" };
@@ -537,22 +537,33 @@ namespace UnityEngine
                 if (!m.destroyed && m.started && m.isEnabled && m.owner.activeInHierarchy) Send(m, message);
         }
 
-        /// <summary>Overlapping 3-D colliders where one is a trigger: OnTriggerEnter, Stay and Exit to both objects.</summary>
+        /// <summary>Overlapping colliders where one is a trigger: OnTriggerEnter, Stay and Exit to both objects; 3-D
+        /// colliders by their boxes, 2-D ones (OnTriggerEnter2D...) by their boxes in x and y.</summary>
         static void RunTriggers()
         {
-            var colliders = components.OfType<Collider>().Where(c => c.enabled && c.owner.activeInHierarchy).ToList();
-            var now = new HashSet<KeyValuePair<Collider, Collider>>();
-            for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
-                    if ((colliders[i].isTrigger || colliders[j].isTrigger) && colliders[i].bounds.Intersects(colliders[j].bounds))
-                        now.Add(new KeyValuePair<Collider, Collider>(colliders[i], colliders[j]));
+            var now = new HashSet<KeyValuePair<Component, Component>>();
+            FindOverlaps(components.OfType<Collider>().Where(c => c.enabled && c.owner.activeInHierarchy).ToList(), c => c.isTrigger, (a, b) => a.bounds.Intersects(b.bounds), now);
+            FindOverlaps(components.OfType<Collider2D>().Where(c => c.enabled && c.owner.activeInHierarchy).ToList(), c => c.isTrigger, (a, b) =>
+            {
+                Bounds p = a.bounds, q = b.bounds;
+                return p.min.x <= q.max.x && p.max.x >= q.min.x && p.min.y <= q.max.y && p.max.y >= q.min.y;
+            }, now);
             foreach (var pair in now) TriggerMessage(pair, touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
             foreach (var pair in touching.Where(p => !now.Contains(p) && !p.Key.destroyed && !p.Value.destroyed).ToList()) TriggerMessage(pair, "OnTriggerExit");
             touching = now;
         }
 
-        static void TriggerMessage(KeyValuePair<Collider, Collider> pair, string message)
+        static void FindOverlaps<T>(List<T> colliders, Func<T, bool> isTrigger, Func<T, T, bool> overlap, HashSet<KeyValuePair<Component, Component>> found) where T : Component
         {
+            for (int i = 0; i < colliders.Count; i++)
+                for (int j = i + 1; j < colliders.Count; j++)
+                    if ((isTrigger(colliders[i]) || isTrigger(colliders[j])) && overlap(colliders[i], colliders[j]))
+                        found.Add(new KeyValuePair<Component, Component>(colliders[i], colliders[j]));
+        }
+
+        static void TriggerMessage(KeyValuePair<Component, Component> pair, string message)
+        {
+            if (pair.Key is Collider2D) message += "2D";
             SendMessage(new[] { pair.Key.gameObject }, message, pair.Value, SendMessageOptions.DontRequireReceiver);
             SendMessage(new[] { pair.Value.gameObject }, message, pair.Key, SendMessageOptions.DontRequireReceiver);
         }
