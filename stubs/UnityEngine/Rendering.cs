@@ -52,6 +52,12 @@ namespace UnityEngine
         public Material material { get; set; }
     }
 
+    /// <summary>Text drawn in the world; only the string is kept.</summary>
+    public class TextMesh : Component
+    {
+        public string text { get; set; }
+    }
+
     /// <summary>A film: it plays for its duration with its sound (no pictures here).</summary>
     public class MovieTexture : Texture
     {

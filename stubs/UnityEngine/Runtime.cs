@@ -568,6 +568,25 @@ namespace UnityEngine
             SendMessage(new[] { pair.Value.gameObject }, message, pair.Key, SendMessageOptions.DontRequireReceiver);
         }
 
+        static GameObject mouseTarget;
+
+        /// <summary>OnMouseDown to the nearest collider (3-D or 2-D) under the pointer as the main camera sees it, then
+        /// OnMouseDrag to that object while the button is held and OnMouseUp when it is let go.</summary>
+        static void RunMouse()
+        {
+            if (Input.GetMouseButtonDown(0) && Camera.main != null)
+            {
+                Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+                mouseTarget = Physics.RaycastAll(ray, float.PositiveInfinity, -1).Select(h => new KeyValuePair<GameObject, float>(h.collider.gameObject, h.distance))
+                    .Concat(Physics2D.RaycastAll(ray.origin, Vector2.zero).Select(h => new KeyValuePair<GameObject, float>(h.collider.gameObject, h.transform.position.z - ray.origin.z)))
+                    .OrderBy(h => h.Value).Select(h => h.Key).FirstOrDefault();
+                if (mouseTarget != null) SendMessage(new[] { mouseTarget }, "OnMouseDown", null, SendMessageOptions.DontRequireReceiver);
+            }
+            if (mouseTarget == null || mouseTarget.destroyed) return;
+            if (Input.GetMouseButton(0)) SendMessage(new[] { mouseTarget }, "OnMouseDrag", null, SendMessageOptions.DontRequireReceiver);
+            else if (Input.GetMouseButtonUp(0)) { SendMessage(new[] { mouseTarget }, "OnMouseUp", null, SendMessageOptions.DontRequireReceiver); mouseTarget = null; }
+        }
+
         internal static void Frame(float step)
         {
             if (quit) return;
@@ -577,6 +596,7 @@ namespace UnityEngine
             RunSceneLoads();
             StartPhase();
             RunTriggers();
+            RunMouse();
             Phase("Update");
             RunCoroutines(false);
             RunInvocations();

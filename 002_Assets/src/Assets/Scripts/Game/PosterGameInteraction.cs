@@ -32,6 +32,7 @@ public class PosterGameInteraction : Interaction
     {
         if (word != currentGameWord && currentGameWord != null)
         {
+            if (currentGameWord.correctSetupInteraction == this) TokenManager.instance.TakeToken(currentGameWord.tokenName);
             currentGameWord.ResetToOriginalPosition();
         }
 

@@ -227,6 +227,7 @@ public class SwitchboardPuzzle : SerialisationBehaviour
     public void checkConvoCoords(string Coordinates) //check if the coordinates correspond to a convo
     {
         currentCoordinates = Coordinates;
+        bothWiresPlugged = false;
         foreach (ComboConvo combo in CorrectCombo)
         { 
             if (currentCoordinates == combo.Coordinates)

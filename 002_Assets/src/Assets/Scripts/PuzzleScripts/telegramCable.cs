@@ -87,7 +87,7 @@ public class telegramCable : MonoBehaviour
         //disables the ability to exit the puzzle while dragging the wire
         if (canBeGrabbed == true)
         {
-            popUpPuzzle.exitCollider.enabled = false;
+            popUpPuzzle.exitCollider.exitCollider.enabled = false;
             switchboardPuzzle.enableAllSlots();
 
             if (wireType == WireNumber.red)
@@ -265,7 +265,7 @@ public class telegramCable : MonoBehaviour
 
         if (toDo == "enableExit")
         {
-            popUpPuzzle.exitCollider.enabled = true;
+            popUpPuzzle.exitCollider.exitCollider.enabled = true;
         }
 
     }
