@@ -250,4 +250,166 @@ public class PuzzleTests : StageTest
         Assert.True(TokenManager.instance.HasToken("PosterDone"));
         Assert.False(game.enabled);
     }
+
+    static SoundSource Sound(string name, Component parent)
+    {
+        var sound = Add<SoundSource>(name, parent.transform);
+        sound.clip = AudioClip.Create(name, 44100, 1, 44100, false);
+        return sound;
+    }
+
+    /// <summary>A plug on its cable: the probe that finds slots sits above it, the Spine body animates it.</summary>
+    static telegramCable Cable(PopupPuzzle popup, telegramCable.WireNumber wire, float x, BoxCollider2D reach)
+    {
+        var cable = Part<BoxCollider>(wire + "Cable", popup, x, -3f).gameObject.AddComponent<telegramCable>();
+        cable.wireType = wire;
+        cable.parent = popup.transform;
+        cable.popUpPuzzle = popup;
+        cable.maxBox = reach;
+        var probe = Part<BoxCollider>("Probe", cable, 0f, 0.5f);
+        probe.isTrigger = true;
+        probe.transform.localPosition += new Vector3(0f, 0f, 0.3f);
+        probe.gameObject.AddComponent<slotProbe>();
+        var skeleton = ScriptableObject.CreateInstance<Spine.Unity.SkeletonDataAsset>();
+        skeleton.skeletonData = new Spine.SkeletonData();
+        foreach (var anim in new[] { "ready", "remove", "reset", "plugIn" })
+            skeleton.skeletonData.animations.Add(new Spine.Animation(anim, 0.5f));
+        Part<Spine.Unity.SkeletonAnimation>("Plug", cable, 0f, 0f).skeletonDataAsset = skeleton;
+        cable.transform.Find("Plug").gameObject.AddComponent<SpineBodyAnimator>().serialisationGuid = wire + "Plug";
+        return cable;
+    }
+
+    /// <summary>Drags a cable by its plug until its probe is over the point, and lets go.</summary>
+    static void Plug(telegramCable cable, Vector3 to)
+    {
+        Input.SetMouse(Screen(cable.transform.position), true);
+        Engine.Frame();
+        Vector3 at = Screen(to - new Vector3(0f, 0.5f, 0f)) - new Vector3(cable.dragOffset.x, cable.dragOffset.y, 0f);
+        Input.SetMouse(at, true);
+        Engine.Frames(3);
+        Input.SetMouse(at, false);
+        Engine.Frames(2);
+    }
+
+    static Conversation Call(string key) { return Scenes.Conversation(Scenes.Line("Bertram", 0f, key)); }
+
+    [Fact]
+    public void CablesPickTheCustomerTheCallRunsItsConversationAndTicksItsNameAndTheBoardIsSaved()
+    {
+        SwitchboardPuzzle board = null;
+        PopupPuzzle popup = null;
+        DetectClickInteraction phone = null;
+        UpdateSwitchboardNames names = null;
+        Stage(() =>
+        {
+            popup = Popup("Switchboard");
+            board = popup.gameObject.AddComponent<SwitchboardPuzzle>();
+            board.serialisationGuid = "Switchboard";
+            board.PlugIn = Sound("PlugIn", popup);
+            board.PlugOut = Sound("PlugOut", popup);
+            board.nameCycler = Part<Animator>("NameWheel", popup, 0f, 3f);
+            var ui = GameObject.Find("UI Root");
+            board.currentName = Scenes.UI<UILabel>("Name", ui, -200f, 300f);
+            board.currentSurname = Scenes.UI<UILabel>("Surname", ui, 0f, 300f);
+            board.currentPrettyCoord = Scenes.UI<UILabel>("Coordinates", ui, 200f, 300f);
+            board.currentTickSprite = Scenes.UI<UI2DSprite>("Tick", ui, 300f, 300f);
+            board.completionSlots = new[] { new SwitchboardPuzzle.CompletionSlots() };
+            board.blankConvo = Scenes.Conversation();
+            board.CorrectCombo.Add(new SwitchboardPuzzle.ComboConvo { Coordinates = "AIBII", CustomerName = "Ada", CustomerSurname = "Hale",
+                prettyCoordString = "A I - B II", convo = Call("WifeHello"), repeatConvo = Call("PaintingLookAgain"), completesPuzzle = true, partOfCycler = true });
+            board.CorrectCombo.Add(new SwitchboardPuzzle.ComboConvo { Coordinates = "AIBI", CustomerName = "Bob", CustomerSurname = "Mole",
+                convo = Call("CupboardOpen"), completesPuzzle = true, partOfCycler = true });
+            board.slotTriggers = new[] { -2f, 0f, 2f }.Select((x, i) =>
+            {
+                var slot = Part<BoxCollider>("Slot" + i, popup, x, 1f).gameObject.AddComponent<slotTrigger>();
+                slot.GetComponent<BoxCollider>().isTrigger = true;
+                slot.column = i == 0 ? slotTrigger.Column.A : slotTrigger.Column.B;
+                slot.row = i == 2 ? slotTrigger.Row.II : slotTrigger.Row.I;
+                return slot;
+            }).ToArray();
+            var reach = Part<BoxCollider2D>("Reach", popup, 0f, 0f);
+            reach.transform.localPosition += Vector3.forward;
+            reach.size = new Vector2(14f, 9f);
+            board.BlueWire = Cable(popup, telegramCable.WireNumber.blue, -3f, reach);
+            board.RedWire = Cable(popup, telegramCable.WireNumber.red, 3f, reach);
+            phone = Scenes.Hotspot<DetectClickInteraction>("Phone", new Vector3(0f, -1f, -5f));
+            phone.transform.SetParent(popup.transform);
+            phone.walkToBeforeInteracting = false;
+            phone.firstClickSpeech = phone.subsequentClickSpeech = DetectClickInteraction.SpeechType.Conversation;
+            phone.firstInteractionConversation = phone.subsequentInteractionConversation = Scenes.Conversation();
+            phone.gameObject.AddComponent<CallSwitchboardCustomer>().switchboardPuzzle = board;
+            names = board.nameCycler.gameObject.AddComponent<UpdateSwitchboardNames>();
+            names.switchboard = board;
+            var cables = new[] { board.BlueWire, board.RedWire };
+            // the replacement is made again whenever the level is loaded
+            Scenes.Story("Replacements", Hold("Replace"), E<ReplaceTelegramPuzzleConvoStoryEvent>(e => { e.puzzle = board; e.replacements = new[]
+                { new ReplaceTelegramPuzzleConvoStoryEvent.Replacement { Coordinates = "AIBI", conversation = Call("DrawerOpen") } }; }),
+                E<OnStoryLoadedStoryEvent>(e => { }), E<RewindStoryChainStoryEvent>(e => { }));
+            return new StoryEvent[]
+            {
+                Hold("Fuse"),
+                E<SetTelegramPuzzleStateStoryEvent>(e => e.puzzle = board),
+                Hold("Free"),
+                E<SetTelegramPuzzleStateStoryEvent>(e => { e.puzzle = board; e.affectors = SetTelegramPuzzleStateStoryEvent.Affectors.Cable; e.cables = cables; e.cableDragState = true; }),
+                Hold("Cycle"),
+                E<CycleTelegramCustomersStoryEvent>(e => { e.switchboard = board; e.sound = Sound("Wheel", board); }),
+                Hold("Never"),
+            };
+        });
+        Assert.Equal("Ada", board.currentName.text);
+        Vector3 slotAI = board.slotTriggers[0].transform.position, slotBI = board.slotTriggers[1].transform.position;
+        Plug(board.BlueWire, slotAI);
+        Plug(board.RedWire, board.slotTriggers[2].transform.position);
+        Assert.True(board.BlueWire.slotted && board.RedWire.slotted);
+        Assert.False(popup.exitCollider.exitCollider.enabled);
+        Tap(phone.transform.position);
+        Engine.Frame();
+        Assert.Equal("", Subtitle.text);
+
+        TokenManager.instance.AddToken("Fuse");
+        Engine.Frames(2);
+        Tap(phone.transform.position);
+        Engine.Frame();
+        Assert.Equal("You're home early, Bertram.", Subtitle.text);
+        Assert.True(board.currentTickSprite.enabled);
+        Engine.Seconds(3f);
+        Assert.True(popup.exitCollider.exitCollider.enabled);
+        Tap(phone.transform.position);
+        Engine.Frame();
+        Assert.Equal("Still her.", Subtitle.text);
+        Engine.Seconds(3f);
+
+        TokenManager.instance.AddToken("Free");
+        Engine.Frames(2);
+        Plug(board.BlueWire, new Vector3(-5f, -1f, 0f));
+        Assert.False(board.BlueWire.slotted);
+        Tap(phone.transform.position);
+        Engine.Frame();
+        Assert.Equal("", Subtitle.text);
+
+        TokenManager.instance.AddToken("Cycle");
+        Engine.Frames(2);
+        names.updateSwitchboardtext();
+        names.updateSwitchboardTick();
+        Assert.Equal("Bob", board.currentName.text);
+        Assert.False(board.currentTickSprite.enabled);
+        TokenManager.instance.AddToken("Replace");
+        Engine.Frames(2);
+
+        Reload();
+        board = Object.FindObjectOfType<SwitchboardPuzzle>();
+        Assert.True(board.Enabled && board.CorrectCombo[0].called);
+        Assert.Equal("Bob", board.currentName.text);
+        Assert.False(board.currentTickSprite.enabled);
+        Plug(board.BlueWire, slotAI);
+        Plug(board.RedWire, slotBI);
+        board.unlockSafe();
+        Assert.False(board.GetComponent<PopupPuzzle>().completed);
+        Tap(GameObject.Find("Phone").transform.position);
+        Engine.Frame();
+        Assert.Equal("The drawer opens. A candle and some matches!", Subtitle.text);
+        Assert.True(board.currentTickSprite.enabled);
+        board.unlockSafe();
+        Assert.True(board.GetComponent<PopupPuzzle>().completed);
+    }
 }
