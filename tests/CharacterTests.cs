@@ -11,14 +11,6 @@ using Xunit;
 /// <summary>Characters moved, animated, dressed and made to carry by the story, on a stage built as a level is.</summary>
 public class CharacterTests : StageTest
 {
-    static void Reload()
-    {
-        LevelLoadManager.LoadLevel("Hall");
-        Engine.Frames(2);
-        LevelLoadManager.LoadLevel("Stage");
-        Engine.Frames(3);
-    }
-
     static Spine.Animation Animation(Character c, string name, float duration, params Spine.Event[] events)
     {
         var animation = new Spine.Animation(name, duration, events);
@@ -29,13 +21,6 @@ public class CharacterTests : StageTest
     static Spine.Event SpineEvent(float time, string name) { return new Spine.Event(time, new Spine.EventData(name)); }
 
     static string Body(Character c) { return c.GetComponentInChildren<SkeletonAnimation>().state.GetCurrent(0).Animation.name; }
-
-    static SoundSource Sound(string name)
-    {
-        var source = Add<SoundSource>(name);
-        source.clip = AudioClip.Create(name, 44100, 1, 44100, false);
-        return source;
-    }
 
     static FrontBackHead LayeredHeads(Character c)
     {

@@ -360,13 +360,6 @@ public class HotspotTests : StageTest
         Assert.Equal(7, chain.currentIndex);
     }
 
-    static SoundSource Sound(string name, Transform parent)
-    {
-        var sound = Add<SoundSource>(name, parent);
-        sound.clip = AudioClip.Create(name, 44100, 1, 44100, false);
-        return sound;
-    }
-
     [Fact]
     public void APopupPuzzleOpensFromTheStoryExitsAndIsSolvedAndAnInspectPopupStepsThroughItsSlides()
     {

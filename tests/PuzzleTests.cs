@@ -6,15 +6,6 @@ using Xunit;
 /// <summary>The puzzles and minigames: the safe, the switchboard, the poster words, the prison light shaft and the potions.</summary>
 public class PuzzleTests : StageTest
 {
-    static void Reload()
-    {
-        UnityEngine.SceneManagement.SceneManager.AddScene("Hall", Scenes.Level);
-        LevelLoadManager.LoadLevel("Hall");
-        Engine.Frames(2);
-        LevelLoadManager.LoadLevel("Stage");
-        Engine.Frames(3);
-    }
-
     static void TapOn(Component c) { Tap(c.transform.position); }
 
     static Vector3 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
@@ -249,13 +240,6 @@ public class PuzzleTests : StageTest
         Drag(shelf[0], slots[0]);
         Assert.True(TokenManager.instance.HasToken("PosterDone"));
         Assert.False(game.enabled);
-    }
-
-    static SoundSource Sound(string name, Component parent)
-    {
-        var sound = Add<SoundSource>(name, parent.transform);
-        sound.clip = AudioClip.Create(name, 44100, 1, 44100, false);
-        return sound;
     }
 
     /// <summary>A plug on its cable: the probe that finds slots sits above it, the Spine body animates it.</summary>

@@ -52,6 +52,23 @@ public abstract class StageTest
         Engine.Frame();
     }
 
+    /// <summary>Leaves the stage for the hall and comes back, as a player does: the level is saved and loaded again.</summary>
+    protected static void Reload()
+    {
+        SceneManager.AddScene("Hall", Scenes.Level);
+        LevelLoadManager.LoadLevel("Hall");
+        Engine.Frames(2);
+        LevelLoadManager.LoadLevel("Stage");
+        Engine.Frames(3);
+    }
+
+    protected static SoundSource Sound(string name, Component parent = null)
+    {
+        var sound = Add<SoundSource>(name, parent == null ? null : parent.transform);
+        sound.clip = AudioClip.Create(name, 44100, 1, 44100, false);
+        return sound;
+    }
+
     protected static UILabel Subtitle { get { return GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>(); } }
 
     protected static T Add<T>(string name, Transform parent = null) where T : Component

@@ -6,15 +6,6 @@ using Xunit;
 /// <summary>The camera, scene visuals the story switches, effects and the cutscene player.</summary>
 public class VisualsTests : StageTest
 {
-    static void Reload()
-    {
-        SceneManager.AddScene("Hall", Scenes.Level);
-        LevelLoadManager.LoadLevel("Hall");
-        Engine.Frames(2);
-        LevelLoadManager.LoadLevel("Stage");
-        Engine.Frames(3);
-    }
-
     static T Add<T>(GameObject go, string guid) where T : SerialisationBehaviour
     {
         var c = go.AddComponent<T>();
