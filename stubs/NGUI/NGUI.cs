@@ -94,6 +94,18 @@ public class UIGrid : MonoBehaviour
     }
 }
 
+/// <summary>A text field: the typed value, and the text shown while it is empty.</summary>
+public class UIInput : MonoBehaviour
+{
+    public string value = "";
+    public string defaultText = "";
+}
+
+public class UIToggle : MonoBehaviour
+{
+    public bool value;
+}
+
 public class UIRoot : MonoBehaviour
 {
     public int manualHeight = 720;

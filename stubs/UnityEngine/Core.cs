@@ -126,6 +126,10 @@ namespace UnityEngine
 
     public static class Application
     {
+        /// <summary>The platform the game runs on: the host's (Engine.platform).</summary>
+        public static RuntimePlatform platform { get { return Engine.platform; } }
+        /// <summary>There is no web page here: the call to the page's script is logged.</summary>
+        public static void ExternalCall(string functionName, params object[] args) { Debug.Log("ExternalCall " + functionName); }
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         public static event LogCallback logMessageReceived;
         internal static void Report(string message, string stackTrace, LogType type)
@@ -144,6 +148,16 @@ namespace UnityEngine
     }
 
     /// <summary>Kept in memory; written to a file under persistentDataPath on Save() and on quit, read back at the next start.</summary>
+    public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13, WebGLPlayer = 17 }
+
+    /// <summary>Form fields for a web request, kept as given (strings and byte arrays).</summary>
+    public class WWWForm
+    {
+        internal readonly Dictionary<string, object> fields = new Dictionary<string, object>();
+        public void AddField(string fieldName, string value) { fields[fieldName] = value; }
+        public void AddBinaryData(string fieldName, byte[] contents) { fields[fieldName] = contents; }
+    }
+
     public static class PlayerPrefs
     {
         static Dictionary<string, object> prefs;

@@ -10,6 +10,9 @@ namespace UnityEngine
         /// <summary>Game time that one frame advances (unscaled), 1/60 s unless the host sets another.</summary>
         public static float timeStep = 1f / 60f;
 
+        /// <summary>The platform Application.platform reports: the desktop player this runs on, unless the host sets another.</summary>
+        public static RuntimePlatform platform = Desktop();
+
         /// <summary>A fresh world, as at a new start of the program: no objects, scenes or assets; PlayerPrefs read back
         /// from their file. Objects the host makes before the first frame wake together, as a scene's do.</summary>
         public static void Reset()
@@ -19,6 +22,13 @@ namespace UnityEngine
             Input.Reset();
             Resources.Clear();
             PlayerPrefs.Reload();
+            platform = Desktop();
+            psai.net.PsaiCore.Reset();
+        }
+
+        static RuntimePlatform Desktop()
+        {
+            return OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
         }
 
         public static void Frame() { Runtime.Frame(timeStep); }

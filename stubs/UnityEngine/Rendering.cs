@@ -1,7 +1,12 @@
 // Stand-in for the Unity engine (UnityEngine): cameras (orthographic screen/world conversion), sprites and their
 // renderers, animators, audio sources and clips (no drawing, no sound output), gizmos (editor drawing: nothing).
+using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
 
 namespace UnityEngine
 {
@@ -70,9 +75,51 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer { }
 
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+
+        /// <summary>Reads the screen into the texture: nothing is drawn here, so its pixels stay blank.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+
+        /// <summary>The texture as a PNG file: its size, every pixel blank.</summary>
+        public byte[] EncodeToPNG()
+        {
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            var header = new byte[13];
+            BinaryPrimitives.WriteInt32BigEndian(header, width);
+            BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
+            header[8] = 8;
+            header[9] = 6;
+            Chunk(png, "IHDR", header);
+            var pixels = new MemoryStream();
+            using (var zlib = new ZLibStream(pixels, CompressionLevel.Fastest)) zlib.Write(new byte[(width * 4 + 1) * height]);
+            Chunk(png, "IDAT", pixels.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void Chunk(Stream png, string type, byte[] data)
+        {
+            var length = new byte[4];
+            BinaryPrimitives.WriteInt32BigEndian(length, data.Length);
+            png.Write(length);
+            byte[] body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            png.Write(body);
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in body)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            BinaryPrimitives.WriteUInt32BigEndian(length, ~crc);
+            png.Write(length);
+        }
     }
 
     /// <summary>Art is a blank placeholder: a name and a size.</summary>
