@@ -91,6 +91,7 @@ public static class Scenes
         cratePrefab = ChaseTilePrefab("Crate", ChaseCollider.CollisionType.Bad);
         orangePrefab = ChaseTilePrefab("Orange", ChaseCollider.CollisionType.Good);
         SceneManager.AddScene("Chase", Chase);
+        SceneManager.AddScene("MeatTableScene", MeatTable);
         SceneManager.AddScene("MainMenu", () => new GameObject("SaveGameInfoHandler").AddComponent<SaveGameInfoHandler>());
         SceneManager.AddScene("CreditsMenu", () =>
         {
@@ -304,6 +305,67 @@ public static class Scenes
         Lines(bertram, "Start", "KeyPickUp");
         progress.gameObject.AddComponent<ChaseGotoNextSceneOnSuccess>().levelToLoad = "Hall";
         progress.gameObject.AddComponent<ChaseGhostSceneFailure>().speedDecrease = AnimationCurve.Linear(0f, 1f, 1f, 0f);
+    }
+
+    /// <summary>The meat table toy: pieces on a table and in a trough, levers, a flush, a camera and its picture.</summary>
+    public static void MeatTable()
+    {
+        var root = new GameObject("MeatTable");
+        var scene = root.AddComponent<MeatTableScene>();
+        var collection = root.AddComponent<MeatTableSpriteCollection>();
+        collection.sprites = Array.ConvertAll(new[] { "Steak", "Ham", "Sausage", "Chop" }, Art);
+        collection.polygonData = Array.ConvertAll(collection.sprites, s => new SpritePolygonData
+            { spriteName = s.name, points = new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0f, 0.5f) } });
+        var camera = new GameObject("Main Camera", typeof(Camera)) { tag = "MainCamera" };
+        camera.transform.SetParent(root.transform);
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        scene.game = root.AddComponent<MeatTableGame>();
+        Func<string, float, float, GameObject> at = (name, x, y) =>
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(root.transform);
+            go.transform.localPosition = new Vector3(x, y, 0f);
+            return go;
+        };
+        Func<float, float, Sprite[], MeatTablePiecePositioner> place = (x, y, sprites) =>
+        {
+            var positioner = at("Positioner", x, y).AddComponent<MeatTablePiecePositioner>();
+            positioner.validSprites = sprites;
+            return positioner;
+        };
+        scene.game.tablePositioners = new[] { place(-3f, 0f, collection.sprites), place(0f, 0f, collection.sprites), place(3f, 0f, collection.sprites) };
+        var troughSprites = new[] { collection.sprites[2], collection.sprites[3] };
+        scene.game.troughPositioners = new[] { place(-2f, -3f, troughSprites), place(2f, -3f, troughSprites) };
+        foreach (MeatTableSpriteButton.ButtonType type in Enum.GetValues(typeof(MeatTableSpriteButton.ButtonType)))
+        {
+            var button = at(type.ToString(), -7f, 3f - 2f * (int)type).AddComponent<MeatTableSpriteButton>();
+            button.buttonType = type;
+            button.gameObject.AddComponent<BoxCollider2D>();
+        }
+        var flush = at("Flush", 7f, 0f).AddComponent<BoxCollider2D>().gameObject.AddComponent<MeatTableFlush>();
+        flush.partialFlushPosY = -0.5f;
+        flush.fullFlushPosY = -1f;
+        scene.pictureCreator = root.AddComponent<MeatTablePictureCreator>();
+
+        var ui = scene.pictureUI = UI<MeatTablePictureUI>("PictureUI", root, 0f, 0f);
+        ui.game = scene.game;
+        ui.pictureCreator = scene.pictureCreator;
+        ui.socialManager = new GameObject("SocialManager").AddComponent<SocialManager>();
+        ui.picture = UI<UI2DSprite>("Picture", ui.gameObject, 0f, 0f);
+        ui.flash = UI<UIWidget>("Flash", ui.gameObject, 0f, 0f);
+        ui.statusLabel = UI<UILabel>("Status", ui.gameObject, 0f, -300f);
+        ui.sharePopup = UI<Transform>("SharePopup", ui.gameObject, 0f, 0f).gameObject;
+        var details = ui.shareDetails = UI<MeatTableShareDetailsUI>("ShareDetails", ui.sharePopup, 0f, 0f);
+        details.headerLabel = UI<UILabel>("Header", details.gameObject, 0f, 100f);
+        details.messageInput = UI<UIInput>("Message", details.gameObject, 0f, 0f);
+        details.messageInput.defaultText = "My inexplicable meat mound";
+        details.hashtagToggle = UI<UIToggle>("Hashtag", details.gameObject, 0f, -100f);
+        details.hashtagToggleLabel = details.hashtagToggle.gameObject.AddComponent<UILabel>();
+        details.gameObject.SetActive(false);
+        ui.gameObject.SetActive(false);
+        scene.instructionsUI = UI<MeatTableInstructionsUI>("Instructions", root, 0f, 0f);
+        scene.instructionsUI.game = scene.game;
+        scene.instructionsUI.gameObject.SetActive(false);
     }
 
     static CharacterDialogueContainer Lines(Character character, string category, string key)

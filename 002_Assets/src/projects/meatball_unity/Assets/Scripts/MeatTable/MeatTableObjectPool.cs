@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class MeatTableObjectPool
 {
-	// an inactive piece: a sprite object with no parent
+	// an inactive piece with no sprite: a sprite object with no parent
 	public static MeatTablePiece GetPiece()
 	{
 		while (pool.Count > 0)
@@ -15,6 +15,7 @@ public static class MeatTableObjectPool
 			// pieces go with their scene when it is unloaded
 			if (pooled != null)
 			{
+				pooled.GetComponent<SpriteRenderer>().sprite = null;
 				return pooled;
 			}
 		}
@@ -32,7 +33,6 @@ public static class MeatTableObjectPool
 
 		MeatTablePiece piece = Toolbox.GetOrAddComponent<MeatTablePiece>(go);
 		piece.Positioner = null;
-		go.GetComponent<SpriteRenderer>().sprite = null;
 
 		if (!pool.Contains(piece))
 		{
