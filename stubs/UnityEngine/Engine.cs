@@ -14,7 +14,8 @@ namespace UnityEngine
         public static RuntimePlatform platform = Desktop();
 
         /// <summary>A fresh world, as at a new start of the program: no objects, scenes or assets; PlayerPrefs read back
-        /// from their file. Objects the host makes before the first frame wake together, as a scene's do.</summary>
+        /// from their file; the desktop platform; a fresh music engine (psai). Objects the host makes before the first
+        /// frame wake together, as a scene's do.</summary>
         public static void Reset()
         {
             Runtime.Clear();

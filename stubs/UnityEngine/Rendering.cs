@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine (UnityEngine): cameras (orthographic screen/world conversion), sprites and their
-// renderers, animators, audio sources and clips (no drawing, no sound output), gizmos (editor drawing: nothing).
+// Stand-in for the Unity engine (UnityEngine): cameras (orthographic screen/world conversion), textures (blank, PNG
+// encoding), sprites and their renderers, animators, audio sources and clips (no drawing, no sound output), gizmos
+// (editor drawing: nothing).
 using System;
 using System.Buffers.Binary;
 using System.Collections.Generic;
