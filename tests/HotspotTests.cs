@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Hotspots of every kind, tapped as a player taps them, with their conditions, results, listeners and gates.</summary>
@@ -26,8 +25,6 @@ public class HotspotTests : StageTest
         spot.walkToBeforeInteracting = false;
         return spot;
     }
-
-    static void TapOn(Component c) { Tap(c.transform.position); }
 
     [Fact]
     public void EachHotspotTypeAnswersATap()
@@ -424,11 +421,7 @@ public class HotspotTests : StageTest
         Assert.Same(photo, shown.sprite);
         Assert.True(popup.transform.Find("Turn").GetComponent<AudioSource>().isPlaying);
 
-        SceneManager.AddScene("Hall", Scenes.Level);
-        LevelLoadManager.LoadLevel("Hall");
-        Engine.Frames(2);
-        LevelLoadManager.LoadLevel("Stage");
-        Engine.Frames(3);
+        Reload();
         popup = GameObject.Find("DrawerPopup").GetComponent<InspectPopup>();
         drawer = GameObject.Find("Drawer").GetComponent<InspectInteraction>();
         shown = popup.GetComponent<SpriteRenderer>();
@@ -471,11 +464,7 @@ public class HotspotTests : StageTest
         var widget = GameObject.Find("UI Root/HintWidget").GetComponent<UIWidget>();
         Assert.True(hint.Activated);
         Assert.Equal(1f, widget.alpha);
-        SceneManager.AddScene("Hall", Scenes.Level);
-        LevelLoadManager.LoadLevel("Hall");
-        Engine.Frames(2);
-        LevelLoadManager.LoadLevel("Stage");
-        Engine.Frames(3);
+        Reload();
         hint = GameObject.Find("Hint").GetComponent<Hint>();
         Assert.True(hint.Activated);
         Engine.Seconds(1f);

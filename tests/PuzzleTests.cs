@@ -6,8 +6,6 @@ using Xunit;
 /// <summary>The puzzles and minigames: the safe, the switchboard, the poster words, the prison light shaft and the potions.</summary>
 public class PuzzleTests : StageTest
 {
-    static void TapOn(Component c) { Tap(c.transform.position); }
-
     static Vector3 Screen(Vector3 world) { return Camera.main.WorldToScreenPoint(world); }
 
     /// <summary>A popup puzzle shown over the level, with its exit button in the corner.</summary>

@@ -52,6 +52,8 @@ public abstract class StageTest
         Engine.Frame();
     }
 
+    protected static void TapOn(Component c) { Tap(c.transform.position); }
+
     /// <summary>Leaves the stage for the hall and comes back, as a player does: the level is saved and loaded again.</summary>
     protected static void Reload()
     {

@@ -147,7 +147,6 @@ namespace UnityEngine
         public static void Quit() { Runtime.Quit(); }
     }
 
-    /// <summary>Kept in memory; written to a file under persistentDataPath on Save() and on quit, read back at the next start.</summary>
     public enum RuntimePlatform { OSXPlayer = 1, WindowsPlayer = 2, LinuxPlayer = 13, WebGLPlayer = 17 }
 
     /// <summary>Form fields for a web request, kept as given (strings and byte arrays).</summary>
@@ -158,6 +157,7 @@ namespace UnityEngine
         public void AddBinaryData(string fieldName, byte[] contents) { fields[fieldName] = contents; }
     }
 
+    /// <summary>Kept in memory; written to a file under persistentDataPath on Save() and on quit, read back at the next start.</summary>
     public static class PlayerPrefs
     {
         static Dictionary<string, object> prefs;
