@@ -382,6 +382,7 @@ public static class Scenes
         for (int w = 0; w < waves.Length; w++)
         {
             var wave = new GameObject(name + w).AddComponent<ChaseWave>();
+            wave.length = 20f; // longer than the screen and the spawn offset: off screen before it is dealt again
             wave.transform.SetParent(parent);
             foreach (var marker in waves[w])
             {

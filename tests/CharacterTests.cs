@@ -163,6 +163,41 @@ public class CharacterTests : StageTest
     }
 
     [Fact]
+    public void TheStoryLeavesWithNoDoorNamedAndThePlayingCharacterComesInByTheDoorOrWhereItStands()
+    {
+        Action<string, bool, Action> room = (name, door, story) => SceneManager.AddScene(name, () =>
+        {
+            Scenes.Level();
+            Scenes.Core();
+            Scenes.Floor(new Vector2(-6f, -3f), new Vector2(6f, -3f), new Vector2(6f, 1f), new Vector2(-6f, 1f));
+            Scenes.Character("Bertram", new Vector3(0f, -2f, 0f));
+            Scenes.Character("Gavin", new Vector3(3f, -2f, 0f));
+            if (door) Scenes.Door("CellarDoor", new Vector3(-5.5f, 0f, 0f), "Stage", new Vector2(0.5f, -1f), new Vector2(2f, -1f));
+            story();
+        });
+        room("Cellar", true, () => Scenes.Story("CellarStory", E<EnteredFromSceneStoryEvent>(e => e.previousScene = "Stage"),
+            E<EnterEitherScenesStoryEvent>(e => e.sceneName = new[] { "Attic" })));
+        room("Attic", false, () =>
+        {
+            Scenes.Story("AtticStory", E<EnteredFromSceneStoryEvent>(e => e.previousScene = "Cellar"), E<UpdateCounterStoryEvent>(e => e.counterName = "FromCellar"));
+            Scenes.Story("OldStory", E<EnteredFromSceneStoryEvent>(e => e.previousScene = "Stage"), E<UpdateCounterStoryEvent>(e => e.counterName = "Wrong"));
+        });
+        Stage(() => new StoryEvent[] { Hold("Go"), E<EnterSceneStoryEvent>(e => e.sceneName = "Cellar") });
+        CharacterManager.instance.SetInteractiveCharacter(gavin, false);
+        TokenManager.instance.AddToken("Go");
+        Until(() => Application.loadedLevelName == "Cellar");
+        Engine.Frames(2);
+        gavin = CharacterManager.instance.GetCharacter("Gavin");
+        Assert.True(Vector2.Distance(new Vector2(-5f, -1f), gavin.transform.GetPosition2D()) < 0.1f);
+
+        Until(() => Application.loadedLevelName == "Attic");
+        Engine.Frames(3);
+        gavin = CharacterManager.instance.GetCharacter("Gavin");
+        Assert.Same(gavin, CharacterManager.instance.interactiveCharacter);
+        Assert.Equal(new[] { 1, 0 }, new[] { CounterManager.instance.GetCounterAmount("FromCellar"), CounterManager.instance.GetCounterAmount("Wrong") });
+    }
+
+    [Fact]
     public void CharactersIdleByMoodWalkByHeadingAndTurnTheirHeads()
     {
         FrontBackHead head = null;

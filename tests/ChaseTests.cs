@@ -84,6 +84,11 @@ public class ChaseTests : StageTest
 
         for (int i = 0; i < 900 && active().All(w => w.transform.parent.name != "HardWaves"); i++) Engine.Frame();
         Assert.Contains(active(), w => w.transform.parent.name == "HardWaves");
+        for (int i = 0; i < 300; i++)
+        {
+            Engine.Frame(); // a wave is dealt again only once it has left the screen, with its own tiles alone
+            Assert.All(active(), w => Assert.Equal(w.GetComponentsInChildren<ChaseObject>().Length, w.GetComponentsInChildren<ChaseTile>().Length));
+        }
     }
 
     [Fact]
@@ -105,7 +110,7 @@ public class ChaseTests : StageTest
         float x = crate.transform.localPosition.x;
         Engine.Frames(5);
         Assert.Equal(x, crate.transform.localPosition.x);
-        Engine.Seconds(4f);
+        for (int i = 0; i < 900 && !picked; i++) Engine.Frame();
         Assert.True(picked);
 
         var clock = Zone<ChaseTriggerAnimation>("Clock", runner.transform.position);

@@ -108,11 +108,17 @@ public class DialogueTests : StageTest
         Engine.Seconds(2f);
         Assert.Equal(new[] { 1, 1 }, new[] { ended, done });
 
+        var voices = ScriptableObject.CreateInstance<DialogueAudioMappingContainer>();
+        var voice = AudioClip.Create("WifeHello", 441000, 1, 44100, false);
+        voices.mappings.Add(new DialogueAudioMappingContainer.Mapping { localisationKey = "WifeHello", clip = voice });
+        DialogueManager.instance.audioContainers.Add(voices);
         conversations.RunConversation(talk, () => done++);
         Engine.Seconds(1f);
+        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.clip == voice && s.isPlaying);
         conversations.RunConversation(Scenes.Conversation(), null);
         Engine.Frame();
         Assert.Equal("", Subtitle.text);
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), s => s.clip == voice && s.isPlaying);
         Assert.Equal(new[] { 3, 2 }, new[] { ended, done });
         Engine.Seconds(3f);
         Assert.Equal("", Subtitle.text);

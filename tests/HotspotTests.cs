@@ -274,7 +274,7 @@ public class HotspotTests : StageTest
     [Fact]
     public void HighlightsShowWhatCanBeTappedAndTheStoryChangesIt()
     {
-        ModularInteraction a = null, b = null, hidden = null;
+        ModularInteraction a = null, b = null, hidden = null, plain = null;
         Trigger trigger = null;
         Play(() =>
         {
@@ -282,7 +282,8 @@ public class HotspotTests : StageTest
             b = Spot<ModularInteraction>("B", 6f, 2f);
             hidden = Spot<ModularInteraction>("Hidden", 2f, 3f);
             hidden.clickable = false;
-            Spot<ModularInteraction>("Plain", -6f, 3f).hideModularInteractionHighlight = true;
+            plain = Spot<ModularInteraction>("Plain", -6f, 3f);
+            plain.hideModularInteractionHighlight = true;
             trigger = Add<Trigger>("DoorTrigger");
             trigger.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             trigger.transform.position = new Vector3(-4f, 0f, 0f);
@@ -307,6 +308,11 @@ public class HotspotTests : StageTest
         Assert.False(TouchManager.instance.InputDisabled);
         Assert.Equal(4, chain.currentIndex);
         Assert.False(a.GetComponent<Collider2D>().enabled || b.GetComponent<Collider2D>().enabled);
+        bool ran = false;
+        plain.onDoneEvent += () => ran = true;
+        TapOn(plain);
+        Engine.Seconds(0.5f);
+        Assert.True(ran);
 
         bertram.stateMachine.RunAction(new MoveToPointCharacterAction(bertram, new Vector2(-4f, 0f), true));
         Engine.Seconds(2f);
@@ -449,7 +455,7 @@ public class HotspotTests : StageTest
             hint.hintPrefabMouse = new GameObject("HintWidget", typeof(UIWidget)).GetComponent<UIWidget>();
             Resources.Add("Prefabs/HintWidget", hint.hintPrefabMouse.gameObject);
             hint.fadeCurveIn = AnimationCurve.Linear(0f, 0f, 0.5f, 1f);
-            hint.fadeCurveOut = AnimationCurve.Linear(0f, 1f, 0.5f, 0f);
+            hint.fadeCurveOut = AnimationCurve.Linear(0f, 1f, 1f, 0f);
             return new StoryEvent[] { E<HintStoryEvent>(e => e.hint = hint), Hold("Never") };
         });
         map.Activate();
@@ -471,7 +477,7 @@ public class HotspotTests : StageTest
         widget = GameObject.Find("UI Root/HintWidget").GetComponent<UIWidget>();
         Assert.Equal(1f, widget.alpha);
         hint.Deactivate();
-        Engine.Seconds(1f);
+        Engine.Seconds(1.2f);
         Assert.Equal(0f, widget.alpha);
         Assert.False(hint.Activated);
     }

@@ -289,11 +289,13 @@ public class InventoryTests : StageTest
         Assert.False(Subtitle.enabled);
         TokenManager.instance.AddToken("Saved");
         pause = GameObject.Find("UI Root/PauseMenu").GetComponent<PauseMenuController>();
+        pause.Open();
         pause.ShowSettings();
         Engine.Frame();
         pause.settings.CreditsButtonPressed();
         Engine.Frames(2);
         Assert.Equal("CreditsMenu", Application.loadedLevelName);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Contains("Saved", PlayerPrefs.GetString("saveGameDefault"));
     }
 

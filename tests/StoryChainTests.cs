@@ -35,6 +35,7 @@ public class StoryChainTests
         SceneManager.AddScene(scene, () =>
         {
             Scenes.Level();
+            new GameObject("CharacterManager").AddComponent<CharacterManager>();
             chain = Chain(scene + "Story", events);
         });
     }
@@ -137,6 +138,7 @@ public class StoryChainTests
                 Event<TokenGateStoryEvent>(e => { e.haveTokens = new[] { "A" }; e.giveTokenOnSuccess = "G"; }),
                 Event<SuperTokenGateStoryEvent>(e => { e.haveTokens = new[] { "G", "E" }; e.notHaveTokens = new[] { "B" }; }),
                 Event<OldTokenGateStoryEvent>(e => { e.HaveTokenContinue = "F"; e.DoNotHaveTokenContinue = "X"; }),
+                Event<OldTokenGateStoryEvent>(e => e.DoNotHaveTokenContinue = "X"),
                 Event<UpdateCounterStoryEvent>(e => { e.counterName = "N"; e.updateType = UpdateCounterStoryEvent.UpdateType.Set; e.updateAmount = 2; }),
                 Event<CounterConditionStoryEvent>(e => { e.counterName = "N"; e.condition = CounterConditionStoryEvent.Condition.EqualTo; e.amount = 3; }),
                 chainEnded,
@@ -159,10 +161,10 @@ public class StoryChainTests
         step(3, () => Tokens.AddToken("E"));
         Assert.True(Tokens.HasToken("G"));
         step(4, () => Tokens.AddToken("F"));
-        step(6, () => Counters.UpdateCounter("N"));
-        step(7, () => Tokens.AddToken("OtherDone"));
+        step(7, () => Counters.UpdateCounter("N"));
+        step(8, () => Tokens.AddToken("OtherDone"));
         Engine.Frame();
-        Assert.True(chain.currentIndex >= 8);
+        Assert.True(chain.currentIndex >= 9);
         Assert.False(chain.finished);
         Engine.Frames(4);
         Assert.True(chain.finished);
@@ -193,20 +195,22 @@ public class StoryChainTests
             Event<HasTokenConditionStoryEvent>(e => e.token = "Ready"),
             Event<OnStoryLoadedStoryEvent>(),
             Event<EnterEitherScenesStoryEvent>(e => { e.sceneName = new[] { "Cellar", "Hall" }; e.LevelToLoad = 1; }));
-        var cameFromBedroom = Event<CameFromSceneConditionStoryEvent>(e => { e.sceneName = "Bedroom"; e.specificDoor = true; e.doorName = "BedroomDoor"; });
-        SceneManager.AddScene("Hall", () => { Scenes.Level(); Chain("HallStory", cameFromBedroom); });
+        var cameFromBedroom = Event<CameFromSceneConditionStoryEvent>(e => e.sceneName = "Bedroom");
+        var throughItsDoor = Event<CameFromSceneConditionStoryEvent>(e => { e.sceneName = "Bedroom"; e.specificDoor = true; e.doorName = "BedroomDoor"; });
+        StoryEventManager hallStory = null, doorStory = null;
+        SceneManager.AddScene("Hall", () => { Scenes.Level(); hallStory = Chain("HallStory", cameFromBedroom); doorStory = Chain("DoorStory", throughItsDoor); });
         SceneManager.AddScene("Cellar", Scenes.Level);
         Load("Bedroom");
         Tokens.AddToken("Ready");
         Engine.Frames(2);
         Assert.Equal(1, chain.currentIndex);
 
-        CameFromSceneMessage.CreateMessage("Bertram", false, "", "BedroomDoor");
         Load("Bedroom");
         Engine.Frames(2);
 
         Assert.Equal("Hall", Application.loadedLevelName);
-        Assert.True(UnityEngine.Object.FindObjectOfType<StoryEventManager>().finished);
+        Assert.True(hallStory.finished);
+        Assert.False(doorStory.finished);
     }
 
     [Fact]

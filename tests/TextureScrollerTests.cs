@@ -4,17 +4,25 @@ using Xunit;
 public class TextureScrollerTests
 {
     [Fact]
-    public void TheMaterialOffsetMovesWithTimeAtTheScrollSpeed()
+    public void EachRendererOffsetMovesWithTimeAtItsOwnScrollSpeedOnASharedMaterial()
     {
         Engine.Reset();
-        var water = new GameObject("Water");
-        var renderer = water.AddComponent<MeshRenderer>();
-        water.AddComponent<ScrollTexture>().scrollSpeed = 0.25f;
+        var shared = new Material();
+        System.Func<string, float, Renderer> scroller = (name, speed) =>
+        {
+            var go = new GameObject(name);
+            var renderer = go.AddComponent<MeshRenderer>();
+            renderer.sharedMaterial = shared;
+            go.AddComponent<ScrollTexture>().scrollSpeed = speed;
+            return renderer;
+        };
+        Renderer water = scroller("Water", 0.1f), clouds = scroller("Clouds", 0.3f);
 
-        Engine.Seconds(2f);
+        Engine.Seconds(3.75f);
 
-        Vector2 offset = renderer.material.GetTextureOffset("_MainTex");
-        Assert.Equal(0.5f, offset.x, 3);
+        Vector2 offset = water.material.GetTextureOffset("_MainTex");
+        Assert.Equal(0.375f, offset.x, 3);
         Assert.Equal(1f, offset.y);
+        Assert.Equal(1.125f, clouds.material.GetTextureOffset("_MainTex").x, 3);
     }
 }

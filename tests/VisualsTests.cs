@@ -124,6 +124,7 @@ public class VisualsTests : StageTest
                 E<SetSkyPropertiesStoryEvent>(e => e.newColour = Color.blue),
                 E<TintSpritesStoryEvent>(e => { e.spriteRenderers = new[] { wall }; e.gradient = ToRed(); e.duration = 0.5f; }),
                 E<TintAllSpritesStoryEvent>(e => { e.gradient = ToRed(); e.duration = 0.5f; }),
+                E<SetSkyPropertiesStoryEvent>(e => e.newColour = Color.yellow),
                 Hold("Never"),
             };
         });
@@ -133,7 +134,7 @@ public class VisualsTests : StageTest
         Assert.Equal(Color.red, wall.color);
         Assert.Equal(Color.red, picture.color);
         Assert.Same(newPicture, picture.sprite);
-        Assert.Equal(Color.red, sky.color);
+        Assert.Equal(Color.yellow, sky.color);
         Assert.Equal(Color.white, GameObject.Find("UI Root/Cursor/Standard").GetComponent<UI2DSprite>().color);
 
         Reload();

@@ -255,6 +255,8 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        public Material() { }
+        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; color = source.color; offsets = new Dictionary<string, Vector2>(source.offsets); }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
@@ -265,9 +267,19 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material shared;
+        bool instanced;
         public bool enabled { get; set; } = true;
-        public Material sharedMaterial { get { return shared; } set { shared = value; } }
-        public Material material { get { return shared ?? (shared = new Material { name = name }); } set { shared = value; } }
+        public Material sharedMaterial { get { return shared; } set { shared = value; instanced = false; } }
+        /// <summary>The renderer's own copy of the shared material, made the first time it is read.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!instanced) { shared = shared == null ? new Material { name = name } : new Material(shared); instanced = true; }
+                return shared;
+            }
+            set { shared = value; instanced = true; }
+        }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }

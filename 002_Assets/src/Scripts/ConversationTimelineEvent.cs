@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A line of a conversation timeline: at startTime the timeline's character says the dialogue, which takes duration.
-/// A line still being said when the conversation is interrupted stops at once.
+/// A line still being said when the conversation is interrupted stops at once, its voice too.
 /// </summary>
 public class ConversationTimelineEvent : ScriptableObject
 {
@@ -38,7 +38,10 @@ public class ConversationTimelineEvent : ScriptableObject
 	{
 		if (speaker != null)
 		{
-			DialogueManager.instance.ShowDialogue(CreateInstance<Dialogue>(), speaker);
+			// a silent sentence: the manager stops the voice at each sentence's start
+			var silence = CreateInstance<Dialogue>();
+			silence.sentences.Add(new Dialogue.Sentence());
+			DialogueManager.instance.ShowDialogue(silence, speaker);
 			speaker = null;
 		}
 	}

@@ -34,6 +34,15 @@ public class PauseMenuController : MonoBehaviour
 		settings.gameObject.SetActive(false);
 	}
 
+	void OnDestroy()
+	{
+		// leaving the level while paused (the settings' credits) lets time run again
+		if (opened)
+		{
+			Time.timeScale = 1f;
+		}
+	}
+
 	public void ShowSettings()
 	{
 		pausePanel.SetActive(false);

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The scene's characters, and the one the player controls (the interactive character, Bertram unless set otherwise).
 /// Lives on the object named "CharacterManager". A level entered through a door: the character the message names
-/// becomes the interactive one and walks in from the door (Gavin too), then characterAppearInScene is raised.
+/// becomes the interactive one and walks in from the door (Gavin too; with no such door it stays where it stands),
+/// then characterAppearInScene is raised.
 /// </summary>
 public class CharacterManager : MonoBehaviour
 {
@@ -56,12 +57,17 @@ public class CharacterManager : MonoBehaviour
 		}
 
 		Character character = GetCharacter(message.activeCharacterName);
-		if (door == null || character == null)
+		if (character == null)
 		{
 			return;
 		}
 
 		SetInteractiveCharacter(character, false);
+		if (door == null)
+		{
+			OnCharacterAppeared();
+			return;
+		}
 		Vector2 doorPosition = door.transform.GetPosition2D();
 		var enter = new EnterSceneCharacterAction(character, doorPosition + door.pointToWalkToOffset, doorPosition + door.OnEnterSceneWalkToOffset);
 		enter.onDoneEvent += OnCharacterAppeared;

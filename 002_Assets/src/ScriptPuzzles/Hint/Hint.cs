@@ -125,7 +125,7 @@ public class Hint : SerialisationBehaviour
 
 	IEnumerator Fade(AnimationCurve curve)
 	{
-		yield return StartCoroutine(pTween.To(fadeCurveIn.lastTime(), 0f, fadeCurveIn.lastTime(), t =>
+		yield return StartCoroutine(pTween.To(curve.lastTime(), 0f, curve.lastTime(), t =>
 		{
 			widget.alpha = curve.Evaluate(t);
 		}));

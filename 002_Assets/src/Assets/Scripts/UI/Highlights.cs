@@ -332,7 +332,8 @@ public class HighlightManager : MonoBehaviour
 			return;
 		var highlight = DetermineHighlightType(interaction);
 
-		highlight.ShowPrompt(interaction.transform.GetPosition2D(), clickAnimation);
+		if(highlight != null)
+			highlight.ShowPrompt(interaction.transform.GetPosition2D(), clickAnimation);
 
 		hoveredInteraction = null;
 		PlayTapSound();
@@ -346,6 +347,8 @@ public class HighlightManager : MonoBehaviour
 		var highlight = DetermineHighlightType(interaction);
 
 		hoveredInteraction = interaction;
+		if(highlight == null)
+			return;
 		if(showingAllHighlights)
 		{
 			highlight.ShowPrompt(interaction.transform.GetPosition2D(), hideAllHoverAnimation);
@@ -363,6 +366,8 @@ public class HighlightManager : MonoBehaviour
 		var highlight = DetermineHighlightType(interaction);
 
 		hoveredInteraction = null;
+		if(highlight == null)
+			return;
 		if(showingAllHighlights)
 		{
 			highlight.ShowPrompt(interaction.transform.GetPosition2D(), hideAllExitHoverAnimation);
@@ -376,7 +381,7 @@ public class HighlightManager : MonoBehaviour
 	
 	TouchPromptCircle DetermineHighlightType(Interaction interaction)
 	{
-		return interactHighlightPairs.Find(h => h.interaction == interaction).highlight;
+		return GetTouchCircleForInteraction(interaction);
 	}
 
 	void PlayTapSound()

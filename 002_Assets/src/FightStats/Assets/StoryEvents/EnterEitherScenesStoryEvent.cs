@@ -16,6 +16,7 @@ public class EnterEitherScenesStoryEvent : StoryEvent
 
 	public override void OnEventEnter ()
 	{
+		CameFromSceneMessage.CreateMessage(CharacterManager.instance.interactiveCharacterName);
 		manager.EndCurrentEvent(this);
 		string level = sceneName[LevelToLoad];
 		LevelLoadManager.LoadLevel(level, hideIris);

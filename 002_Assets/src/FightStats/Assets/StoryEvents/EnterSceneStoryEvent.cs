@@ -17,7 +17,7 @@ public class EnterSceneStoryEvent : StoryEvent
 
 	public override void OnEventEnter ()
 	{
-		if (otherSceneDoor != null)
+		if (!string.IsNullOrEmpty(otherSceneDoor))
 			usingSpecDoor = true;
 
 		CameFromSceneMessage.CreateMessage(CharacterManager.instance.interactiveCharacterName, usingSpecDoor, otherSceneDoor, string.Empty);

@@ -35,14 +35,14 @@ public class OldTokenGateStoryEvent : StoryEvent {
 
     public void DoContinue()
     {
-        if (HaveTokenContinue != null)
+        if (!string.IsNullOrEmpty(HaveTokenContinue))
         {
             if (TokenManager.instance.HasToken(HaveTokenContinue) == true)
             {
                 HaveContinue = true;
             }
         }
-        if (DoNotHaveTokenContinue != null)
+        if (!string.IsNullOrEmpty(DoNotHaveTokenContinue))
         {
             if (TokenManager.instance.HasToken(DoNotHaveTokenContinue) == false)
             {
@@ -50,11 +50,11 @@ public class OldTokenGateStoryEvent : StoryEvent {
             }
         }
 
-        if (HaveContinue == true && DoNotHaveTokenContinue == null)
+        if (HaveContinue == true && string.IsNullOrEmpty(DoNotHaveTokenContinue))
         {
             manager.EndCurrentEvent(this);
         }
-        if (NotHaveContinue == true && HaveTokenContinue == null)
+        if (NotHaveContinue == true && string.IsNullOrEmpty(HaveTokenContinue))
         {
             manager.EndCurrentEvent(this);
         }

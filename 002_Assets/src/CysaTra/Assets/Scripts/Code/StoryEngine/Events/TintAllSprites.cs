@@ -27,6 +27,7 @@ public class TintAllSpritesStoryEvent : StoryEvent
         if (progress > duration)
         {
             SetSpritesEndColorAndExit();
+            return;
         }
         Color t = gradient.Evaluate(progress / duration);
         SetColors(t);
