@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A line of a conversation timeline: at startTime the timeline's character says the dialogue, which takes duration.
-/// A line still being said when the conversation is interrupted stops at once, its voice too.
+/// A line still being said when the conversation is interrupted stops at once.
 /// </summary>
 public class ConversationTimelineEvent : ScriptableObject
 {
@@ -38,10 +38,7 @@ public class ConversationTimelineEvent : ScriptableObject
 	{
 		if (speaker != null)
 		{
-			// a silent sentence: the manager stops the voice at each sentence's start
-			var silence = CreateInstance<Dialogue>();
-			silence.sentences.Add(new Dialogue.Sentence());
-			DialogueManager.instance.ShowDialogue(silence, speaker);
+			DialogueManager.instance.ShowDialogue(CreateInstance<Dialogue>(), speaker);
 			speaker = null;
 		}
 	}

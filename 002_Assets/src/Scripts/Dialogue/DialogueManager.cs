@@ -129,6 +129,7 @@ public class DialogueManager : MonoBehaviour
             }
 
             StopAllCoroutines();
+            audioPlayer.Stop();
 
             if(onRunDialogueEnded != null)
             { 
