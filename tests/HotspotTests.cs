@@ -355,7 +355,7 @@ public class HotspotTests : StageTest
 
         InventoryManager.instance.SelectItem("Coin");
         TapOn(slot);
-        Engine.Frames(2);
+        Engine.Seconds(0.2f);
         Assert.Equal(6, chain.currentIndex);
         InventoryManager.instance.SelectItem("Key");
         TapOn(socket);

@@ -106,7 +106,10 @@ public class PlaySpineBodyAnimatorStoryEvent : StoryEvent
         }
 		TeleportCharacterAction telePortAction = new TeleportCharacterAction(character, destination);
 		telePortAction.Execute();
-		manager.EndCurrentEvent(this);
+		if (teleport == Teleport.after)
+		{
+			manager.EndCurrentEvent(this);
+		}
     }
 
     public override void OnEventEnter()
@@ -238,6 +241,7 @@ public class PlaySpineBodyAnimatorStoryEvent : StoryEvent
             {
 
                 character.StartCoroutine(doTeleport());
+            }
 
 				if (character.transform.GetComponent<IdleStateAnimator>())
 				{
@@ -262,7 +266,6 @@ public class PlaySpineBodyAnimatorStoryEvent : StoryEvent
 
 				
 
-			}
 
 
             manager.EndCurrentEvent(this);

@@ -34,14 +34,14 @@ public class CameraControlStoryEvent : StoryEvent
 
             if (FocusOnTarget)
             {
-                if (CameraTargetName != null)
+                if (!string.IsNullOrEmpty(CameraTargetName))
                 {
                 CameraTargetTransform = GameObject.Find(CameraTargetName).GetComponent<Transform>();
                 Debug.Log("camera pan to " + CameraTargetTransform.position.x + " " + CameraTargetTransform.position.y);
                 panCoordinates = new Vector2 (CameraTargetTransform.position.x, CameraTargetTransform.position.y);
                 }
 
-                if (CameraTargetName == null)
+                if (string.IsNullOrEmpty(CameraTargetName))
                 {
                     Debug.Log("You didn't name a target. Setting to default coordinates");
                     camPanner.SetTargetPoint(panCoordinates, panTime);

@@ -6,6 +6,7 @@ namespace JalviVo
     public class PauseForFramesEvent : StoryEvent
     {
         public int frames;
+        int framesLeft;
 
         public override string description
         {
@@ -17,7 +18,7 @@ namespace JalviVo
 
         public override void OnEventEnter()
         {
-            
+            framesLeft = frames;
         }
 
         public override void OnEventUpdate()
@@ -26,9 +27,11 @@ namespace JalviVo
             {
                 manager.EndCurrentEvent (this);
             }
-            
-            manager.ScheduleStop();
-            manager.EndCurrentEvent(this);
+            else if (--framesLeft <= 0)
+            {
+                manager.ScheduleStop();
+                manager.EndCurrentEvent(this);
+            }
         }
 
         public override void OnRewind()

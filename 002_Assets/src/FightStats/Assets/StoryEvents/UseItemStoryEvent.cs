@@ -40,10 +40,9 @@ public class UseItemStoryEvent : StoryEvent
 			if (count > duration)
 			{
 				count = 0.0f;
+				timer = false;
+				EndEvent();
 			}
-			
-			timer = false;
-			EndEvent();
 		}
     }
 

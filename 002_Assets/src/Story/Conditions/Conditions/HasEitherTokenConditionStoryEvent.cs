@@ -39,7 +39,7 @@ public class HasEitherTokenConditionStoryEvent : StoryEvent {
 	
 	public override void OnFastForward()
 	{
-		TokenManager.instance.AddToken(token);
+		TokenManager.instance.AddToken(tokens[0]);
 		manager.EndCurrentEvent (this);
 	}
 

@@ -41,6 +41,8 @@ public class PlayCharacterAnimationStoryEvent : StoryEvent {
 
 		if (!teleportCharacterAfter){
 			var teleportAction = new TeleportCharacterAction(character, cachedPosition);
+			teleportAction.onDoneEvent += AfterTeleport;
+			character.stateMachine.RunAction(teleportAction);
 		}
 
 

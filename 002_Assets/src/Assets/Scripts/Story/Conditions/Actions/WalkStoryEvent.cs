@@ -69,6 +69,7 @@ public class WalkStoryEvent : StoryEvent {
 			destination = new Vector2(Target.position.x, Target.position.y);
 		}
 
+        character = CharacterManager.instance.GetCharacter(characterName);
 		if (DisableInputWhileWalking){
 			TouchManager.instance.inputEnabled = false;
             if (character == CharacterManager.instance.interactiveCharacter)
@@ -77,7 +78,6 @@ public class WalkStoryEvent : StoryEvent {
             }
 		}
 
-        character = CharacterManager.instance.GetCharacter(characterName);
         MoveToPointCharacterAction moveAction = new MoveToPointCharacterAction(character, destination, true, false);
         moveAction.onDoneEvent += OnReachedDestination;
         moveAction.onInterrupted += OnWalkInterrupted;

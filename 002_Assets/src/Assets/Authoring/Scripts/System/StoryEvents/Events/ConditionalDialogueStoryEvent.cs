@@ -46,6 +46,11 @@ public class ConditionalDialogueStoryEvent : StoryEvent {
 				doDialogue();
 			}
 		}
+		else
+		{
+			conditionMet = TokenManager.instance.HasToken(conditionName);
+			doDialogue();
+		}
 		
 	}
 

@@ -73,6 +73,7 @@ public class SetCarryStateStoryEvent : StoryEvent
                 Debug.Log("no trigger in anim. Doing extra bits anyway");
                 DoSpritesAndInteractions();
             }
+            skelAnim.state.Event -= OnEvent;
             manager.EndCurrentEvent(this);
         }
     }
@@ -167,6 +168,7 @@ public class SetCarryStateStoryEvent : StoryEvent
         spineBodyAnim = character.GetComponentInChildren<SpineBodyAnimator>();
         walkStateAnim = character.GetComponent<MoveStateAnimator>();
         skelAnim = spineBodyAnim.skeletonAnim;
+        skelAnim.state.Event -= OnEvent;
         skelAnim.state.Event += OnEvent;
 
         character.isCarrying = carrying;
@@ -191,6 +193,10 @@ public class SetCarryStateStoryEvent : StoryEvent
     }
     public override void OnFastForward () {
       character.isCarrying = carrying;
+      if(activatedBySpine == false){
+          DoSpritesAndInteractions();
+      }
+      skelAnim.state.Event -= OnEvent;
       manager.EndCurrentEvent(this);
     }
 }

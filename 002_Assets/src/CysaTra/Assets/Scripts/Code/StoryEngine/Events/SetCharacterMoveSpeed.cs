@@ -18,10 +18,10 @@ public class SetCharacterMoveSpeedStoryEvent : StoryEvent
         character.speed = speed;
 
         footstepContainer = character.GetComponentInChildren<FootstepContainer>();
-        if(footstepContainer.enabled == true){
+        if(footSteps == false){
             footstepContainer.enabled = false;
         }
-        if(footstepContainer.enabled == false){
+        if(footSteps == true){
             footstepContainer.enabled = true;
         }
         manager.EndCurrentEvent(this);

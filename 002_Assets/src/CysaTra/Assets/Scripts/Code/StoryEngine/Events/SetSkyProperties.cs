@@ -22,7 +22,8 @@ public class SetSkyPropertiesStoryEvent : StoryEvent
 	
 	public override void OnEventEnter()
 	{
-		this.SkySettings = GameObject.Find("Sky").GetComponent<SkySettings>();
+		GameObject sky = GameObject.Find("Sky");
+		this.SkySettings = (sky != null) ? sky.GetComponent<SkySettings>() : null;
 		
 		if (this.SkySettings != null)
 		{

@@ -16,6 +16,7 @@ public class ShakeCameraStoryEvent : StoryEvent
 
 	public override void OnEventEnter()
 	{
+		timeLeft = 0;
 		CameraShake.Shake(shakeCurve);
 	}
 
