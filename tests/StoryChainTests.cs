@@ -319,7 +319,7 @@ public class StoryChainTests
     }
 
     [Fact]
-    public void AWalkHoldsInputMoveSpeedSetsFootstepsAndCarryingIsDoneOnceEvenWhenFastForwarded()
+    public void AWalkHoldsInputMoveSpeedSetsFootstepsAndCarryingAndWalkingAreDoneOnceEvenWhenFastForwarded()
     {
         FootstepContainer feet = null;
         SpriteStateHandler lamp = null, rug = null;
@@ -344,6 +344,7 @@ public class StoryChainTests
                 Event<SetCarryStateStoryEvent>(e => { e.character = b; e.objectSprite = vase; e.Anim = "Lift_E"; e.AnimDuration = 0.8f; e.enableSprites = new[] { lamp }; }),
                 Event<HasTokenConditionStoryEvent>(e => e.token = "Rug"),
                 Event<SetCarryStateStoryEvent>(e => { e.character = b; e.Anim = "Lift_E"; e.AnimDuration = 0.8f; e.enableSprites = new[] { rug }; }),
+                Event<WalkStoryEvent>(e => e.destination = new Vector2(-3f, 0f)),
                 Event<HasTokenConditionStoryEvent>(e => e.token = "Never"),
             };
         });
@@ -364,6 +365,10 @@ public class StoryChainTests
         chain.FastForward();
         Assert.Equal(5, chain.currentIndex);
         Assert.True(rug.state);
+        Engine.Frames(2);
+        chain.FastForward();
+        Assert.Equal(6, chain.currentIndex);
+        Assert.True(Vector2.Distance(new Vector2(-3f, 0f), bertram.transform.position) < 0.01f);
     }
 
     [Fact]

@@ -35,6 +35,7 @@ public class WalkStoryEvent : StoryEvent {
 
 	public override void OnFastForward()
 	{
+		this.moveAction.onInterrupted -= OnWalkInterrupted;
 		character.stateMachine.ForceIneruptCurrentAction();
         
         var moveAction = new TeleportCharacterAction(character, destination);
@@ -78,7 +79,7 @@ public class WalkStoryEvent : StoryEvent {
             }
 		}
 
-        MoveToPointCharacterAction moveAction = new MoveToPointCharacterAction(character, destination, true, false);
+        moveAction = new MoveToPointCharacterAction(character, destination, true, false);
         moveAction.onDoneEvent += OnReachedDestination;
         moveAction.onInterrupted += OnWalkInterrupted;
         character.stateMachine.RunAction(moveAction);
