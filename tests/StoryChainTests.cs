@@ -78,6 +78,87 @@ public class StoryChainTests
         Assert.Equal(2, Counters.GetCounterAmount("Steps"));
     }
 
+    Character bertram;
+
+    /// <summary>A level with the core managers, Bertram at (-2,0) and a chain that build returns.</summary>
+    void Room(string scene, Func<StoryEvent[]> build)
+    {
+        Scenes.Register();
+        SceneManager.AddScene(scene, () =>
+        {
+            Scenes.Level();
+            Scenes.Core();
+            bertram = Scenes.Character("Bertram", new Vector3(-2f, 0f, 0f));
+            chain = Chain(scene + "Story", build());
+        });
+    }
+
+    [Fact]
+    public void ItemGatesOwnedByAnyoneWaitOnEveryCharacter()
+    {
+        Room("Cellar", () => new StoryEvent[]
+        {
+            Event<OwnsItemConditionStoryEvent>(e => { e.itemName = "Key"; e.ownedByAnyone = true; }),
+            Event<SuperItemGateStoryEvent>(e => { e.haveItems = new[] { "Key" }; e.ownedByAnyone = true; }),
+            Event<DoesNotOwnItemConditionStoryEvent>(e => { e.itemName = "Key"; e.ownedByAnyone = true; }),
+        });
+        SceneManager.LoadScene("Cellar");
+        Engine.Frames(2);
+        InventoryManager.instance.AddItemByName("Key", "Gavin", false);
+        Engine.Frames(2);
+        Assert.Equal(2, chain.currentIndex);
+        Assert.False(chain.finished);
+        InventoryManager.instance.RemoveItemByName("Key");
+        Engine.Frame();
+        Assert.True(chain.finished);
+    }
+
+    [Fact]
+    public void AMissingCharacterIsPassedAndACharacterAppearingAsTheSceneGateStartsOpensIt()
+    {
+        Room("Cellar", () => new StoryEvent[] { Event<EnterEitherScenesStoryEvent>(e => e.sceneName = new[] { "Attic" }) });
+        Room("Attic", () => new StoryEvent[]
+        {
+            Event<SetCharacterStateStoryEvent>(e => e.visible = false),
+            Event<HasTokenConditionStoryEvent>(e => e.token = "Lit"),
+            Event<EnteredFromSceneStoryEvent>(e => e.previousScene = "Cellar"),
+            Event<UpdateCounterStoryEvent>(e => e.counterName = "Entered"),
+        });
+        SceneManager.LoadScene("Cellar");
+        Engine.Frames(2);
+        Assert.Equal(1, chain.currentIndex);
+        Tokens.AddToken("Lit");
+        Engine.Frames(2);
+        Assert.Equal(1, Counters.GetCounterAmount("Entered"));
+    }
+
+    [Fact]
+    public void AGrabLetsIdlesPlayAgainAndARewoundAnimationTeleportsWhereItWasSet()
+    {
+        SpineBodyAnimator body = null;
+        Room("Cellar", () =>
+        {
+            body = bertram.GetComponentInChildren<SpineBodyAnimator>();
+            bertram.GetComponentInChildren<Spine.Unity.SkeletonAnimation>().skeletonDataAsset.skeletonData.animations.Add(new Spine.Animation("Grab_floor_E", 1f));
+            return new StoryEvent[]
+            {
+                Event<GrabDropItemStoryEvent>(e => { e.character = bertram; e.itemKey = "Key"; e.itemPosition = GrabDropItemStoryEvent.ItemPosition.Floor; }),
+                Event<PlaySpineAnimationStoryEvent>(e => { e.spineBodyAnimator = body; e.clipToPlay = "Idle_E"; e.teleport = PlaySpineAnimationStoryEvent.Teleport.after; e.destination = new Vector2(3f, 1f); }),
+                Event<HasTokenConditionStoryEvent>(e => e.token = "Never"),
+            };
+        });
+        SceneManager.LoadScene("Cellar");
+        Engine.Seconds(1.5f);
+        Assert.Equal(2, chain.currentIndex);
+        Assert.True(bertram.GetComponent<IdleStateAnimator>().canAnimateIdle);
+        Assert.Equal(new Vector2(3f, 1f), body.transform.GetPosition2D());
+
+        chain.Rewind(chain.currentEvent);
+        Engine.Seconds(1.5f);
+        Assert.Equal(2, chain.currentIndex);
+        Assert.Equal(new Vector2(3f, 1f), body.transform.GetPosition2D());
+    }
+
     [Fact]
     public void RewindGoToPreviousEventRewindToLastConditionAndFastForward()
     {

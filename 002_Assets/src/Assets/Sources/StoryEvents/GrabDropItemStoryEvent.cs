@@ -107,6 +107,7 @@ public class GrabDropItemStoryEvent : StoryEvent
         if (count >= AnimDuration)
         {
 			TouchManager.instance.inputEnabled = true;
+            character.GetComponent<IdleStateAnimator>().canAnimateIdle = true;
             count = 0;
 
             if (activatedBySpine == false)
@@ -319,7 +320,10 @@ public class GrabDropItemStoryEvent : StoryEvent
 
     void EndEvent()
     {
-        skelAnim.state.Event -= OnEvent;
+        if (skelAnim != null)
+        {
+            skelAnim.state.Event -= OnEvent;
+        }
         manager.EndCurrentEvent(this);
     }
 

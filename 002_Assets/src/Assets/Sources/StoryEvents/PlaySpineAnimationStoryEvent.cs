@@ -108,7 +108,10 @@ public class PlaySpineAnimationStoryEvent : StoryEvent
     {
 
         animCount = 0;
-        destination = new Vector2(0, 0);
+        if (autoTeleport == true)
+        {
+            destination = new Vector2(0, 0);
+        }
 
     }
 

@@ -50,7 +50,7 @@ public class InventoryInteractionConditionStoryEvent : StoryEvent
 
 	public override void OnEventEnter ()
 	{
-        
+		triggered = false;
     }
 
     public override void OnFastForward()

@@ -37,7 +37,7 @@ public class OwnsItemConditionStoryEvent : StoryEvent
 
 	public override void OnEventUpdate ()
 	{
-		if (InventoryManager.instance.IsItemOwnedByCharacter(itemName, CharacterNames.GetNameStringForCharacter(owningCharacter)))
+		if (ownedByAnyone ? InventoryManager.instance.IsItemOwnedByAnyone(itemName) : InventoryManager.instance.IsItemOwnedByCharacter(itemName, CharacterNames.GetNameStringForCharacter(owningCharacter)))
 		{
 			manager.EndCurrentEvent(this);
 		}

@@ -59,7 +59,7 @@ public class SuperItemGateStoryEvent : StoryEvent
 		{
 			foreach (string t in haveItems)
 			{
-				if (InventoryManager.instance.IsItemOwnedByCharacter (t, CharacterNames.GetNameStringForCharacter(owningCharacter)))
+				if ((ownedByAnyone ? InventoryManager.instance.IsItemOwnedByAnyone (t) : InventoryManager.instance.IsItemOwnedByCharacter (t, CharacterNames.GetNameStringForCharacter(owningCharacter))))
 				{
 					haveItemAmount += 1;
 					if (haveItemAmount == haveItems.Length)
@@ -78,7 +78,7 @@ public class SuperItemGateStoryEvent : StoryEvent
 		{
 			foreach (string t in notHaveItems)
 			{
-				if (!InventoryManager.instance.IsItemOwnedByCharacter (t, CharacterNames.GetNameStringForCharacter(owningCharacter)))
+				if (!(ownedByAnyone ? InventoryManager.instance.IsItemOwnedByAnyone (t) : InventoryManager.instance.IsItemOwnedByCharacter (t, CharacterNames.GetNameStringForCharacter(owningCharacter))))
 				{
 					notHaveItemAmount += 1;
 					if (notHaveItemAmount > notHaveItems.Length)

@@ -80,6 +80,8 @@ public class UseMultipleItemStoryEvent : StoryEvent
 
     public override void OnFastForward()
     {
+		foreach (Interaction i in interactions)
+			i.onItemUsed -= OnItemUsed;
 		manager.EndCurrentEvent(this);
     }
 	
@@ -104,6 +106,8 @@ public class UseMultipleItemStoryEvent : StoryEvent
 	
 	public override void OnRewind ()
 	{
+		foreach (Interaction i in interactions)
+			i.onItemUsed -= OnItemUsed;
 		doIt = false;
 		walkDestination = new Vector2(0,0);
 		currentInteraction = null;

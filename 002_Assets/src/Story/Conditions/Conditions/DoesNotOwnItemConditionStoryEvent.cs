@@ -34,7 +34,7 @@ public class DoesNotOwnItemConditionStoryEvent : StoryEvent {
 	
 	public override void OnEventUpdate ()
 	{
-		if(!InventoryManager.instance.IsItemOwnedByCharacter(itemName, CharacterNames.GetNameStringForCharacter(owningCharacter))){
+		if(!(ownedByAnyone ? InventoryManager.instance.IsItemOwnedByAnyone(itemName) : InventoryManager.instance.IsItemOwnedByCharacter(itemName, CharacterNames.GetNameStringForCharacter(owningCharacter)))){
 			manager.EndCurrentEvent(this);
 		}	
 	}

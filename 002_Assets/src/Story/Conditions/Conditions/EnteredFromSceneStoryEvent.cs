@@ -24,6 +24,7 @@ public class EnteredFromSceneStoryEvent : StoryEvent {
 
 	public override void OnEventEnter()
 	{
+		message = CameFromSceneMessage.GetMessage();
 		CharacterManager.instance.characterAppearInScene -= CheckForConditions;
 		CharacterManager.instance.characterAppearInScene += CheckForConditions;
 	}

@@ -3,6 +3,8 @@ public class OnClickContinueStoryChain : OnClickEventListener {
     public event System.Action onClick;
 
     protected override void DoAction() {
-        this.onClick();
+        if (onClick != null) {
+            this.onClick();
+        }
     }
 }

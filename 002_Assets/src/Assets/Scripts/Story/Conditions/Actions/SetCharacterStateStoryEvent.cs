@@ -25,9 +25,8 @@ public class SetCharacterStateStoryEvent : StoryEvent {
 		}
 		if (character!=null){
 			characterName = character.name.ToString();
+			character.SetActive(visible);
 		}
-
-        character.SetActive(visible);
 
 		manager.EndCurrentEvent (this);
 	}
