@@ -133,7 +133,7 @@ public class StoryChainTests
     }
 
     [Fact]
-    public void AGrabLetsIdlesPlayAgainAndARewoundAnimationTeleportsWhereItWasSet()
+    public void AGrabLetsIdlesPlayAgainAndSpineAnimationsTeleportWhereSetAndLastTheirTimeAfterARewind()
     {
         SpineBodyAnimator body = null;
         Room("Cellar", () =>
@@ -144,6 +144,7 @@ public class StoryChainTests
             {
                 Event<GrabDropItemStoryEvent>(e => { e.character = bertram; e.itemKey = "Key"; e.itemPosition = GrabDropItemStoryEvent.ItemPosition.Floor; }),
                 Event<PlaySpineAnimationStoryEvent>(e => { e.spineBodyAnimator = body; e.clipToPlay = "Idle_E"; e.teleport = PlaySpineAnimationStoryEvent.Teleport.after; e.destination = new Vector2(3f, 1f); }),
+                Event<PlaySpineAnimationStoryEvent>(e => { e.spineBodyAnimator = body; e.clipToPlay = "Idle_E"; e.teleport = PlaySpineAnimationStoryEvent.Teleport.before; e.destination = new Vector2(-1f, 1f); e.finishImmediately = false; }),
                 Event<HasTokenConditionStoryEvent>(e => e.token = "Never"),
             };
         });
@@ -151,12 +152,14 @@ public class StoryChainTests
         Engine.Seconds(1.5f);
         Assert.Equal(2, chain.currentIndex);
         Assert.True(bertram.GetComponent<IdleStateAnimator>().canAnimateIdle);
-        Assert.Equal(new Vector2(3f, 1f), body.transform.GetPosition2D());
+        Assert.Equal(new Vector2(-1f, 1f), body.transform.GetPosition2D());
+        Engine.Seconds(1f);
+        Assert.Equal(3, chain.currentIndex);
 
         chain.Rewind(chain.currentEvent);
-        Engine.Seconds(1.5f);
-        Assert.Equal(2, chain.currentIndex);
-        Assert.Equal(new Vector2(3f, 1f), body.transform.GetPosition2D());
+        Engine.Seconds(3f);
+        Assert.Equal(3, chain.currentIndex);
+        Assert.Equal(new Vector2(-1f, 1f), body.transform.GetPosition2D());
     }
 
     [Fact]

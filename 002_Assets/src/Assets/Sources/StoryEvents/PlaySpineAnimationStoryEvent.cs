@@ -91,7 +91,10 @@ public class PlaySpineAnimationStoryEvent : StoryEvent
             Debug.Log(destination);
         }
         spineBodyAnimator.transform.position = new Vector2(destination.x, destination.y);
-        manager.EndCurrentEvent(this);
+        if (teleport == Teleport.after)
+        {
+            manager.EndCurrentEvent(this);
+        }
     }
 
     public override void OnEventEnter()
