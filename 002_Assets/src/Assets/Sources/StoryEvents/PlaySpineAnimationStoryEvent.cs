@@ -91,7 +91,10 @@ public class PlaySpineAnimationStoryEvent : StoryEvent
             Debug.Log(destination);
         }
         spineBodyAnimator.transform.position = new Vector2(destination.x, destination.y);
-        manager.EndCurrentEvent(this);
+        if (teleport == Teleport.after)
+        {
+            manager.EndCurrentEvent(this);
+        }
     }
 
     public override void OnEventEnter()
@@ -108,7 +111,10 @@ public class PlaySpineAnimationStoryEvent : StoryEvent
     {
 
         animCount = 0;
-        destination = new Vector2(0, 0);
+        if (autoTeleport == true)
+        {
+            destination = new Vector2(0, 0);
+        }
 
     }
 
