@@ -1,4 +1,5 @@
 using System.Linq;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -168,6 +169,9 @@ public class VisualsTests : StageTest
             sparks = Add<Renderer>("Sparks");
             sparks.gameObject.AddComponent<AssignSortingLayer>().layerName = "Foreground";
             Add<FontPointSamplingSetter>("Fonts").fonts = new[] { font };
+            var fan = Add<ConstantRotation>("Fan");
+            fan.RotateY = true;
+            fan.Yspeed = 30;
             return null;
         });
         Assert.Equal(1f, flower.color.r);
@@ -177,6 +181,7 @@ public class VisualsTests : StageTest
         Assert.NotEqual(0f, camera.transform.position.x);
         Engine.Seconds(0.3f);
         Assert.InRange(panel.alpha, 0.2f, 0.99f);
+        Assert.InRange(GameObject.Find("Fan").transform.localEulerAngles.y, 8f, 12f);
 
         var rotation = new TouchRotation();
         float angle = 0f, delta = 0f;
@@ -216,5 +221,83 @@ public class VisualsTests : StageTest
         Tap(Vector2.zero);
         Engine.Frame();
         Assert.Equal("Hall", Application.loadedLevelName);
+    }
+    static Spine.TrackEntry Body(Component c) { return c.GetComponentInChildren<SkeletonAnimation>().state.GetCurrent(0); }
+
+    static void Walk(Character c, float x, float y)
+    {
+        c.stateMachine.RunAction(new MoveToPointCharacterAction(c, new Vector2(x, y), true));
+        Engine.Frames(3);
+    }
+
+    [Fact]
+    public void BodiesTurnUprightHeadsLayerAndSwapAndAHeadWithoutItsScriptStillWalks()
+    {
+        Transform head = null;
+        Stage(() =>
+        {
+            head = bertram.transform.Find("Head");
+            head.GetComponent<FrontBackHead>().usingLayeredHeads = true;
+            Add<SpriteRenderer>("QuarterHead", head);
+            Add<SpriteRenderer>("BackHead", head);
+            UnityEngine.Object.DestroyImmediate(gavin.transform.Find("Head").GetComponent<FrontBackHead>());
+            return null;
+        });
+        System.Func<string, SpriteRenderer> part = name => head.Find(name).GetComponent<SpriteRenderer>();
+        Assert.Equal(-0.1f, part("BackHead").transform.localPosition.z, 3);
+        var body = bertram.transform.Find("Body");
+        bertram.characterHeading.SetHeading(6);
+        bertram.characterHeading.flipBody();
+        bertram.characterHeading.SetHeading(2);
+        bertram.characterHeading.flipBody();
+        Assert.True(body.localRotation == Quaternion.identity);
+
+        Walk(bertram, 0f, 3f);
+        Assert.True(part("BackHead").enabled && !part("TalkSprite").enabled && !part("QuarterHead").enabled);
+        Until(() => !bertram.mover.isMoving);
+        Walk(bertram, -3f, 3f);
+        Assert.True(body.localRotation == Quaternion.Euler(0f, 180f, 0f));
+
+        Walk(gavin, 4f, 0f);
+        Until(() => !gavin.mover.isMoving);
+        Engine.Frames(2);
+        Walk(gavin, 6f, 0f);
+        Assert.Equal("Walk_E", Body(gavin).Animation.name);
+    }
+
+    [Fact]
+    public void IdlesPlayEachClipThroughAndANewBodyMoodReplacesTheLoop()
+    {
+        Character robot = null;
+        Stage(() =>
+        {
+            var skeleton = bertram.GetComponentInChildren<SkeletonAnimation>().skeletonDataAsset;
+            foreach (var name in new[] { "Idle_Look", "Idle_Sigh", "Low_activity_state_0_E", "Low_activity_state_1_E", "High_activity_state_0_E" })
+                skeleton.skeletonData.animations.Add(new Spine.Animation(name, 1f));
+            var idle = bertram.GetComponent<IdleStateAnimator>();
+            idle.usingRandomIdle = true;
+            idle.Neutral = new[] { new IdleStateAnimator.IdleAnim { Name = "Idle_Look" } };
+            idle.Sad = new[] { new IdleStateAnimator.IdleAnim { Name = "Idle_Sigh" } };
+            var root = new GameObject("Robot", typeof(CharacterMover), typeof(SpineCharacterAnimationController));
+            robot = root.AddComponent<Character>();
+            Add<SkeletonAnimation>("CharacterBody", root.transform).skeletonDataAsset = skeleton;
+            root.transform.Find("CharacterBody").gameObject.AddComponent<SpineBodyAnimator>();
+            Add<Transform>("CharacterHead", root.transform);
+            return null;
+        });
+        var clip = Body(robot);
+        Engine.Seconds(0.5f);
+        Assert.Same(clip, Body(robot));
+
+        bertram.talkStateAnimator.SetMood(DialogueMood.Sad);
+        bertram.GetComponent<IdleStateAnimator>().SetBodyMood("Sad");
+        Engine.Frame();
+        var sigh = Body(bertram);
+        Assert.Equal("Idle_Sigh", sigh.Animation.name);
+        Engine.Seconds(0.7f);
+        Assert.Same(sigh, Body(bertram));
+
+        Engine.Seconds(5.3f);
+        Assert.Equal("High_activity_state_0_E", Body(robot).Animation.name);
     }
 }

@@ -41,15 +41,15 @@ public class ConstantRotation : MonoBehaviour {
     {
         if (RotateX)
         {
-            transform.Rotate(Xspeed, transform.localRotation.y, transform.localRotation.z * Time.deltaTime);
+            transform.Rotate(Xspeed * Time.deltaTime, 0f, 0f);
         }
         if (RotateY)
         {
-            transform.Rotate(transform.localRotation.x, Yspeed, transform.localRotation.z * Time.deltaTime);
+            transform.Rotate(0f, Yspeed * Time.deltaTime, 0f);
         }
         if (RotateZ)
         {
-            transform.Rotate(transform.localRotation.x, transform.localRotation.y, Zspeed * Time.deltaTime);
+            transform.Rotate(0f, 0f, Zspeed * Time.deltaTime);
         }
 	}
 }

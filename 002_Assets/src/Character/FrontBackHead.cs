@@ -50,7 +50,7 @@ public class FrontBackHead : MonoBehaviour
         swapHeads();
     }
 
-    void awake()
+    void Awake()
     {
         cacheScale = transform.localScale;
         if (usingLayeredHeads == true)
@@ -82,7 +82,7 @@ public class FrontBackHead : MonoBehaviour
             }
             if (backHeadOnTop == false)
             {
-                backHead.transform.localPosition = new Vector3(backHead.transform.localPosition.x, backHead.transform.localPosition.y, frontZ);
+                backHead.transform.localPosition = new Vector3(backHead.transform.localPosition.x, backHead.transform.localPosition.y, backZ);
             }
 
             Debug.Log(talkHead.transform.parent.name + "using new head");

@@ -113,9 +113,9 @@ public class MoveStateAnimator : CharacterStateAnimator
 			bodyAnimTransform.localScale.z);
 
 			cachedBodyRotation = new Vector3(
-			bodyAnimTransform.localScale.x, 
-			bodyAnimTransform.localScale.y, 
-			bodyAnimTransform.localScale.z);
+			bodyAnimTransform.localEulerAngles.x, 
+			bodyAnimTransform.localEulerAngles.y, 
+			bodyAnimTransform.localEulerAngles.z);
 		}
 
 		HeadSwap = GetComponent<SpineEventHeadSwap>();
@@ -208,17 +208,17 @@ public class MoveStateAnimator : CharacterStateAnimator
 		if (characterHeading.horizontalHeading == CharacterHeading.HorizontalHeading.Right) 
 		{
 			headTransform.localRotation = Quaternion.Euler (
-				headTransform.localRotation.x, 
+				headTransform.localEulerAngles.x, 
 				0f, 
-				headTransform.localRotation.z);
+				headTransform.localEulerAngles.z);
 		}
 
 		else 
 		{
 			headTransform.localRotation = Quaternion.Euler (
-				headTransform.localRotation.x, 
+				headTransform.localEulerAngles.x, 
 				180f, 
-				headTransform.localRotation.z);
+				headTransform.localEulerAngles.z);
 		}
 	}
 
@@ -357,12 +357,15 @@ public class MoveStateAnimator : CharacterStateAnimator
 			bodyAnimator.state.SetAnimation (0, "Idle_E", true);
 		}
 
-		if (frontBackHead.FBHanimator != null) 
+		if (frontBackHead != null && frontBackHead.FBHanimator != null) 
 		{
 			frontBackHead.FBHanimator.enabled = true;
 		}
 
-		frontBackHead.headstate = FrontBackHead.HeadState.front;
+		if (frontBackHead != null) 
+		{
+			frontBackHead.headstate = FrontBackHead.HeadState.front;
+		}
 
 		oldAnimHeading = string.Empty;
 		hasChangedToNeutralState = true;

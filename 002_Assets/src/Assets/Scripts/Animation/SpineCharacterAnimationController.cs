@@ -80,7 +80,7 @@ public class SpineCharacterAnimationController : MonoBehaviour
 	public void ChangeState(CharacterAnimationState state)
 	{
 		StopCoroutine("ChangeStateAtEndOfFrame");
-		StartCoroutine(ChangeStateAtEndOfFrame(state));
+		StartCoroutine("ChangeStateAtEndOfFrame", state);
 	}
 
 	IEnumerator ChangeStateAtEndOfFrame(CharacterAnimationState state)

@@ -76,7 +76,8 @@ public class SpineIdleStateAnimator : CharacterStateAnimator
 			currentAnimationStateName = stateName;
 
 			spineBodyanim.animateCharacter (0, stateName, true);
-			yield return 0;
+			Spine.Animation clip = spineBodyanim.skeletonAnim.skeleton == null ? null : spineBodyanim.skeletonAnim.skeleton.data.FindAnimation (stateName);
+			yield return clip == null ? null : new WaitForSeconds (clip.duration);
 		}
 	}
 

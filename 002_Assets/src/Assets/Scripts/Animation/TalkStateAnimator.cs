@@ -79,6 +79,11 @@ public class TalkStateAnimator : CharacterStateAnimator
 		{
 			SetMood (DialogueMood.Angry);
 		}
+
+		if (startingMood > TalkStateAnimator.startMood.Thinking && startingMood < TalkStateAnimator.startMood.Angry) 
+		{
+			SetMood ((DialogueMood)startingMood);
+		}
 	}
 
 	public void SetState(bool state)

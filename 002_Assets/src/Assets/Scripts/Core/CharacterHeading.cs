@@ -43,7 +43,7 @@ public class CharacterHeading : SerialisationBehaviour
 
     public int heading { get; private set; }
     public HorizontalHeading horizontalHeading { get { return heading < 4 ? HorizontalHeading.Right : HorizontalHeading.Left; } }
-    public VerticalHeading verticalHeading { get { return heading == 0 || heading == 1 || heading == 8 ? VerticalHeading.North : VerticalHeading.South; } }
+    public VerticalHeading verticalHeading { get { return heading == 0 || heading == 1 || heading == 7 ? VerticalHeading.North : VerticalHeading.South; } }
     public void SetHeading(int newHeading)
     {
         if (heading == newHeading)
@@ -60,11 +60,11 @@ public class CharacterHeading : SerialisationBehaviour
 	public void flipHead()
 	{
 		if (horizontalHeading == HorizontalHeading.Right) {
-			headTransform.localRotation = Quaternion.Euler(headTransform.localRotation.x , 0f, headTransform.localRotation.z);
+			headTransform.localRotation = Quaternion.Euler(headTransform.localEulerAngles.x , 0f, headTransform.localEulerAngles.z);
 		}
 		else
 		{
-			headTransform.localRotation = Quaternion.Euler(headTransform.localRotation.x , 180f, headTransform.localRotation.z);
+			headTransform.localRotation = Quaternion.Euler(headTransform.localEulerAngles.x , 180f, headTransform.localEulerAngles.z);
 		}
 	}
 
@@ -76,7 +76,7 @@ public class CharacterHeading : SerialisationBehaviour
 			{
 				bodyAnimTransform.localRotation = Quaternion.Euler(cachedBodyRotation.x , 0f, cachedBodyRotation.z);
 
-                cachedBodyRotation = new Vector3(bodyAnimTransform.localRotation.x, bodyAnimTransform.localRotation.y, bodyAnimTransform.localRotation.y);
+                cachedBodyRotation = new Vector3(bodyAnimTransform.localEulerAngles.x, bodyAnimTransform.localEulerAngles.y, bodyAnimTransform.localEulerAngles.z);
 
                 if (frontBackHead != null)
                 {
@@ -98,7 +98,7 @@ public class CharacterHeading : SerialisationBehaviour
 			{
 				bodyAnimTransform.localRotation = Quaternion.Euler(cachedBodyRotation.x , 180f, cachedBodyRotation.z);
 
-                cachedBodyRotation = new Vector3(bodyAnimTransform.localRotation.x, bodyAnimTransform.localRotation.y, bodyAnimTransform.localRotation.y);
+                cachedBodyRotation = new Vector3(bodyAnimTransform.localEulerAngles.x, bodyAnimTransform.localEulerAngles.y, bodyAnimTransform.localEulerAngles.z);
                 if (frontBackHead != null)
                 {
                     if (frontBackHead.usingLayeredHeads)
@@ -125,7 +125,7 @@ public class CharacterHeading : SerialisationBehaviour
 
 						bodyAnimTransform = bodyAnimator.gameObject.GetComponent<Transform> ();
 
-			cachedBodyRotation = new Vector3(bodyAnimTransform.localRotation.x, bodyAnimTransform.localRotation.y, bodyAnimTransform.localRotation.y);
+			cachedBodyRotation = new Vector3(bodyAnimTransform.localEulerAngles.x, bodyAnimTransform.localEulerAngles.y, bodyAnimTransform.localEulerAngles.z);
 				}
 
 		if(transform.FindChild("Head")) {

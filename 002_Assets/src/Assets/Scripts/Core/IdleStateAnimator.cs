@@ -104,6 +104,7 @@ public class IdleStateAnimator : CharacterStateAnimator
     public void SetBodyMood(string mood)
     {
         currentMood = mood;
+        StopAllCoroutines();
         FindNextAnim();
     }
 
@@ -174,7 +175,7 @@ public class IdleStateAnimator : CharacterStateAnimator
                 Spine.SkeletonData skeletonD = spineBodyAnimator.skeletonAnim.skeleton.data;
                 float newDur = skeletonD.FindAnimation(Anim).duration;
                 AnimLength = newDur;
-                yield return new WaitForSeconds(AnimLength * Time.timeScale);
+                yield return new WaitForSeconds(AnimLength);
                 currentLength = Random.Range(5, 10);
 
                 if ((currentAnimList == null || currentAnimName == null) == true)
@@ -191,14 +192,14 @@ public class IdleStateAnimator : CharacterStateAnimator
                     else
                     {
                         currentAnimList = Neutral;
-                        currentAnimName = currentAnimList[0].Name;
+                        currentAnimName = currentAnimList.Length > 0 ? currentAnimList[0].Name : "Idle_E";
                     }
                 }
 
                 lastAnim = currentAnimName;
                 spineBodyAnimator.skeletonAnim.state.ClearTracks();
                 spineBodyAnimator.animateCharacter(0, currentAnimName, true);
-                yield return new WaitForSeconds(currentLength * Time.timeScale);
+                yield return new WaitForSeconds(currentLength);
                 FindNextAnim();
             }
         }
