@@ -61,6 +61,8 @@ public class VisualsTests : StageTest
         Engine.Seconds(3f);
         Assert.Equal(1.8f, camera.GetComponent<Camera>().orthographicSize, 2);
         Assert.Equal(0.5f, GameObject.Find("Sign").transform.localScale.x, 2);
+        Engine.Seconds(3f);
+        Assert.False(camera.GetComponent<CameraZoomer>().isZooming);
 
         TokenManager.instance.AddToken("Both");
         Engine.Seconds(3f);
@@ -79,7 +81,7 @@ public class VisualsTests : StageTest
         TokenManager.instance.AddToken("Shake");
         Engine.Frames(3);
         Assert.NotEqual(before, t.position);
-        Assert.Equal(before.y, t.position.y);
+        Assert.Equal(before.z, t.position.z);
         Engine.Seconds(1f);
         Assert.Equal(before, t.position);
         Assert.Equal(7, chain.currentIndex);
@@ -185,6 +187,10 @@ public class VisualsTests : StageTest
         Engine.Frame();
         rotation.GetRotation(ref angle, ref delta);
         Assert.Equal(45f, delta, 1);
+        Input.SetTouches();
+        Engine.Frame();
+        rotation.GetRotation(ref angle, ref delta);
+        Assert.Equal(0f, delta);
     }
 
     [Fact]

@@ -23,9 +23,8 @@ public class CameraPanner : SerialisationBehaviour {
 
 	public void panCountTime()
 	{
-		panCount = 0.0f;
 		if (beginTimer) {
-			if (panCount < panTime) {
+			if (panCount < panTime + 5.0f) {
 				panCount += Time.deltaTime;
 			}
 			if (panCount >= panTime + 5.0f) {
@@ -55,6 +54,7 @@ public class CameraPanner : SerialisationBehaviour {
 			cachedTransform.position = target;
 		} else {
 			beginTimer = true;
+			panCount = 0.0f;
 			this.panTime = panTime;
 		}
     }

@@ -23,8 +23,8 @@ public class CameraShake : MonoBehaviour
 
         Vector3 delta = new Vector3(
             Random.Range(-magnitude, magnitude),
-            0,
-            Random.Range(-magnitude, magnitude));
+            Random.Range(-magnitude, magnitude),
+            0);
 
         transform.position = startPos + delta;
     }
@@ -51,8 +51,8 @@ public class CameraShake : MonoBehaviour
 			
 			Vector3 delta = new Vector3(
 				Random.Range(-magnitude, magnitude),
-				0,
-				Random.Range(-magnitude, magnitude));
+				Random.Range(-magnitude, magnitude),
+				0);
 			
 			transform.position = startPos + delta;
 			t += shakeStayTime / Time.timeScale;
@@ -69,8 +69,8 @@ public class CameraShake : MonoBehaviour
 		{
 			Vector3 delta = new Vector3(
 				Random.Range(-magnitude, magnitude),
-				0,
-				Random.Range(-magnitude, magnitude));
+				Random.Range(-magnitude, magnitude),
+				0);
 			
 			transform.position = startPos + delta;
 			t += shakeStayTime / Time.timeScale;

@@ -37,7 +37,6 @@ public class CameraZoomer : SerialisationBehaviour {
 
 	public void countTime()
 	{
-		count = 0.0f;
 		if (beginTimer) 
 		{
 			if (count < zoomTime + 5.0f) 
@@ -72,6 +71,7 @@ public class CameraZoomer : SerialisationBehaviour {
 	{
 		targetCameraZoom = zoom; 
 		beginTimer = true;
+		count = 0.0f;
 		this.zoomTime = zoomTime;
 	}
 

@@ -14,6 +14,7 @@ public class CameraZoomStoryEvent : StoryEvent
 	{
 		CameraZoomer camZoomer = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<CameraZoomer>();
 		startZoom = camZoomer.cachedCameraZoom;
+		camZoomer.isZooming = true;
 		camZoomer.SetTargetPoint(targetZoom, panTime);
 		
 		

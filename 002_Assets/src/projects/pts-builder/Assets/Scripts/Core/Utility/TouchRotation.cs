@@ -9,6 +9,7 @@ public class TouchRotation
 	public void GetRotation(ref float turnAngle, ref float delta)
 	{
 		turnAngle = 0;
+		turnAngleDelta = 0;
 
 		if (Input.touchCount == 2)
 		{
