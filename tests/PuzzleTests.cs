@@ -295,7 +295,7 @@ public class PuzzleTests : StageTest
             board.currentSurname = Scenes.UI<UILabel>("Surname", ui, 0f, 300f);
             board.currentPrettyCoord = Scenes.UI<UILabel>("Coordinates", ui, 200f, 300f);
             board.currentTickSprite = Scenes.UI<UI2DSprite>("Tick", ui, 300f, 300f);
-            board.completionSlots = new[] { new SwitchboardPuzzle.CompletionSlots() };
+            board.completionSlots = new[] { new SwitchboardPuzzle.CompletionSlots(), new SwitchboardPuzzle.CompletionSlots() };
             board.blankConvo = Scenes.Conversation();
             board.CorrectCombo.Add(new SwitchboardPuzzle.ComboConvo { Coordinates = "AIBII", CustomerName = "Ada", CustomerSurname = "Hale",
                 prettyCoordString = "A I - B II", convo = Call("WifeHello"), repeatConvo = Call("PaintingLookAgain"), completesPuzzle = true, partOfCycler = true });
@@ -368,6 +368,11 @@ public class PuzzleTests : StageTest
         Tap(phone.transform.position);
         Engine.Frame();
         Assert.Equal("", Subtitle.text);
+        Plug(board.RedWire, new Vector3(5f, -1f, 0f));
+        Plug(board.BlueWire, slotBI);
+        Plug(board.RedWire, board.slotTriggers[2].transform.position);
+        board.checkBothSlotted();
+        Assert.True(board.CorrectCombo[0].completesPuzzle);
 
         TokenManager.instance.AddToken("Cycle");
         Engine.Frames(2);

@@ -13,7 +13,7 @@ public class SpriteProgressBar : MonoBehaviour {
 	void Start () {
 		
 		// Store scale
-		startScale = transform.localScale;
+		startScale = barPivot.localScale;
 		
 		// Set to 0
 		SetProgress(0);

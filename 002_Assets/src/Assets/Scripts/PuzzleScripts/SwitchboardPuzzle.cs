@@ -138,6 +138,13 @@ public class SwitchboardPuzzle : SerialisationBehaviour
         base.Start();
         currentCorrectSlot = completionSlots[currentCompletion];
         popupPuzzle = GetComponent<PopupPuzzle>();
+        foreach (ComboConvo combo in CorrectCombo)
+        {
+            if (combo.called && combo.completesPuzzle)
+            {
+                SetNextCompleteSlot();
+            }
+        }
 
         collectCycleCustomers();
         currentCycleInt = 0;
@@ -182,6 +189,7 @@ public class SwitchboardPuzzle : SerialisationBehaviour
                 else
                 {
                     Debug.Log("not a valid convo. Going with blank");
+                    currentConvo = new ComboConvo();
                     currentConvo.completesPuzzle = false;
                     currentConvo.convo = blankConvo;
                 }

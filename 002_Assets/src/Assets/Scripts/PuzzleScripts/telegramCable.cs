@@ -216,7 +216,7 @@ public class telegramCable : MonoBehaviour
             if (isAnimating == false)
             {
                 spineBodyAnim.animateCharacter(0, "plugIn", false);
-                switchboardPuzzle.PlugOut.PlaySound();
+                switchboardPuzzle.PlugIn.PlaySound();
             }
 
             switchboardPuzzle.disableAllSlots();

@@ -24,6 +24,10 @@ public class MeatTablePictureCreator : MonoBehaviour
 		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		texture.Apply();
 
+		if (picture != null)
+		{
+			Destroy(picture);
+		}
 		picture = texture;
 		pictureData = texture.EncodeToPNG();
 
