@@ -119,6 +119,56 @@ public class HotspotTests : StageTest
     }
 
     [Fact]
+    public void AWrongItemWhereBertramStandsGetsOneReplyOrConversationAndOneWithoutLinesIsPutAway()
+    {
+        SpeakInteraction parrot = null, cat = null;
+        ModularInteraction box = null;
+        int talks = 0;
+        Play(() =>
+        {
+            parrot = Spot<SpeakInteraction>("Parrot", 0f, 2f);
+            cat = Spot<SpeakInteraction>("Cat", 0f, -2f);
+            foreach (var spot in new[] { parrot, cat }) { spot.walkToBeforeWrongItemResponse = true; spot.pointToWalkToOffset = -spot.transform.GetPosition2D(); }
+            cat.wrongItemConversationMappings.Add(new Interaction.Mapping { itemName = "Coin", conversation = Scenes.Conversation(Scenes.Line("Gavin", 0f, "WifeHello")) });
+            box = Spot<ModularInteraction>("Box", 4f, 2f);
+            return null;
+        });
+        InventoryManager.instance.databases[0].items.Add(new InventoryItem { nameLocalisationKey = "Pebble" });
+        ConversationTimelineManager.instance.onRunConversationStarted += () => talks++;
+        InventoryManager.instance.AddItemByName("Coin", false);
+        InventoryManager.instance.AddItemByName("Pebble", false);
+        InventoryManager.instance.SelectItem("Coin");
+        TapOn(parrot);
+        Engine.Seconds(3f);
+        Assert.Equal(1, said);
+        InventoryManager.instance.SelectItem("Coin");
+        TapOn(cat);
+        Engine.Seconds(3f);
+        Assert.Equal(1, talks);
+
+        InventoryManager.instance.SelectItem("Pebble");
+        TapOn(box);
+        Assert.Null(InventoryManager.instance.selectedItem);
+    }
+
+    [Fact]
+    public void HotspotsThatCarryingOrAPuzzleSwitchedOffStayOffAfterAReload()
+    {
+        ModularInteraction shelf = null, lamp = null;
+        Play(() =>
+        {
+            shelf = Spot<ModularInteraction>("Shelf", 4f, 2f);
+            lamp = Spot<ModularInteraction>("Lamp", 6f, 2f);
+            return null;
+        });
+        shelf.SetCarry(false);
+        lamp.SetPuzzle(false);
+        Reload();
+        Assert.False(GameObject.Find("Shelf").GetComponent<Collider2D>().enabled);
+        Assert.False(GameObject.Find("Lamp").GetComponent<Collider2D>().enabled);
+    }
+
+    [Fact]
     public void SelectingGavinPassesControlToHimAndUsingOrDroppingHimGivesItBack()
     {
         ModularInteraction button = null;
@@ -458,13 +508,15 @@ public class HotspotTests : StageTest
             hint.fadeCurveOut = AnimationCurve.Linear(0f, 1f, 1f, 0f);
             return new StoryEvent[] { E<HintStoryEvent>(e => e.hint = hint), Hold("Never") };
         });
+        Camera.main.transform.position = new Vector3(3f, 0f, -10f);
         map.Activate();
         Engine.Frame();
         var page = map.sceneObjects[0];
         Assert.True(page.activeSelf);
+        Assert.Equal(new Vector2(3f, 0f), page.transform.GetPosition2D());
         Assert.Equal("A small brass key.", Subtitle.text);
         Engine.Seconds(2.5f);
-        Tap(Vector2.zero);
+        TapOn(map);
         Assert.False(page.activeSelf);
 
         var widget = GameObject.Find("UI Root/HintWidget").GetComponent<UIWidget>();

@@ -86,13 +86,18 @@ public class InventoryTests : StageTest
         gui.OpenInventory();
         Assert.False(gui.Opened);
         gui.SetVisible(true);
+        gui.deadHeadItem = new GameObject("HeadPrefab").AddComponent<InventoryGUIDeadHeadItem>();
+        InventoryManager.instance.databases[0].items.Add(new InventoryItem { nameLocalisationKey = "AAAADeadHead", sprite = Scenes.Art("Head") });
+        Give("AAAADeadHead");
 
         CharacterManager.instance.SetInteractiveCharacter(gavin, false);
         Engine.Frame();
         Assert.Null(Item("Key"));
+        Assert.Null(Item("AAAADeadHead"));
         CharacterManager.instance.SetInteractiveCharacter(bertram, false);
         Engine.Frame();
         Assert.NotNull(Item("Coin"));
+        Assert.Single(Item("Coin").transform.parent.Cast<Transform>(), t => t.name == "AAAADeadHead");
     }
 
     [Fact]

@@ -78,6 +78,22 @@ public class SaveGameTests
     }
 
     [Fact]
+    public void LoadingAnotherSlotMidSessionPlaysAndSavesThatSlotAndKeepsTheFirst()
+    {
+        NewGame(0);
+        TokenManager.instance.AddToken("MetWife");
+        SaveGameInfoHandler.instance.LoadGame("UnusedSaveGame1");
+        Engine.Frames(2);
+        Assert.Equal("UnusedSaveGame1", SerialisationManager.instance.currentSaveGameKey);
+        Assert.False(TokenManager.instance.HasToken("MetWife"));
+        LoadLevel("Hall");
+        Assert.Equal("UnusedSaveGame1", PlayerPrefs.GetString("currentSaveGame"));
+        SaveGameInfoHandler.instance.LoadGame("UnusedSaveGame0");
+        Engine.Frames(2);
+        Assert.True(TokenManager.instance.HasToken("MetWife"));
+    }
+
+    [Fact]
     public void AResetEmptiesTheSlotInTheNextMenuScene()
     {
         NewGame(1);

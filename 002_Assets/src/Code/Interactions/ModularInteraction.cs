@@ -114,7 +114,7 @@ public class ModularInteraction : Interaction {
                 {
                     c.RunDialogue(item.defaultGavinUseDialogue[0]);
                 }
-                else
+                else if (item.defaultUseDialogue.Count > 0)
                 {
                     c.RunDialogue(item.defaultUseDialogue[0]);
                 }

@@ -99,6 +99,7 @@ public class PrefabPopup : SerialisationBehaviour
 		{
 			obj.inspectObject.SetActive(false);
 			sceneObjects.Add((GameObject)Instantiate(obj.inspectObject, transform.position,Quaternion.identity));
+			sceneObjects[sceneObjects.Count - 1].transform.parent = transform;
 		}
 
 		// Go to our slide if visible
@@ -118,6 +119,7 @@ public class PrefabPopup : SerialisationBehaviour
 	public void Activate(Action callback = null)
 	{
 		// Set callback and call callback function
+		OnInspectEnded -= this.callback;
 		this.callback = callback;
 		OnInspectEnded += callback;
 		// If already visible, return

@@ -59,6 +59,8 @@ public class Hint : SerialisationBehaviour
 		guiHeight = uiRoot.GetComponent<UIRoot>().manualHeight;
 
 		// Create the widget
+		if (widget != null)
+			Destroy(widget.gameObject);
 		GameObject hintObject = NGUITools.AddChild(uiRoot, hintPrefabMouse.gameObject);
 		widget = hintObject.GetComponent<UIWidget>();
 		widget.gameObject.layer = 20;
@@ -74,6 +76,7 @@ public class Hint : SerialisationBehaviour
 		activated = true;
 
 		UpdateScreenPos();
+		StopAllCoroutines();
 		StartCoroutine(Fade(fadeCurveIn));
 	}
 
@@ -120,6 +123,7 @@ public class Hint : SerialisationBehaviour
 			InventoryGUI.instance.RemoveHideCounter(inventoryHideToken);
 
 		activated = false;
+		StopAllCoroutines();
 		StartCoroutine(Fade(fadeCurveOut));
 	}
 

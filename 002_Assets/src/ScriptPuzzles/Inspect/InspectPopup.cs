@@ -113,6 +113,7 @@ public class InspectPopup : SerialisationBehaviour
 	public void Activate(Action callback = null)
 	{
 		// Set callback and call callback function
+		OnInspectEnded -= this.callback;
 		this.callback = callback;
 		OnInspectEnded += callback;
 

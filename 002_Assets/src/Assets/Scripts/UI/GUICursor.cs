@@ -81,7 +81,7 @@ public class GUICursor : MonoBehaviour
 	        itemCursor.width = (int)(width * item.iOSNguiScalingNonsenseFactor.x);
 	        itemCursor.height = (int)(height * item.iOSNguiScalingNonsenseFactor.y);
 
-            Vector3 currentSize = new Vector3(itemOffsetX + (0.5f * (width - itemCursor.width)), -itemOffsetY - (0.5f * (height - itemCursor.height)), 0);
+            Vector3 currentSize = new Vector3(itemOffsetX + (0.5f * (width - itemCursor.width)), itemOffsetY - (0.5f * (height - itemCursor.height)), 0);
 
 			itemCursor.transform.localPosition = currentSize;
 

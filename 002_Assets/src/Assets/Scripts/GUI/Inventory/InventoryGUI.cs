@@ -212,6 +212,9 @@ public class InventoryGUI : SerialisationBehaviour {
 			Destroy(guiItems[i].gameObject);
 		}
 		guiItems.Clear();
+		if (headObject != null) {
+			Destroy(headObject);
+		}
 		// cycle through items and add gui items
 		for (int i = 0; i < inventory.items.Count; i++) {
 			OnItemAdded(inventory.items[i], false, inventory);

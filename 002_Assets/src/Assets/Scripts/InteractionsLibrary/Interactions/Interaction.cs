@@ -298,7 +298,8 @@ public abstract class Interaction : SerialisationBehaviour
             {
                 if (walkToBeforeWrongItemResponse)
                 {
-                    var action = CreateMoveAction(() => { hc.RunDialogue(dialogue); });
+                    var action = CreateMoveAction();
+                    action.onDoneEvent += () => { hc.RunDialogue(dialogue); };
                     hc.stateMachine.RunAction(action);
                 }
                 else
@@ -310,7 +311,8 @@ public abstract class Interaction : SerialisationBehaviour
             {
                 if (walkToBeforeWrongItemResponse)
                 {
-                    var action = CreateMoveAction(() => { ConversationTimelineManager.instance.RunConversation(conversation, null); });
+                    var action = CreateMoveAction();
+                    action.onDoneEvent += () => { ConversationTimelineManager.instance.RunConversation(conversation, null); };
                     hc.stateMachine.RunAction(action);
                 }
                 else
@@ -398,6 +400,8 @@ public abstract class Interaction : SerialisationBehaviour
         interactedWithOnce = SerialisationUtility.DeserialiseBool(tokens[2]);
         activated = SerialisationUtility.DeserialiseBool(tokens[3]);
         CanClick = SerialisationUtility.DeserialiseBool(tokens[4]);
+        PuzzleActiveState = SerialisationUtility.DeserialiseBool(tokens[5]);
+        CarryActiveState = SerialisationUtility.DeserialiseBool(tokens[6]);
     }
 
     public override string GetSerialisedString()

@@ -225,6 +225,11 @@ public class SaveGameInfoHandler : MonoBehaviour {
 		if (info != null)
 		{
 			currentLoadedGame = info;
+			if (SerialisationManager.instance != null)
+			{
+				SerialisationManager.instance.Save();
+				DestroyImmediate(SerialisationManager.instance.gameObject);
+			}
 			PlayerPrefs.SetString(SerialisationManager.lastActiveSaveGameKey, currentLoadedGame.name);
 		}
 
