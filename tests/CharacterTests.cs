@@ -91,6 +91,7 @@ public class CharacterTests : StageTest
             return new StoryEvent[]
             {
                 E<SetInteractiveCharacterStoryEvent>(e => { e.character = gavin; e.point = new Vector2(1f, 1f); e.HidePreviousCharacter = true; }),
+                E<WalkStoryEvent>(e => e.destination = new Vector2(-3f, 1f)),
                 Hold("Show"),
                 E<SetCharacterStateStoryEvent>(e => { e.character = bertram; e.visible = true; }),
                 E<SetCharacterToIdleStoryEvent>(e => e.characterName = "Gavin"),
@@ -121,6 +122,38 @@ public class CharacterTests : StageTest
         TokenManager.instance.AddToken("Limp");
         Engine.Frames(2);
         Assert.Equal("Walk_E_limp", bertram.GetComponent<MoveStateAnimator>().walkStateNames[2]);
+
+        // a hide token taken and given back while the character is switched off leaves it where it stood
+        bertram.SetActive(false);
+        bertram.RemoveHideToken(bertram.AddHideToken());
+        Assert.True(bertram.transform.position.z > 999f);
+        bertram.SetActive(true);
+        Assert.Equal(Vector3.zero, bertram.transform.position);
+    }
+
+    [Fact]
+    public void ASequenceRunsItsStepsInTurnAndAStoppedIdleCharacterOrACutOffPathDoNoHarm()
+    {
+        Stage();
+        bertram.stateMachine.ForceIneruptCurrentAction();
+        bool done = false;
+        var sequence = new SequentialCharacterAction(bertram, new System.Collections.Generic.List<CharacterAction>
+        {
+            new MoveToPointCharacterAction(bertram, new Vector2(-2f, 0f), false),
+            new MoveToPointCharacterAction(bertram, new Vector2(-2f, 2f), false),
+        });
+        sequence.onDoneEvent += () => done = true;
+        Engine.Seconds(1f);
+        Assert.False(bertram.stateMachine.RunAction(new MoveToPointCharacterAction(bertram, new Vector2(3f, 0f), true)));
+        Engine.Seconds(1f);
+        Assert.True(done);
+        Assert.True(Vector2.Distance(new Vector2(-2f, 2f), bertram.transform.GetPosition2D()) < 0.01f);
+
+        Node a = new Node(Vector2.zero), b = new Node(Vector2.right), island = new Node(new Vector2(5f, 5f));
+        a.edges.Add(new Edge(b, 1f));
+        b.edges.Add(new Edge(a, 1f));
+        var path = new GraphPathfinder(new System.Collections.Generic.List<Node> { a, b, island }).GetPath(Vector2.zero, new Vector2(5f, 5f));
+        Assert.Equal(island.position, path.Last());
     }
 
     [Fact]
@@ -368,6 +401,7 @@ public class CharacterTests : StageTest
             bertram.GetComponentInChildren<SkeletonAnimation>().gameObject.AddComponent<CharacterSkinState>().serialisationGuid = "BertramSkin";
             gavin.GetComponentInChildren<SkeletonAnimation>().gameObject.AddComponent<CharacterSkinState>().serialisationGuid = "GavinSkin";
             new GameObject("SkeletonManager").AddComponent<SkeletonManager>();
+            new GameObject("SkeletonManager").AddComponent<SkeletonManager>();
             robot = Scenes.Character("Robot", new Vector3(-2f, 0f, 0f));
             var robotBody = robot.GetComponentInChildren<SkeletonAnimation>();
             robotBody.initOnAwake = false;
@@ -395,6 +429,7 @@ public class CharacterTests : StageTest
         Assert.Equal("Suit", skeleton(CharacterManager.instance.GetCharacter("Bertram")).skin.Name);
         Assert.Equal("Pyjamas", skeleton(CharacterManager.instance.GetCharacter("Gavin")).skin.Name);
         Assert.Equal("Sheet", skeleton(CharacterManager.instance.GetCharacter("Robot")).skin.Name);
+        Assert.Same(ghost, SkeletonManager.instance.GetSkeletonData("Ghost"));
     }
 
     [Fact]

@@ -38,7 +38,7 @@ public class Character : SerialisationBehaviour
 	}
 
 	public TokenCounter.Token AddHideToken() {
-		if (hideCounter.Empty) {
+		if (hideCounter.Empty && visible) {
 			lastActivePosition = transform.position;
 			transform.position += disabledPosition;
 		}
@@ -47,7 +47,7 @@ public class Character : SerialisationBehaviour
 
 	public void RemoveHideToken(TokenCounter.Token token) {
 		hideCounter.RemoveToken (token);
-		if (hideCounter.Empty) {
+		if (hideCounter.Empty && visible) {
 			transform.position = lastActivePosition;
 		}
 	}

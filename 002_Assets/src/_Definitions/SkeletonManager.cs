@@ -28,7 +28,8 @@ public class SkeletonManager : MonoBehaviour
 	}
 
 	void OnDestroy() {
-		instance = null;
+		if (instance == this)
+			instance = null;
 	}
 
 	public SkeletonDataAsset GetSkeletonData(string skeletonName)

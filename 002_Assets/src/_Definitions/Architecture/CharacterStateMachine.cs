@@ -23,6 +23,9 @@ public class CharacterStateMachine : MonoBehaviour {
 	}
 
 	public void ForceIneruptCurrentAction() {
+		if (!actionRunning)
+			return;
+
 		currentAction.Interupt ();
 		OnActionDone ();
 	}

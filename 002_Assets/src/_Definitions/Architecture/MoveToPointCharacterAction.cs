@@ -33,8 +33,10 @@ public class MoveToPointCharacterAction : CharacterAction {
 
 	public override void Execute() {
 
-		if (!character.visible)
+		if (!character.visible) {
+			OnDone();
 			return;
+		}
 
 		if (!silenceAutoWalk && character.mover.VarantsMove(destination)) {	
 			if (running) {			

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 public class SequentialCharacterAction : CharacterAction {
@@ -20,10 +21,16 @@ public class SequentialCharacterAction : CharacterAction {
 	void OnActionDone () {
 		currentActionIndex++;
 		if (currentActionIndex < actions.Count) {
-			character.stateMachine.RunAction(actions[currentActionIndex]);
+			// The state machine hears of the finished step only after this handler: run the next step once it has
+			character.StartCoroutine(RunCurrentAction());
 		}
 		else {
 			OnDone();
 		}
+	}
+
+	IEnumerator RunCurrentAction () {
+		yield return null;
+		character.stateMachine.RunAction(actions[currentActionIndex]);
 	}
 }

@@ -90,7 +90,7 @@ public class GraphPathfinder
         {
             Node current = endNode;
 
-            while (current != startNode)
+            while (current != startNode && parent[current] != null)
             {
                 path.Add(current.position);
                 current = parent[current];

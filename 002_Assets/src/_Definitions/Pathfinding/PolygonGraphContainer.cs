@@ -31,12 +31,11 @@ public class PolygonGraphContainer : GraphProvider
             {
                 if (node.edges != null)
                 {
+                    Gizmos.color = GraphColour;
                     foreach (var edge in node.edges)
                     {
                         Gizmos.DrawLine(node.position, edge.endNode.position);
                     }
-
-                    Gizmos.color = GraphColour;
                 }
             }
         }
@@ -51,12 +50,11 @@ public class PolygonGraphContainer : GraphProvider
             {
                 if (node.edges != null)
                 {
+                    Gizmos.color = GraphColour;
                     foreach (var edge in node.edges)
                     {
                         Gizmos.DrawLine(node.position, edge.endNode.position);
                     }
-
-                    Gizmos.color = GraphColour;
                 }
             }
         }
