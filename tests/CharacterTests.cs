@@ -123,10 +123,15 @@ public class CharacterTests : StageTest
         Engine.Frames(2);
         Assert.Equal("Walk_E_limp", bertram.GetComponent<MoveStateAnimator>().walkStateNames[2]);
 
-        // a hide token taken and given back while the character is switched off leaves it where it stood
+        // a hide token and switching off, in either order, leave the character where it stood
         bertram.SetActive(false);
         bertram.RemoveHideToken(bertram.AddHideToken());
         Assert.True(bertram.transform.position.z > 999f);
+        bertram.SetActive(true);
+        Assert.Equal(Vector3.zero, bertram.transform.position);
+        var token = bertram.AddHideToken();
+        bertram.SetActive(false);
+        bertram.RemoveHideToken(token);
         bertram.SetActive(true);
         Assert.Equal(Vector3.zero, bertram.transform.position);
     }

@@ -69,11 +69,11 @@ public class Character : SerialisationBehaviour
 		{
 			characterSkeleton.enabled = state;
 		}
-		if(state)
+		if(state && hideCounter.Empty)
 		{
 			transform.position = lastActivePosition;
 		}
-		else
+		else if(!state && hideCounter.Empty)
 		{
 			lastActivePosition = transform.position;
 			transform.position = transform.position + disabledPosition;
