@@ -38,7 +38,7 @@ public class Character : SerialisationBehaviour
 	}
 
 	public TokenCounter.Token AddHideToken() {
-		if (hideCounter.Empty) {
+		if (hideCounter.Empty && visible) {
 			lastActivePosition = transform.position;
 			transform.position += disabledPosition;
 		}
@@ -47,7 +47,7 @@ public class Character : SerialisationBehaviour
 
 	public void RemoveHideToken(TokenCounter.Token token) {
 		hideCounter.RemoveToken (token);
-		if (hideCounter.Empty) {
+		if (hideCounter.Empty && visible) {
 			transform.position = lastActivePosition;
 		}
 	}
@@ -69,11 +69,11 @@ public class Character : SerialisationBehaviour
 		{
 			characterSkeleton.enabled = state;
 		}
-		if(state)
+		if(state && hideCounter.Empty)
 		{
 			transform.position = lastActivePosition;
 		}
-		else
+		else if(!state && hideCounter.Empty)
 		{
 			lastActivePosition = transform.position;
 			transform.position = transform.position + disabledPosition;
