@@ -353,48 +353,34 @@ public class StoryChainTests
         Assert.True(Tokens.HasToken("C"));
         Assert.Equal(1, Counters.GetCounterAmount("Done"));
     }
+}
 
-    /// <summary>A level with Bertram on a floor, as the example builds one; build adds the rest and returns the story.</summary>
-    Character OnStage(Func<Character, StoryEvent[]> build)
-    {
-        Scenes.Register();
-        Character bertram = null;
-        SceneManager.AddScene("Stage", () =>
-        {
-            Scenes.Level();
-            Scenes.Core();
-            Scenes.Floor(new Vector2(-8f, -4f), new Vector2(8f, -4f), new Vector2(8f, 4f), new Vector2(-8f, 4f));
-            bertram = Scenes.Character("Bertram", Vector3.zero);
-            chain = Chain("StageStory", build(bertram));
-        });
-        SceneManager.LoadScene("Stage");
-        Engine.Frames(2);
-        return bertram;
-    }
-
+/// <summary>Story events that move characters, speak and pan, on the stage the example builds.</summary>
+public class StoryEventsOnStageTests : StageTest
+{
     [Fact]
     public void ADialogueOnATokenConditionAndAPanWithNoTargetNamedEndTheirEvents()
     {
         Transform camera = null;
-        OnStage(bertram =>
+        Stage(() =>
         {
             camera = GameObject.Find("Main Camera").transform;
             camera.gameObject.AddComponent<CameraPanner>().serialisationGuid = "Panner";
             return new StoryEvent[]
             {
-                Event<HasTokenConditionStoryEvent>(e => e.token = "Greeted"),
-                Event<ConditionalDialogueStoryEvent>(e =>
+                E<HasTokenConditionStoryEvent>(e => e.token = "Greeted"),
+                E<ConditionalDialogueStoryEvent>(e =>
                 {
                     e.advanceCondition = ConditionalDialogueStoryEvent.AdvanceStoryCondition.Token;
                     e.conditionName = "Greeted";
-                    e.TrueDialogue = Event<DialogueStoryEvent>(d => d.dialogue = Scenes.Lines("BertramReply"));
-                    e.FalseDialogue = Event<DialogueStoryEvent>(d => d.dialogue = Scenes.Lines("CupboardLocked"));
+                    e.TrueDialogue = E<DialogueStoryEvent>(d => d.dialogue = Scenes.Lines("BertramReply"));
+                    e.FalseDialogue = E<DialogueStoryEvent>(d => d.dialogue = Scenes.Lines("CupboardLocked"));
                 }),
-                Event<CameraControlStoryEvent>(e => { e.PanCamera = e.FocusOnTarget = true; e.panCoordinates = new Vector2(3f, 1f); }),
-                Event<HasTokenConditionStoryEvent>(e => e.token = "Never"),
+                E<CameraControlStoryEvent>(e => { e.PanCamera = e.FocusOnTarget = true; e.panCoordinates = new Vector2(3f, 1f); }),
+                E<HasTokenConditionStoryEvent>(e => e.token = "Never"),
             };
         });
-        Tokens.AddToken("Greeted");
+        TokenManager.instance.AddToken("Greeted");
         Engine.Frames(2);
         Assert.Equal("I missed you, dear.", GameObject.FindGameObjectWithTag("Dialogue").GetComponent<UILabel>().text);
         Engine.Seconds(5f);
@@ -408,28 +394,28 @@ public class StoryChainTests
         FootstepContainer feet = null;
         SpriteStateHandler lamp = null, rug = null;
         Sprite vase = Scenes.Art("Vase");
-        var bertram = OnStage(b =>
+        Stage(() =>
         {
-            b.GetComponentInChildren<SkeletonAnimation>().skeletonDataAsset.skeletonData.animations.Add(
+            bertram.GetComponentInChildren<SkeletonAnimation>().skeletonDataAsset.skeletonData.animations.Add(
                 new Spine.Animation("Lift_E", 0.8f, new Spine.Event(0.4f, new Spine.EventData("GrabItem"))));
             feet = new GameObject("Feet").AddComponent<FootstepContainer>();
-            feet.transform.SetParent(b.transform, false);
+            feet.transform.SetParent(bertram.transform, false);
             var carrySprite = new GameObject("CarryObjectSprite", typeof(SpriteRenderer), typeof(SpriteStateHandler));
             carrySprite.transform.SetParent(new GameObject("CarryObject").transform, false);
-            carrySprite.transform.parent.SetParent(b.transform, false);
+            carrySprite.transform.parent.SetParent(bertram.transform, false);
             lamp = new GameObject("Lamp", typeof(SpriteRenderer)).AddComponent<SpriteStateHandler>();
             rug = new GameObject("Rug", typeof(SpriteRenderer)).AddComponent<SpriteStateHandler>();
             lamp.SetState(false);
             rug.SetState(false);
             return new StoryEvent[]
             {
-                Event<WalkStoryEvent>(e => { e.destination = new Vector2(3f, 0f); e.DisableInputWhileWalking = true; }),
-                Event<SetCharacterMoveSpeedStoryEvent>(e => { e.character = b.mover; e.speed = 3; e.footSteps = false; }),
-                Event<SetCarryStateStoryEvent>(e => { e.character = b; e.objectSprite = vase; e.Anim = "Lift_E"; e.AnimDuration = 0.8f; e.enableSprites = new[] { lamp }; }),
-                Event<HasTokenConditionStoryEvent>(e => e.token = "Rug"),
-                Event<SetCarryStateStoryEvent>(e => { e.character = b; e.Anim = "Lift_E"; e.AnimDuration = 0.8f; e.enableSprites = new[] { rug }; }),
-                Event<WalkStoryEvent>(e => e.destination = new Vector2(-3f, 0f)),
-                Event<HasTokenConditionStoryEvent>(e => e.token = "Never"),
+                E<WalkStoryEvent>(e => { e.destination = new Vector2(3f, 0f); e.DisableInputWhileWalking = true; }),
+                E<SetCharacterMoveSpeedStoryEvent>(e => { e.character = bertram.mover; e.speed = 3; e.footSteps = false; }),
+                E<SetCarryStateStoryEvent>(e => { e.character = bertram; e.objectSprite = vase; e.Anim = "Lift_E"; e.AnimDuration = 0.8f; e.enableSprites = new[] { lamp }; }),
+                E<HasTokenConditionStoryEvent>(e => e.token = "Rug"),
+                E<SetCarryStateStoryEvent>(e => { e.character = bertram; e.Anim = "Lift_E"; e.AnimDuration = 0.8f; e.enableSprites = new[] { rug }; }),
+                E<WalkStoryEvent>(e => e.destination = new Vector2(-3f, 0f)),
+                E<HasTokenConditionStoryEvent>(e => e.token = "Never"),
             };
         });
         Assert.False(TouchManager.instance.disabledTokenCounter.Empty);
@@ -444,7 +430,7 @@ public class StoryChainTests
         Engine.Seconds(0.6f);
         Assert.False(lamp.state);
 
-        Tokens.AddToken("Rug");
+        TokenManager.instance.AddToken("Rug");
         Engine.Frame();
         chain.FastForward();
         Assert.Equal(5, chain.currentIndex);
@@ -459,19 +445,19 @@ public class StoryChainTests
     public void CharacterAnimationsEndTheirEventsOnTimeAndGiveBackIdles()
     {
         var tick = new AnimationClip { name = "Tick", length = 1f };
-        var bertram = OnStage(b =>
+        Stage(() =>
         {
             var clock = new GameObject("Clock", typeof(SpriteRenderer), typeof(SpriteStateHandler)).AddComponent<Animator>();
             clock.runtimeAnimatorController = new RuntimeAnimatorController(tick);
             var sprite = clock.gameObject.AddComponent<SpriteAnimator>();
             return new StoryEvent[]
             {
-                Event<PlayCharacterAnimationStoryEvent>(e => { e.spriteAnimator = sprite; e.clipToPlay = tick; e.duration = 1f; }),
-                Event<HasTokenConditionStoryEvent>(e => e.token = "Bow"),
-                Event<PlaySpineBodyAnimatorStoryEvent>(e => { e.character = b; e.clipToPlay = "Idle_E"; e.finishImmediately = false; e.duration = 1f;
+                E<PlayCharacterAnimationStoryEvent>(e => { e.spriteAnimator = sprite; e.clipToPlay = tick; e.duration = 1f; }),
+                E<HasTokenConditionStoryEvent>(e => e.token = "Bow"),
+                E<PlaySpineBodyAnimatorStoryEvent>(e => { e.character = bertram; e.clipToPlay = "Idle_E"; e.finishImmediately = false; e.duration = 1f;
                     e.teleport = PlaySpineBodyAnimatorStoryEvent.Teleport.before; e.destination = new Vector2(2f, 1f);
                     e.affectRandomIdles = PlaySpineBodyAnimatorStoryEvent.AffectRandomIdles.Enable; }),
-                Event<HasTokenConditionStoryEvent>(e => e.token = "Never"),
+                E<HasTokenConditionStoryEvent>(e => e.token = "Never"),
             };
         });
         Assert.Equal(1, chain.currentIndex);
@@ -480,7 +466,7 @@ public class StoryChainTests
         Assert.True(bertram.visible);
         Assert.True(Vector2.Distance(Vector2.zero, bertram.transform.position) < 0.01f);
 
-        Tokens.AddToken("Bow");
+        TokenManager.instance.AddToken("Bow");
         Engine.Seconds(0.5f);
         Assert.Equal(2, chain.currentIndex);
         Assert.True(Vector2.Distance(new Vector2(2f, 1f), bertram.transform.position) < 0.01f);
@@ -488,11 +474,5 @@ public class StoryChainTests
         Engine.Seconds(1f);
         Assert.Equal(3, chain.currentIndex);
         Assert.True(bertram.GetComponent<IdleStateAnimator>().canAnimateIdle);
-    }
-
-    static void Until(Func<bool> condition)
-    {
-        for (int i = 0; i < 600 && !condition(); i++) Engine.Frame();
-        Assert.True(condition());
     }
 }
