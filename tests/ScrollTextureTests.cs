@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class TextureScrollerTests
+public class ScrollTextureTests
 {
     [Fact]
     public void EachRendererOffsetMovesWithTimeAtItsOwnScrollSpeedOnASharedMaterial()
