@@ -24,11 +24,11 @@ public class CarryObjectFlipper : MonoBehaviour
 	// Update is called once per frame
 	void Update () 
     {
-        if(heading.cachedHeading == 1||heading.cachedHeading == 6 ||heading.cachedHeading ==4 ||heading.cachedHeading == 0||heading.cachedHeading ==5)
+        if(heading.cachedHeading == (int)CharacterHeading.Heading.NE||heading.cachedHeading == (int)CharacterHeading.Heading.W ||heading.cachedHeading ==(int)CharacterHeading.Heading.S ||heading.cachedHeading == (int)CharacterHeading.Heading.N||heading.cachedHeading ==(int)CharacterHeading.Heading.SW)
         {
             carryObject.transform.localPosition = new Vector3(0,0,0.5f);
         }
-        else if(heading.cachedHeading == 2||heading.cachedHeading ==3||heading.cachedHeading ==7)
+        else if(heading.cachedHeading == (int)CharacterHeading.Heading.E||heading.cachedHeading ==(int)CharacterHeading.Heading.SE||heading.cachedHeading ==(int)CharacterHeading.Heading.NW)
         {
             carryObject.transform.localPosition = new Vector3(0,0,-0.5f);
         }

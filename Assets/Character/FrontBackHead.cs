@@ -192,7 +192,7 @@ public class FrontBackHead : MonoBehaviour
 
 				if (usingFrontHeads == true) {
 					CharacterHeading CH = character.GetComponent<CharacterHeading> ();
-					if (CH.heading == 4) 
+					if (CH.heading == (int)CharacterHeading.Heading.S) 
 					{
 						FBHanimator.enabled = false;
 

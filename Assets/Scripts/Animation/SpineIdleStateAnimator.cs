@@ -56,7 +56,7 @@ public class SpineIdleStateAnimator : CharacterStateAnimator
 	{
 		while(true)
 		{
-			string direction = "_" + (characterHeading.heading < 4 ? "E" : "W");
+			string direction = "_" + (characterHeading.heading < (int)CharacterHeading.Heading.S ? "E" : "W");
 
 			string stateName;
 			if(lowClipPlayedCount < lowClipPlayedThresholdCount)

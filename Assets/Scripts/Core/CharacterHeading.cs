@@ -42,8 +42,8 @@ public class CharacterHeading : SerialisationBehaviour
     public event Action onHeadingChanged;
 
     public int heading { get; private set; }
-    public HorizontalHeading horizontalHeading { get { return heading < 4 ? HorizontalHeading.Right : HorizontalHeading.Left; } }
-    public VerticalHeading verticalHeading { get { return heading == 0 || heading == 1 || heading == 7 ? VerticalHeading.North : VerticalHeading.South; } }
+    public HorizontalHeading horizontalHeading { get { return heading < (int)Heading.S ? HorizontalHeading.Right : HorizontalHeading.Left; } }
+    public VerticalHeading verticalHeading { get { return heading == (int)Heading.N || heading == (int)Heading.NE || heading == (int)Heading.NW ? VerticalHeading.North : VerticalHeading.South; } }
     public void SetHeading(int newHeading)
     {
         if (heading == newHeading)

@@ -23,7 +23,7 @@ public class FaceTargetStoryEvent : StoryEvent {
 	{
 		if(character.transform.position.x > target.transform.position.x){
 			if (head){
-				character.GetComponent<CharacterHeading>().SetHeading(6);
+				character.GetComponent<CharacterHeading>().SetHeading((int)CharacterHeading.Heading.W);
 			}
 			if (body && character.GetComponent<CharacterHeading>().horizontalHeading==CharacterHeading.HorizontalHeading.Left){
 				character.GetComponent<MoveStateAnimator>().flipBody();
@@ -31,7 +31,7 @@ public class FaceTargetStoryEvent : StoryEvent {
 		}
 		if(character.transform.position.x < target.transform.position.x){
 			if (head){
-				character.GetComponent<CharacterHeading>().SetHeading(2);
+				character.GetComponent<CharacterHeading>().SetHeading((int)CharacterHeading.Heading.E);
 			}
 			if (body && character.GetComponent<CharacterHeading>().horizontalHeading==CharacterHeading.HorizontalHeading.Right){
 				character.GetComponent<MoveStateAnimator>().flipBody();
@@ -40,7 +40,7 @@ public class FaceTargetStoryEvent : StoryEvent {
 		if (faceEachother && target.GetComponent<Character>()){
 			if(character.transform.position.x > target.transform.position.x){
 				if (head){
-					target.GetComponent<CharacterHeading>().SetHeading(2);
+					target.GetComponent<CharacterHeading>().SetHeading((int)CharacterHeading.Heading.E);
 				}
 				if (body && target.GetComponent<CharacterHeading>().horizontalHeading==CharacterHeading.HorizontalHeading.Left){
 					target.GetComponent<MoveStateAnimator>().flipBody();
@@ -48,7 +48,7 @@ public class FaceTargetStoryEvent : StoryEvent {
 			}
 			if(character.transform.position.x < target.transform.position.x){
 				if (head){
-					target.GetComponent<CharacterHeading>().SetHeading(6);
+					target.GetComponent<CharacterHeading>().SetHeading((int)CharacterHeading.Heading.W);
 				}
 				if (body && target.GetComponent<CharacterHeading>().horizontalHeading==CharacterHeading.HorizontalHeading.Right){
 					target.GetComponent<MoveStateAnimator>().flipBody();
