@@ -37,8 +37,7 @@ public class CharacterSkinState : SerialisationBehaviour
 
     public override string GetSerialisedString()
     {
-        string tokens = currentSkin;
-        return tokens;
+        return currentSkin;
     }
 
     public override bool IsSingleInstance

@@ -52,8 +52,7 @@ public class VignetteScaling : MonoBehaviour
 			// The screen is SKINNIER than the shader aspect ratio
 			// Reduce scale so that the screen fits inside the shader
 			float reduceAmount = screenAspect/shaderAspect;
-			Vector3 v = startScale * reduceAmount;
-			transform.localScale = v;
+			transform.localScale = startScale * reduceAmount;
 		}
 	}
 }

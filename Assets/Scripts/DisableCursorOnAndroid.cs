@@ -8,8 +8,7 @@ public class DisableCursorOnAndroid : MonoBehaviour
 	// Use this for initialization
 	void Awake ()
     {
-        Texture2D cursorTexture = clearPixel;
-        Cursor.SetCursor(cursorTexture, Vector2.zero, CursorMode.Auto);
+        Cursor.SetCursor(clearPixel, Vector2.zero, CursorMode.Auto);
 	}
 #endif
 }

@@ -22,8 +22,7 @@ public class Inventory {
 	}
 
 	public InventoryItem FindItemByName (string itemName){
-		var item = items.Find( i => i.nameLocalisationKey == itemName);
-		return item;
+		return items.Find( i => i.nameLocalisationKey == itemName);
 	}
 
 	public string Serialise(){

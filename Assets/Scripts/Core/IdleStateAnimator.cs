@@ -137,8 +137,7 @@ public class IdleStateAnimator : CharacterStateAnimator
                     currentAnimName = currentAnim.Name;
                     if (currentAnim.repeat == true)
                     {
-                        int i = Random.Range(1, 5);
-                        currentLength = i * currentAnim.Length;
+                        currentLength = Random.Range(1, 5) * currentAnim.Length;
                         currentLoop = true;
                     }
                     else
@@ -172,9 +171,7 @@ public class IdleStateAnimator : CharacterStateAnimator
 
                 spineBodyAnimator.skeletonAnim.state.ClearTracks();
                 spineBodyAnimator.animateCharacter(0, Anim, Loop);
-                Spine.SkeletonData skeletonD = spineBodyAnimator.skeletonAnim.skeleton.data;
-                float newDur = skeletonD.FindAnimation(Anim).duration;
-                AnimLength = newDur;
+                AnimLength = spineBodyAnimator.skeletonAnim.skeleton.data.FindAnimation(Anim).duration;
                 yield return new WaitForSeconds(AnimLength);
                 currentLength = Random.Range(5, 10);
 

@@ -81,9 +81,7 @@ public class GUICursor : MonoBehaviour
 	        itemCursor.width = (int)(width * item.iOSNguiScalingNonsenseFactor.x);
 	        itemCursor.height = (int)(height * item.iOSNguiScalingNonsenseFactor.y);
 
-            Vector3 currentSize = new Vector3(itemOffsetX + (0.5f * (width - itemCursor.width)), itemOffsetY - (0.5f * (height - itemCursor.height)), 0);
-
-			itemCursor.transform.localPosition = currentSize;
+			itemCursor.transform.localPosition = new Vector3(itemOffsetX + (0.5f * (width - itemCursor.width)), itemOffsetY - (0.5f * (height - itemCursor.height)), 0);
 
 	        itemCursor.SetDirty();
 		}
@@ -101,11 +99,11 @@ public class GUICursor : MonoBehaviour
 	{
 		if (overHighlight)
 		{
-			TweenScale itemGrowTween = TweenScale.Begin(itemCursor.gameObject, 0.2f, new Vector3(1.15f, 1.15f, 1f));
+			TweenScale.Begin(itemCursor.gameObject, 0.2f, new Vector3(1.15f, 1.15f, 1f));
 		}
 		else
 		{
-			TweenScale itemGrowTween = TweenScale.Begin(itemCursor.gameObject, 0.1f, Vector3.one);
+			TweenScale.Begin(itemCursor.gameObject, 0.1f, Vector3.one);
 		}
 
 		wasOverInteraction = overHighlight;

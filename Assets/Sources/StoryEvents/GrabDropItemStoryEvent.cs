@@ -284,10 +284,7 @@ public class GrabDropItemStoryEvent : StoryEvent
         }
 
         character.GetComponent<IdleStateAnimator>().canAnimateIdle = false;
-        Spine.SkeletonData skeletonD = skelAnim.skeleton.data;
-        var duration = skeletonD.FindAnimation(Anim);
-        var newDur = duration.duration;
-        AnimDuration = newDur;
+        AnimDuration = skelAnim.skeleton.data.FindAnimation(Anim).duration;
         beginTimer = true;
 
         character.StartCoroutine(PlayAnimation());

@@ -137,10 +137,7 @@ public class PlaySpineAnimationStoryEvent : StoryEvent
             if (autoDuration == true)
 			{
 
-				Spine.SkeletonData skeletonD = SkelAnim.skeleton.data; //checking length of animation to count back
-				var duration = skeletonD.FindAnimation(clipToPlay);
-				var newDur = duration.duration;
-				this.duration = newDur;
+				this.duration = SkelAnim.skeleton.data.FindAnimation(clipToPlay).duration; //checking length of animation to count back
                 
 
 			}

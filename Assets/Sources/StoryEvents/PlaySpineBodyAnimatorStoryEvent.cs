@@ -144,7 +144,7 @@ public class PlaySpineBodyAnimatorStoryEvent : StoryEvent
         yield return new WaitForEndOfFrame();
         animCount = 0;
         spineBodyAnimator = character.GetComponentInChildren<SpineBodyAnimator>();
-        SkelAnim = character.GetComponentInChildren<Spine.Unity.SkeletonAnimation>() as Spine.Unity.SkeletonAnimation; 
+        SkelAnim = character.GetComponentInChildren<Spine.Unity.SkeletonAnimation>(); 
 
         if (cacheThisAnimation == CacheThisAnimation.Yes)
         {
@@ -189,10 +189,7 @@ public class PlaySpineBodyAnimatorStoryEvent : StoryEvent
 			if (autoDuration == true)
 			{
 				
-			Spine.SkeletonData skeletonD = SkelAnim.skeleton.data; //checking length of animation to count back
-			var duration = skeletonD.FindAnimation(clipToPlay);
-			var newDur = duration.duration;
-			this.duration = newDur;
+			this.duration = SkelAnim.skeleton.data.FindAnimation(clipToPlay).duration; //checking length of animation to count back
 
 
 		}

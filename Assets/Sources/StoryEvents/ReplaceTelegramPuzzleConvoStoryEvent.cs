@@ -28,8 +28,7 @@ public class ReplaceTelegramPuzzleConvoStoryEvent : StoryEvent {
 			string existing = correctCombo.Coordinates;
 			foreach(Replacement replacement in replacements)
 			{
-				string check = replacement.Coordinates;
-				if(existing == check)
+				if(existing == replacement.Coordinates)
 				{
 
                     correctCombo.convo = replacement.conversation;

@@ -18,8 +18,7 @@ public class EnterEitherScenesStoryEvent : StoryEvent
 	{
 		CameFromSceneMessage.CreateMessage(CharacterManager.instance.interactiveCharacterName);
 		manager.EndCurrentEvent(this);
-		string level = sceneName[LevelToLoad];
-		LevelLoadManager.LoadLevel(level, hideIris);
+		LevelLoadManager.LoadLevel(sceneName[LevelToLoad], hideIris);
 	}
 
 	public override void OnFastForward ()

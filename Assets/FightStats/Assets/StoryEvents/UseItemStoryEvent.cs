@@ -71,8 +71,7 @@ public class UseItemStoryEvent : StoryEvent
 			if (walkFirst == true)
 		{
 			MoveToPointCharacterAction action = interaction.CreateMoveAction(OnWalkActionComplete);
-			Character c = CharacterManager.instance.interactiveCharacter;
-			c.stateMachine.RunAction(action);
+			CharacterManager.instance.interactiveCharacter.stateMachine.RunAction(action);
 		} else {
 			timer = true;
 		}

@@ -27,7 +27,7 @@ public class InspectInteraction : Interaction
         {
             if (walkToBeforeInteracting)
             {
-                MoveToPointCharacterAction movetoAction = CreateMoveAction(DoInteraction);
+                CreateMoveAction(DoInteraction);
             }
             else
             {

@@ -181,7 +181,7 @@ public abstract class Interaction : SerialisationBehaviour
         {
             if (walkToBeforeInteracting)
             {
-                MoveToPointCharacterAction movetoAction = CreateMoveAction(DoInteraction);
+                CreateMoveAction(DoInteraction);
             }
             else
             {
@@ -206,8 +206,7 @@ public abstract class Interaction : SerialisationBehaviour
         string itemName = InventoryManager.instance.selectedItem.nameLocalisationKey;
         bool itemUsed = true;
 
-        var t = GetType();
-        if (t == typeof(EnterOtherSceneInteraction))
+        if (GetType() == typeof(EnterOtherSceneInteraction))
         {
             itemUsed = false;
         }

@@ -93,7 +93,7 @@ public class WalkAndTalkStoryEvent : StoryEvent {
     {
         if(walkStoryEvent == null)
         {
-            walkStoryEvent = (WalkStoryEvent)WalkStoryEvent.CreateInstance<WalkStoryEvent>();
+            walkStoryEvent = WalkStoryEvent.CreateInstance<WalkStoryEvent>();
             walkStoryEvent.DisableInputWhileWalking = true;
 
             dialogueStoryEvent = DialogueStoryEvent.CreateInstance<DialogueStoryEvent>();

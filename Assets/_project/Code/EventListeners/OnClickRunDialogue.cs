@@ -7,8 +7,6 @@ public class OnClickRunDialogue : OnClickEventListener {
     public Dialogue dialogue;
 
     protected override void DoAction() {
-        var c = CharacterManager.instance.interactiveCharacter;
-
-        c.RunDialogue(dialogue);
+        CharacterManager.instance.interactiveCharacter.RunDialogue(dialogue);
     }
 }

@@ -29,8 +29,7 @@ public class TintAllSpritesStoryEvent : StoryEvent
             SetSpritesEndColorAndExit();
             return;
         }
-        Color t = gradient.Evaluate(progress / duration);
-        SetColors(t);
+        SetColors(gradient.Evaluate(progress / duration));
     }
     
     public override void OnFastForward()
@@ -40,8 +39,7 @@ public class TintAllSpritesStoryEvent : StoryEvent
 
     private void SetSpritesEndColorAndExit()
     {
-        Color t = gradient.Evaluate(1);
-        SetColors(t);
+        SetColors(gradient.Evaluate(1));
         manager.EndCurrentEvent(this);
         
         

@@ -24,7 +24,7 @@ public class RunStoryEvent : StoryEvent {
     {
         get
         {
-            return characterName + " to " + (UseTarget ? "( " + Target.name.ToString() + " )" : destination.ToString());
+            return characterName + " to " + (UseTarget ? "( " + Target.name + " )" : destination.ToString());
         }
     }
 

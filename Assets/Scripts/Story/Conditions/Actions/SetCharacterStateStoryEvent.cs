@@ -12,7 +12,7 @@ public class SetCharacterStateStoryEvent : StoryEvent {
 	public override string description {
 		get {
 			if (character != null){
-				characterName = character.name.ToString();
+				characterName = character.name;
 			}
 			return characterName + " " + (visible? "show":"hide");
 		}
@@ -24,7 +24,7 @@ public class SetCharacterStateStoryEvent : StoryEvent {
 			character = CharacterManager.instance.GetCharacter(characterName);
 		}
 		if (character!=null){
-			characterName = character.name.ToString();
+			characterName = character.name;
 			character.SetActive(visible);
 		}
 

@@ -238,8 +238,7 @@ public class PotionManager : SerialisationBehaviour
 		{
 			int foundIngredient = Recipe.ingredientList.FindIndex((PotionIngredient currentRecipeIngredient) =>
 			{
-				bool tempHot = IngredientCurrent[i].hot;
-				return currentRecipeIngredient.potionColour == IngredientCurrent[i].potionColour && tempHot == currentRecipeIngredient.hot;
+				return currentRecipeIngredient.potionColour == IngredientCurrent[i].potionColour && IngredientCurrent[i].hot == currentRecipeIngredient.hot;
 			});
 
 			if (foundIngredient >= 0) 

@@ -46,8 +46,7 @@ public class MeatTableTriggerAnim : MonoBehaviour
 
 			if (triggerType == TriggerType.Int) 
 			{
-				int i = (int)triggerValue;
-				animatorToTrigger.SetInteger (Parameter, i);
+				animatorToTrigger.SetInteger (Parameter, (int)triggerValue);
 			}
 
 			if (triggerType == TriggerType.Float) 
