@@ -183,13 +183,13 @@ public class InventoryManager : SerialisationBehaviour {
 	}
 
 	Inventory GetInventoryForCharacter (string characterName){
-		var foundCharacter = inventories.Find(searchInventory => searchInventory.owningCharacterName == characterName);
-		if (foundCharacter == null){
-			foundCharacter = new Inventory();
-			foundCharacter.owningCharacterName = characterName;
-			inventories.Add(foundCharacter);
+		var foundInventory = inventories.Find(searchInventory => searchInventory.owningCharacterName == characterName);
+		if (foundInventory == null){
+			foundInventory = new Inventory();
+			foundInventory.owningCharacterName = characterName;
+			inventories.Add(foundInventory);
 		}
-		return foundCharacter;
+		return foundInventory;
 	}
 
 	Inventory GetInventoryContainingItem (InventoryItem item){
@@ -224,9 +224,9 @@ public class InventoryManager : SerialisationBehaviour {
 
 	public bool SelectItem(string itemName){
 		DeselectItem();
-		InventoryItem obj;
-		var success = GetItemByName(itemName, out obj);
-		selectedItem = obj;
+		InventoryItem item;
+		var success = GetItemByName(itemName, out item);
+		selectedItem = item;
 		if (success && OnItemSelected != null){
 			OnItemSelected(selectedItem);
 		}

@@ -38,7 +38,7 @@ public class MoveToPointCharacterAction : CharacterAction {
 			return;
 		}
 
-		if (!silenceAutoWalk && character.mover.VarantsMove(destination)) {	
+		if (!silenceAutoWalk && character.mover.WarrantsMove(destination)) {	
 			if (running) {			
 				character.animationController.ChangeState(CharacterAnimationState.Running);
 				character.mover.MoveToPoint(destination, OnDone, true);

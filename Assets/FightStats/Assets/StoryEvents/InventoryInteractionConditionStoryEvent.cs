@@ -39,11 +39,11 @@ public class InventoryInteractionConditionStoryEvent : StoryEvent
 	{
 		if (interactionType == InteractionType.Open)
 		{
-			InventoryGUI.instance.onInventoryOpen += OnInventoryOpened;
+			InventoryGUI.instance.onInventoryOpen += OnInventoryInteraction;
 		}
 		else
 		{
-			InventoryGUI.instance.onInventoryClose += OnInventoryOpened;
+			InventoryGUI.instance.onInventoryClose += OnInventoryInteraction;
 		}
 		base.OnStart(manager);
 	}
@@ -58,7 +58,7 @@ public class InventoryInteractionConditionStoryEvent : StoryEvent
 		manager.EndCurrentEvent(this);
     }
 
-	void OnInventoryOpened()
+	void OnInventoryInteraction()
 	{
 		triggered = true;
 	}

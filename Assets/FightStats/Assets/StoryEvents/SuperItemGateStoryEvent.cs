@@ -8,9 +8,9 @@ public class SuperItemGateStoryEvent : StoryEvent
 	public string[] haveItems;
 	public string[] notHaveItems;
 	int haveItemAmount = 0;
-	bool allHaveTokens = false;
+	bool allHaveItems = false;
 	int notHaveItemAmount = 0;
-	bool allHaveNotTokens = false;
+	bool allNotHaveItems = false;
 	
 	int tokenAmount = 0;
 
@@ -41,8 +41,8 @@ public class SuperItemGateStoryEvent : StoryEvent
 	{
 		haveItemAmount = 0;
 		notHaveItemAmount = 0;
-		allHaveTokens = false;
-		allHaveNotTokens = false;
+		allHaveItems = false;
+		allNotHaveItems = false;
 	}
 	
 	public override void OnEventUpdate ()
@@ -52,8 +52,8 @@ public class SuperItemGateStoryEvent : StoryEvent
 	public void checkItems (){
 		haveItemAmount = 0;
 		notHaveItemAmount = 0;
-		allHaveTokens = false;
-		allHaveNotTokens = false;
+		allHaveItems = false;
+		allNotHaveItems = false;
 		Debug.Log ("checking tokens in "+ this.manager.name);
 		if (haveItems.Length > 0)
 		{
@@ -65,12 +65,12 @@ public class SuperItemGateStoryEvent : StoryEvent
 					if (haveItemAmount == haveItems.Length)
 					{
 						Debug.Log ("all HAVE items");
-						allHaveTokens = true;
+						allHaveItems = true;
 					}
 				}
 			}
 		} else {
-			allHaveTokens = true;
+			allHaveItems = true;
 		}
 		
 		
@@ -87,17 +87,17 @@ public class SuperItemGateStoryEvent : StoryEvent
 					}
 					if (notHaveItemAmount == notHaveItems.Length)
 					{
-						allHaveNotTokens = true;
+						allNotHaveItems = true;
 						Debug.Log ("all HAVENOT items");
 					}
 				}
 			}
 		} else {
-			allHaveNotTokens = true;
+			allNotHaveItems = true;
 		}
 		
 		
-		if (allHaveTokens && allHaveNotTokens)
+		if (allHaveItems && allNotHaveItems)
 		{
 			Debug.Log ("Item conditions met in" + this.manager.name + " ("+ this.manager.currentIndex +")");
 			haveItemAmount = 0;

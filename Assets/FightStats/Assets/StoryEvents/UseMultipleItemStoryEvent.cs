@@ -14,7 +14,7 @@ public class UseMultipleItemStoryEvent : StoryEvent
 	MoveToPointCharacterAction walkAction;
 	TokenCounter.Token inputDisableToken;
 	
-	bool doIt;
+	bool isWalking;
 
 	public override string description
 	{
@@ -37,7 +37,7 @@ public class UseMultipleItemStoryEvent : StoryEvent
 	}
 	
 	public void doWalk(Vector2 destination){
-		doIt = true;
+		isWalking = true;
 		if (disableWalk)
 		TouchManager.instance.inputEnabled = false;
 
@@ -54,7 +54,7 @@ public class UseMultipleItemStoryEvent : StoryEvent
 	
   public override void OnEventEnter ()
   {
-	  doIt = false;
+	  isWalking = false;
 	  foreach (Interaction i in interactions)
 	  {
 		  i.onItemUsed -= OnItemUsed;
@@ -93,7 +93,7 @@ public class UseMultipleItemStoryEvent : StoryEvent
 		if (inputDisableToken != null)
 		TouchManager.instance.disabledTokenCounter.RemoveToken(inputDisableToken);
 		
-		doIt = false;
+		isWalking = false;
 		walkDestination = new Vector2(0,0);
 		currentInteraction = null;
 		 manager.EndCurrentEvent(this);
@@ -108,7 +108,7 @@ public class UseMultipleItemStoryEvent : StoryEvent
 	{
 		foreach (Interaction i in interactions)
 			i.onItemUsed -= OnItemUsed;
-		doIt = false;
+		isWalking = false;
 		walkDestination = new Vector2(0,0);
 		currentInteraction = null;
 	}

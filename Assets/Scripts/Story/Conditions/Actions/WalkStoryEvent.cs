@@ -38,9 +38,9 @@ public class WalkStoryEvent : StoryEvent {
 		this.moveAction.onInterrupted -= OnWalkInterrupted;
 		character.stateMachine.ForceIneruptCurrentAction();
         
-        var moveAction = new TeleportCharacterAction(character, destination);
-        moveAction.onDoneEvent += OnReachedDestination;
-		character.stateMachine.RunAction(moveAction);
+        var teleportAction = new TeleportCharacterAction(character, destination);
+        teleportAction.onDoneEvent += OnReachedDestination;
+		character.stateMachine.RunAction(teleportAction);
 
         if (inputDisableToken != null)
         {
@@ -56,9 +56,9 @@ public class WalkStoryEvent : StoryEvent {
 				Debug.Log(character.name + " is within range ("+ targetRange +") of " + Target.name);
 				withinRange = true;
 				destination = character.transform.position;
-				TeleportCharacterAction moveAction = new TeleportCharacterAction(character, destination);
-				moveAction.onDoneEvent += OnReachedDestination;
-				character.stateMachine.RunAction(moveAction);
+				TeleportCharacterAction teleportAction = new TeleportCharacterAction(character, destination);
+				teleportAction.onDoneEvent += OnReachedDestination;
+				character.stateMachine.RunAction(teleportAction);
 			}
 		}
 	}
